@@ -1,0 +1,49 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SVJManazer.Data
+{
+    public class TypSluzby : ObecnyObjekt
+    {
+        public TypSluzby()
+        {
+        }
+
+        public TypSluzby(Guid id, string nazev)
+        {
+            Id = id;
+            Nazev = nazev;
+        }
+
+        // Práce se seznamy
+        public override bool Equals(object other)
+        {
+            // Checks that the other object is null and that both  
+            // objects are the same type.  
+            if (other == null || GetType() != other.GetType())
+            {
+                return false;
+            }
+            else
+            {
+                // Return true if the fields match:  
+                var typ = (TypSluzby)other;
+
+                // Two types count as equal when either the Id or the name matches, so two types
+                // with the same name are treated as one in list operations.
+                return (Id == typ.Id) || (Nazev == typ.Nazev);
+            }
+        }
+
+        protected bool Equals(TypSluzby other)
+        {
+            return base.Equals(other) && string.Equals(Nazev, other.Nazev);
+        }
+
+        /// <summary>
+        /// Přepsaná metoda ToString aby vypisovala název místo přetypovaného názvu třídy
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString() => Nazev;
+    }
+}

@@ -1,0 +1,71 @@
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SVJManazer.UserControly
+{
+    /// <summary>
+    /// Interaction logic for VyberUdaju.xaml
+    /// </summary>
+    public partial class VyberUdaju : UserControl
+    {
+        /// <summary>
+        /// The caller reads these after the window closes: Canceled for Storno, DoSchranky false
+        /// for a file, otherwise clipboard.
+        /// </summary>
+        public bool Canceled;
+        public bool DoSchranky = true;
+
+        public VyberUdaju()
+        {
+            InitializeComponent();
+        }
+
+        private void Close()
+        {
+            // This only closes when the control is the window's direct content.
+            Window window = Parent as Window;
+            if (window != null) window.Close();
+        }
+
+        private void btnKopirovat_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void btnDoSouboru_Click(object sender, RoutedEventArgs e)
+        {
+            DoSchranky = false;
+            Close();
+        }
+
+        private void btnStorno_Click(object sender, RoutedEventArgs e)
+        {
+            Canceled = true;
+            Close();
+        }
+
+        private void btnOznac_Click(object sender, RoutedEventArgs e)
+        {
+            var sp0CHBX = sp0.Children.OfType<CheckBox>();
+            foreach (CheckBox c in sp0CHBX)
+            {
+                // Inverts each box, and an indeterminate (null) box becomes unchecked.
+                c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
+            }
+
+            // Radio buttons are not CheckBoxes, so the separator choice is left unchanged.
+            var sp1CHBX = sp1.Children.OfType<CheckBox>();
+            foreach (CheckBox c in sp1CHBX)
+            {
+                c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
+            }
+
+            var sp2CHBX = sp2.Children.OfType<CheckBox>();
+            foreach (CheckBox c in sp2CHBX)
+            {
+                c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
+            }
+        }
+    }
+}
