@@ -1273,12 +1273,12 @@ namespace SVJManazer
         {
             // If the base module code is present, each related module code missing from the text
             // is appended once. Running it again adds nothing more.
-            if (povoleneModuly.Contains(Resources.Kod_modulu_zaklad))
+            if (povoleneModuly.Contains(Properties.Resources.Kod_modulu_zaklad))
             {
-                if (!povoleneModuly.Contains(Resources.Kod_modulu_svj)) povoleneModuly += Resources.Kod_modulu_svj;
-                if (!povoleneModuly.Contains(Resources.Kod_modulu_jednotky)) povoleneModuly += Resources.Kod_modulu_jednotky;
-                if (!povoleneModuly.Contains(Resources.Kod_modulu_osoby)) povoleneModuly += Resources.Kod_modulu_osoby;
-                if (!povoleneModuly.Contains(Resources.Kod_modulu_novyzaklad)) povoleneModuly += Resources.Kod_modulu_novyzaklad;
+                if (!povoleneModuly.Contains(Properties.Resources.Kod_modulu_svj)) povoleneModuly += Properties.Resources.Kod_modulu_svj;
+                if (!povoleneModuly.Contains(Properties.Resources.Kod_modulu_jednotky)) povoleneModuly += Properties.Resources.Kod_modulu_jednotky;
+                if (!povoleneModuly.Contains(Properties.Resources.Kod_modulu_osoby)) povoleneModuly += Properties.Resources.Kod_modulu_osoby;
+                if (!povoleneModuly.Contains(Properties.Resources.Kod_modulu_novyzaklad)) povoleneModuly += Properties.Resources.Kod_modulu_novyzaklad;
             }
 
             return povoleneModuly;

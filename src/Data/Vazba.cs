@@ -354,14 +354,14 @@ namespace SVJManazer.Data
 
         /// <summary>Filtrovaný seznam jednotek simulující property Jednotky v <see cref="Databaze" />.</summary>
         [System.Xml.Serialization.XmlIgnore]
-        public ObservableCollection<Data.Jednotka> Jednotky
+        public ObservableCollection<Jednotka> Jednotky
         {
             get
             {
                 // This getter needs Databaze.VybranyDum to be set; unlike the Jednotka getter it
                 // does not fall back to the other houses.
-                List<Data.Jednotka> jednotky = Databaze.VybranyDum.Jednotky;
-                List<Jednotka> filtrovaneJednotky = FiltryJednotek.SetridDefaultne(jednotky);                                                        //filtr VSECH -> seřazených defaultním filtrem
+                List<Jednotka> jednotky = Databaze.VybranyDum.Jednotky;
+                List<Jednotka> filtrovaneJednotky = FiltryJednotek.SetridDefaultne(jednotky).ToList();                                                        //filtr VSECH -> seřazených defaultním filtrem
                 // Each read builds a new collection from the default sort, so changes made to it
                 // are not kept in the database lists.
                 return new ObservableCollection<Jednotka>(filtrovaneJednotky);
@@ -370,24 +370,24 @@ namespace SVJManazer.Data
 
         /// <summary>Filtrovaný seznam osob simulující property Osoby v <see cref="Databaze" />.</summary>
         [System.Xml.Serialization.XmlIgnore]
-        public ObservableCollection<Data.Osoba> Osoby
+        public ObservableCollection<Osoba> Osoby
         {
             get
             {
-                List<Data.Osoba> osoby = Databaze.VratOsoby();
-                List<Osoba> filtrovaneOsoby = FiltryOsob.SetridDefaultne(osoby);                                                        //filtr VSECH -> seřazených defaultním filtrem
+                List<Osoba> osoby = Databaze.VratOsoby();
+                List<Osoba> filtrovaneOsoby = FiltryOsob.SetridDefaultne(osoby).ToList();                                                        //filtr VSECH -> seřazených defaultním filtrem
                 return new ObservableCollection<Osoba>(filtrovaneOsoby);
             }
         }
 
         /// <summary>Seznam typů vazby simulující property TypyVazeb v <see cref="Databaze.Ciselniky" />.</summary>
         [System.Xml.Serialization.XmlIgnore]
-        public ObservableCollection<Data.TypVazby> TypyVazeb
+        public ObservableCollection<TypVazby> TypyVazeb
         {
             get
             {
-                List<Data.TypVazby> tvazba = Databaze.Ciselniky.TypyVazeb;
-                return new ObservableCollection<Data.TypVazby>(tvazba);
+                List<TypVazby> tvazba = Databaze.Ciselniky.TypyVazeb;
+                return new ObservableCollection<TypVazby>(tvazba);
             }
         }
 

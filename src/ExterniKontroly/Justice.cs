@@ -14,7 +14,7 @@ namespace SVJManazer.ExterniKontroly
         {
             // The address pattern takes the company ID as {0}.
             string adresa = string.Format(vzorAdresy, ico);
-            Konstanty.ObecneStatickeMetody.OtevriOdkazNeboDokument(adresa);
+            ObecneStatickeMetody.OtevriOdkazNeboDokument(adresa);
         }
     }
 }

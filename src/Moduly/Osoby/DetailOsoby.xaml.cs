@@ -127,7 +127,7 @@ namespace SVJManazer.Moduly.Osoby
 				return;
 			}
 
-			bool jeIRAktualni = SVJManazer.Data.Databaze.VybranyDum.JeModulPovoleny(Resources.Kod_modulu_integrace_ir);
+			bool jeIRAktualni = SVJManazer.Data.Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_integrace_ir);
 			btnKontrolaIR.Visibility = jeIRAktualni ? Visibility.Visible : Visibility.Collapsed;
 			NastavViditelnaTlacitkaVazeb();
 		}

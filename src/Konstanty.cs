@@ -1,0 +1,9 @@
+namespace SVJManazer
+{
+    /// <summary>
+    /// Shared constants, imported with "using static".
+    /// </summary>
+    public static class Konstanty
+    {
+    }
+}
