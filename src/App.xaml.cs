@@ -26,8 +26,22 @@ namespace SVJManazer
                 return;
             }
             NactiBarevneTema();
+            ZazalohujPodleCetnosti();
             MainWindow = new MainWindow();
             MainWindow.Show();
+        }
+
+        /// <summary>
+        /// The automatic backup: once CetnostZalohovani days have passed since the last one (0
+        /// turns it off). The main file is saved too, so that it keeps the new backup date.
+        /// </summary>
+        private static void ZazalohujPodleCetnosti()
+        {
+            if (Databaze.CetnostZalohovani > 0 && (DateTime.Now - Databaze.PosledniProvedenaZaloha).TotalDays >= Databaze.CetnostZalohovani)
+            {
+                Databaze.ZazalohujDatabazi();
+                Databaze.UlozDataDoDatabaze();
+            }
         }
 
         /// <summary>

@@ -514,8 +514,8 @@ namespace SVJManazer.Data
 
         /// <summary>
         /// The decrypted key is split on '#'. Field 0 is the IČO, 1 the SVJ name, 8 the expiry date
-        /// in d.M.yyyy with spaces removed, and 9 the module codes. All of these must equal the
-        /// stored properties, and the date must not be before today. An empty decryption gives
+        /// in d.M.yyyy with spaces removed, and 9 the module codes, normalised as on activation.
+        /// All of these must equal the stored properties, and the date must not be before today. An empty decryption gives
         /// false.
         /// </summary>
         public bool MaPlatnouLicenci()
@@ -539,7 +539,7 @@ namespace SVJManazer.Data
                 string ico = parts[0];
                 DateTime datumPlatnosti = DateTime.ParseExact(parts[8].Replace(" ",""), "d.M.yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 string povoleneModuly = parts[9];
-                if (nazevSvj != NazevSVJ || ico != IcoSVJ || PlatnostLicenceDo != datumPlatnosti || PovoleneModuly != povoleneModuly || datumPlatnosti < DateTime.Today)
+                if (nazevSvj != NazevSVJ || ico != IcoSVJ || PlatnostLicenceDo != datumPlatnosti || PovoleneModuly != ObecneStatickeMetody.OpravStaryPriznakPovolenehoModuluZaklad(povoleneModuly) || datumPlatnosti < DateTime.Today)
                 {
                     return false;
                 }

@@ -303,9 +303,9 @@ namespace SVJManazer.Moduly.Nastaveni
 
 		private void cbBarevneTema_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			// Only a replaced selection saves the theme. The first selection, such as the one
-			// NactiBarvy makes after clearing the list, has no removed items and is ignored.
-			if (e.RemovedItems.Count != 0)
+			// Only a theme other than the stored one is saved. The selection NactiBarvy restores,
+			// and the empty one left when it clears the list, change nothing.
+			if (this.cbBarevneTema.SelectedItem != null && this.cbBarevneTema.SelectedItem.ToString() != Databaze.BarevneTema)
 			{
 				this.UlozitBarvy();
 			}
