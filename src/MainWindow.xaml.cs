@@ -5,7 +5,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SVJManazer.Data;
+using SVJManazer.Moduly.Domy;
+using SVJManazer.Moduly.Jednotky;
 using SVJManazer.Moduly.Nastaveni;
+using SVJManazer.Moduly.Osoby;
+using SVJManazer.Moduly.Patra;
 using SVJManazer.Properties;
 using SVJManazer.UserControly;
 
@@ -30,6 +34,10 @@ namespace SVJManazer
         {
             InitializeComponent();
             Title = Texty.NazevAplikace;
+            _moduly.Add((Texty.MainWindow_ModulDum, Properties.Resources.Kod_modulu_svj, () => new DetailDomu()));
+            _moduly.Add((Texty.MainWindow_ModulJednotky, Properties.Resources.Kod_modulu_jednotky, () => new Jednotky()));
+            _moduly.Add((Texty.MainWindow_ModulOsoby, Properties.Resources.Kod_modulu_osoby, () => new Osoby()));
+            _moduly.Add((Texty.MainWindow_ModulPatra, Properties.Resources.Kod_modulu_mapky_pater, () => new MapkyPater()));
             _moduly.Add((Texty.MainWindow_ModulNastaveni, null, () => new Nastaveni()));
             ZobrazPrihlaseni();
         }

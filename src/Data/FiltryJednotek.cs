@@ -95,10 +95,10 @@ namespace SVJManazer.Data
         {
             // The land-registry sheet is compared without lowercasing, unlike the other fields.
             return jednotky.Where(j =>
-                j.Nazev.ToLower().Contains(hledanyText) ||
+                (j.Nazev ?? "").ToLower().Contains(hledanyText) ||
                 j.Poznamky.ToLower().Contains(hledanyText) ||
                 j.OsobyString.ToLower().Contains(hledanyText) ||
-                j.ListVlastnictvi.Contains(hledanyText) ||
+                (j.ListVlastnictvi ?? "").Contains(hledanyText) ||
                 j.TagyString.ToLower().Contains(hledanyText));
         }
 

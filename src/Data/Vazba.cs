@@ -261,6 +261,13 @@ namespace SVJManazer.Data
             }
         }
 
+        /// <summary>Ostatní spoluvlastníci jednotky této vazby kromě osoby vazby.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public string SpoluvlastniciJednotky
+        {
+            get { return Jednotka?.VratOstatniSpoluvlastniky(Osoba, false); }
+        }
+
 
         [System.Xml.Serialization.XmlIgnore]
         public string PodilAProcentoNaJednotce

@@ -35,6 +35,7 @@ namespace SVJManazer.UserControly
 
         public override void Refresh()
         {
+            icOdkazyVnitrni.ItemsSource = icOdkazyVnitrniEditace.ItemsSource = Odkazy;
             icOdkazyVnitrni.Items.Refresh();
             icOdkazyVnitrniEditace.Items.Refresh();
             tbZadneOdkazy.Visibility = Odkazy.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
@@ -61,7 +62,7 @@ namespace SVJManazer.UserControly
                 tbZadneOdkazy.Visibility = Visibility.Hidden;
                 // Entering edit mode with no links adds one placeholder row, so there is something
                 // to edit. The handler ignores its arguments, so passing null is fine.
-                if (icOdkazyVnitrni.Items.Count == 0)
+                if (Odkazy.Count == 0)
                     btnPridatOdkaz_Click(null, null);
             }
         }

@@ -20,7 +20,7 @@ namespace SVJManazer.Moduly.Jednotky
         /// <summary>
         /// Raised when the integrity check asks to open a unit's detail.
         /// </summary>
-        public event NactiDetailJednotkyVKNEventHandler UdalostNactiDetailJednotkyVKN;
+        public event KontrolaIntegrity.NactiDetailJednotkyVKNEventHandler UdalostNactiDetailJednotkyVKN;
 
         public Jednotky()
         {

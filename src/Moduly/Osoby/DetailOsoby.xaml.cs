@@ -321,6 +321,8 @@ namespace SVJManazer.Moduly.Osoby
 			cbDluznik.Visibility = editace ? Visibility.Visible : Visibility.Collapsed;
 			tbInsolvence.Visibility = editace ? Visibility.Collapsed : Visibility.Visible;
 			cbInsolvence.Visibility = editace ? Visibility.Visible : Visibility.Collapsed;
+			tbLikvidace.Visibility = editace ? Visibility.Collapsed : Visibility.Visible;
+			cbLikvidace.Visibility = editace ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		private bool UlozitPohledavky()
