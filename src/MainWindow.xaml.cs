@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using SVJManazer.Data;
 using SVJManazer.Moduly.Domy;
+using SVJManazer.Moduly.Hlasovani;
 using SVJManazer.Moduly.Jednotky;
 using SVJManazer.Moduly.Nastaveni;
 using SVJManazer.Moduly.Osoby;
@@ -38,6 +39,7 @@ namespace SVJManazer
             _moduly.Add((Texty.MainWindow_ModulJednotky, Properties.Resources.Kod_modulu_jednotky, () => new Jednotky()));
             _moduly.Add((Texty.MainWindow_ModulOsoby, Properties.Resources.Kod_modulu_osoby, () => new Osoby()));
             _moduly.Add((Texty.MainWindow_ModulPatra, Properties.Resources.Kod_modulu_mapky_pater, () => new MapkyPater()));
+            _moduly.Add((Texty.MainWindow_ModulShromazdeni, Properties.Resources.Kod_modulu_shromazdeni, () => new Hlasovani()));
             _moduly.Add((Texty.MainWindow_ModulNastaveni, null, () => new Nastaveni()));
             ZobrazPrihlaseni();
         }

@@ -207,7 +207,7 @@ namespace SVJManazer.Data.Hlasovani
                     // Each unit listed as fully represented counts with weight 1. This pass runs
                     // first, so the later passes see CelkovyZastoupenyPodilNaJednotce already at 1
                     // for a present holder and add nothing more to that unit.
-                    gzj.PridejHlas((Hlasy != null && Hlasy.ZeVsechVlastniku) || he.Pritomen, he.Hlas, (Fraction)1);
+                    gzj.PridejHlas(KvorumPrijetiZeVsechVlastniku || he.Pritomen, he.Hlas, (Fraction)1);
                 }
             }
 
@@ -227,7 +227,7 @@ namespace SVJManazer.Data.Hlasovani
                         // on top of full representation. A unit at 0.6 still takes the next share,
                         // so the total can go past 1. For example, 0.6 + 0.5 gives 1.1.
                         if (gzj.CelkovyZastoupenyPodilNaJednotce != 1)
-                            gzj.PridejHlas((Hlasy != null && Hlasy.ZeVsechVlastniku) || he.Pritomen, so.Hlas, jednotkaZastoupeneOsoby.PodilNaJednotceFrac);
+                            gzj.PridejHlas(KvorumPrijetiZeVsechVlastniku || he.Pritomen, so.Hlas, jednotkaZastoupeneOsoby.PodilNaJednotceFrac);
                     }
                 }
             }
@@ -246,13 +246,12 @@ namespace SVJManazer.Data.Hlasovani
                     // represented owners and full representation fill a unit before the voter's
                     // own holdings do.
                     if (gzj.CelkovyZastoupenyPodilNaJednotce != 1)
-                        gzj.PridejHlas((Hlasy != null && Hlasy.ZeVsechVlastniku) || he.Pritomen, he.Hlas, jednotkyHlasujiciOsoby.PodilNaZastoupeneJednotce);
+                        gzj.PridejHlas(KvorumPrijetiZeVsechVlastniku || he.Pritomen, he.Hlas, jednotkyHlasujiciOsoby.PodilNaZastoupeneJednotce);
                 }
             }
 
             // Hlasy is rebuilt on every recalculation, so the totals never carry over from an
-            // earlier run. Until the first call, Hlasy may be null, which is why the PridejHlas
-            // calls check it.
+            // earlier run.
             Hlasy = new Hlasy(KvorumPrijetiZeVsechVlastniku);
             foreach (GlobalneZastoupenaJednotka gzj in GlobalneZastoupeneJednotky)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -20,16 +21,28 @@ namespace SVJManazer.Moduly.Hlasovani
 
         public override void Inicializace()
         {
-            // Adds the context menu for colouring rows to the grid.
+            // Adds the context menu for colouring rows to the grid. Votes live in their own files,
+            // and ColorDialog saves only the database, so the coloured votes are written back to
+            // their files before the list is read from them again.
             VytvorContextMenuObarveniRadku(dgHlasovani);
+            dgHlasovani.ContextMenu.Closed -= UdalostRefreshVnitrnihoControlu;
+            dgHlasovani.ContextMenu.Closed += (s, e) =>
+            {
+                foreach (HlasovaciData hlasovaciData in dgHlasovani.SelectedItems.OfType<HlasovaciData>())
+                    new XmlRepository().ZapisXmlHlasovani(hlasovaciData, Path.GetFileNameWithoutExtension(hlasovaciData.CestaKSouboru));
+                Refresh();
+            };
         }
 
         public override void Refresh()
         {
             // Every "hla" file in the folder is parsed on each refresh. Only votes of the selected
-            // building are kept, and the grid shows them newest first.
+            // building whose name contains the search text, in any case, are kept, and the grid
+            // shows them newest first.
+            string hledanyText = tbHledani.Text.ToLower();
             List<HlasovaciData> hlasovaciDataLczek = VratHlasovaciDataZeSouboru();
-            dgHlasovani.ItemsSource = hlasovaciDataLczek.OrderByDescending(h => h.DatumACasHlasovani);
+            dgHlasovani.ItemsSource = hlasovaciDataLczek.Where(h => (h.Nazev ?? string.Empty).ToLower().Contains(hledanyText))
+                .OrderByDescending(h => h.DatumACasHlasovani);
             tbCountOfRows.Text = dgHlasovani.Items.Count.ToString();
             tbZadneHlasovani.Visibility = dgHlasovani.Items.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
 
@@ -151,7 +164,7 @@ namespace SVJManazer.Moduly.Hlasovani
 
         private void tbHledani_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter reloads the list from disk. The box's text is not read here.
+            // Enter reloads the list from disk, filtered by the box's text.
             if (e.Key == Key.Return) Refresh();
         }
 
@@ -311,6 +324,8 @@ namespace SVJManazer.Moduly.Hlasovani
 
         private void DgHlasovani_OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
+            // The overview export and Vazba.TempHlas read the chosen vote from Databaze.
+            Databaze.VybranaHlasovaciData = dgHlasovani.SelectedItem as HlasovaciData;
             NastavFunkcePodleLicence();
         }
     }
