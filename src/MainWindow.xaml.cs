@@ -7,6 +7,8 @@ using System.Windows.Controls;
 using SVJManazer.Data;
 using SVJManazer.Moduly.Domy;
 using SVJManazer.Moduly.Hlasovani;
+using SVJManazer.Moduly.Sluzby;
+using SVJManazer.Moduly.Ukoly;
 using SVJManazer.Moduly.Jednotky;
 using SVJManazer.Moduly.Nastaveni;
 using SVJManazer.Moduly.Osoby;
@@ -40,6 +42,11 @@ namespace SVJManazer
             _moduly.Add((Texty.MainWindow_ModulOsoby, Properties.Resources.Kod_modulu_osoby, () => new Osoby()));
             _moduly.Add((Texty.MainWindow_ModulPatra, Properties.Resources.Kod_modulu_mapky_pater, () => new MapkyPater()));
             _moduly.Add((Texty.MainWindow_ModulShromazdeni, Properties.Resources.Kod_modulu_shromazdeni, () => new Hlasovani()));
+            _moduly.Add((Texty.MainWindow_ModulRevize, Properties.Resources.Kod_modulu_revize, () => new Moduly.Revize.Revize()));
+            _moduly.Add((Texty.MainWindow_ModulZavady, Properties.Resources.Kod_modulu_zavady, () => new Ukoly()));
+            _moduly.Add((Texty.MainWindow_ModulPokladna, Properties.Resources.Kod_modulu_pokladna, () => new Moduly.Pokladna.Pokladna()));
+            _moduly.Add((Properties.Resources.Nazev_modulu_majetek, Properties.Resources.Kod_modulu_majetek, () => new Moduly.Majetek.Majetek()));
+            _moduly.Add((Properties.Resources.Nazev_modulu_sluzby, Properties.Resources.Kod_modulu_sluzby, () => new Sluzby()));
             _moduly.Add((Texty.MainWindow_ModulNastaveni, null, () => new Nastaveni()));
             ZobrazPrihlaseni();
         }

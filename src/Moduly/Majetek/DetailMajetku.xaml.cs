@@ -30,6 +30,11 @@ namespace SVJManazer.Moduly.Majetek
             this.InitializeComponent();
 
             this.Data = majetek;
+
+            // The notes and links controls raise these events on save. Their handlers route the
+            // save through EditTlacitkoKliknuto, like the other sections.
+            ucPoznamky.UdalostUlozeniPoznamky            += this.UcPoznamky_UdalostUlozeniPoznamky;
+            ucOdkazy.UdalostUlozeniOdkazu                += this.UcOdkazy_UdalostUlozeniOdkazu;
         }
 
         public override void Inicializace()
@@ -43,11 +48,6 @@ namespace SVJManazer.Moduly.Majetek
                                            btnNovaOprava,
                                            btnSmazatOpravu
                                        };
-
-            // The notes and links controls raise these events on save. Their handlers route the
-            // save through EditTlacitkoKliknuto, like the other sections.
-            ucPoznamky.UdalostUlozeniPoznamky            += this.UcPoznamky_UdalostUlozeniPoznamky;
-            ucOdkazy.UdalostUlozeniOdkazu                += this.UcOdkazy_UdalostUlozeniOdkazu;
 
             // A new asset has nothing to show read-only, so the basic data section starts in edit
             // mode.

@@ -148,7 +148,11 @@ namespace SVJManazer.Moduly.Pokladna
         }
 
         private void PripravitEditaciPolozky(bool editace) {
-            // Editing swaps the read-only date text for the date picker.
+            // Editing swaps the read-only date text for the date picker. The reload before editing
+            // rebinds the grid, which may clear its selection and hide the panel, so it is shown
+            // again.
+            if (editace)
+                isParametryPolozky.Visibility = Visibility.Visible;
             tbDatum.Visibility = editace ? Visibility.Collapsed : Visibility.Visible;
             dtpckrDatum.Visibility = editace ? Visibility.Visible : Visibility.Collapsed;
             
@@ -190,7 +194,7 @@ namespace SVJManazer.Moduly.Pokladna
             if (vybranaPolozka != null) {
                 NactiParametryVybranePlozky(vybranaPolozka);
                 isParametryPolozky.Visibility = Visibility.Visible;
-                btnSmazatPolozku.Visibility = Visibility.Visible;
+                btnSmazatPolozku.Visibility = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_A_VYTVARET_NOVE_POLOZKY") ? Visibility.Visible : Visibility.Collapsed;
             }
             else {
                

@@ -21,6 +21,8 @@ namespace SVJManazer.Moduly.Revize
         {
             InitializeComponent();
             Data = revize;
+            ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
+            ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
         }
 
         public override void Inicializace()
@@ -31,8 +33,6 @@ namespace SVJManazer.Moduly.Revize
                                            btnEditaceProvedeni,
                                            btnSmazatProvedeni, btnNoveProvedeni
                                        };
-            ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
-            ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
 
             cbKategorieRevize.ItemsSource = ObecneStatickeMetody.VratVsechnyKategorieRevizi(false);
             // Selects the first item as the default for a new record. Refresh then sets

@@ -28,9 +28,8 @@ namespace SVJManazer.Moduly.Sluzby
         {
             VytvorContextMenuObarveniRadku(dgSluzby);
 
-            // The list includes the extra entry requested by pridatFiktivni, and it starts
-            // selected.
-            cbKategorie.ItemsSource = ObecneStatickeMetody.VratVsechnyTypySluzeb(pridatFiktivni: true);
+            // The list includes the "[Všechny kategorie]" entry, and it starts selected.
+            cbKategorie.ItemsSource = ObecneStatickeMetody.VratVsechnyTypySluzeb(vcetnePolozkyVsechny: true);
             cbKategorie.SelectedIndex = 0;
             // The handler is attached after SelectedIndex is set, so the initial selection does
             // not trigger a refresh.
@@ -94,6 +93,10 @@ namespace SVJManazer.Moduly.Sluzby
             MenuItem itemKopirovatEmaily = new MenuItem() { Header = "Kopírovat e-maily" };
             itemKopirovatEmaily.Click += btnKopirovatEmaily_Click;
             btnTisk.ContextMenu.Items.Add(itemKopirovatEmaily);
+
+            MenuItem itemKopirovatData = new MenuItem() { Header = "Kopírovat vybrané údaje" };
+            itemKopirovatData.Click += btnKopirovatData_Click;
+            btnTisk.ContextMenu.Items.Add(itemKopirovatData);
         }
 
         private void DocasnyPrevodSluzebZOsob()
@@ -161,12 +164,14 @@ namespace SVJManazer.Moduly.Sluzby
         {
             List<Sluzba> sluzby = ObecneStatickeMetody.VratVybraneNeboVsechnyObjekty<Sluzba>(dgSluzby);
 
-            new ExportKontaktu();
+            new ExportKontaktu().KopirujNeboExportujUdajeOsob(sluzby.Cast<Osoba>().ToList(), this);
         }
 
         private void ExportujVybraneSluzbyDoCSV()
         {
-            new ExportKontaktu();
+            List<Sluzba> sluzby = ObecneStatickeMetody.VratVybraneNeboVsechnyObjekty<Sluzba>(dgSluzby);
+
+            new ExportKontaktu().ExportujOsoby(sluzby.Cast<Osoba>().ToList(), Databaze.VybranyDum.Nazev);
         }
 
         private void ZobrazDialogSluzby(Sluzba? sluzba)

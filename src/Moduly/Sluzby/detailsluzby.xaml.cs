@@ -43,7 +43,7 @@ namespace SVJManazer.Moduly.Sluzby
             // A new provider opens straight into editing its identity section.
             if (Data == null)
             {
-                EditTlacitkoKliknuto(icOsoba, btnEditaceOsoba, PripravitEditaciOsoba, UlozitOsoba, vypnoutDalsiTlacitkaUC: true);
+                EditTlacitkoKliknuto(icOsoba, btnEditaceOsoba, PripravitEditaciOsoba, UlozitOsoba);
             }
 
             VytvorKolekciSouvisejicichDomu();
@@ -68,7 +68,7 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void VytvorKolekciKategorii()
         {
-            List<TypSluzby> typySluzby = ObecneStatickeMetody.VratVsechnyTypySluzeb(vcetneKosu: false);
+            List<TypSluzby> typySluzby = ObecneStatickeMetody.VratVsechnyTypySluzeb(vcetnePolozkyVsechny: false);
 
             foreach (TypSluzby typ in typySluzby)
             {
@@ -199,7 +199,7 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void PripravitEditaciSouvisejicichDomu(bool editace)
         {
-            dgSouvisejiciDomy.IsReadOnly = editace;
+            dgSouvisejiciDomy.IsReadOnly = !editace;
         }
 
         private bool UlozitSouvisejiciJednotky()
@@ -213,7 +213,7 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void PripravitEditaciKategorie(bool editace)
         {
-            dgKategorie.IsReadOnly = editace;
+            dgKategorie.IsReadOnly = !editace;
         }
 
         private bool UlozitKategorie()
@@ -243,22 +243,22 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void UcPoznamky_UdalostUlozeniPoznamky()
         {
-            EditTlacitkoKliknuto(ucPoznamky.IcPoznamky, ucPoznamky.BtnEditacePoznamky, ucPoznamky.PripravitEditaciPoznamky, UlozitPoznamky, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(ucPoznamky.IcPoznamky, ucPoznamky.BtnEditacePoznamky, ucPoznamky.PripravitEditaciPoznamky, UlozitPoznamky);
         }
 
         private void UcOdkazy_UdalostUlozeniOdkazu()
         {
-            EditTlacitkoKliknuto(ucOdkazy.IcOdkazy, ucOdkazy.BtnEditOdkazy, ucOdkazy.PripravitEditaciOdkazy, UlozitOdkazy, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(ucOdkazy.IcOdkazy, ucOdkazy.BtnEditOdkazy, ucOdkazy.PripravitEditaciOdkazy, UlozitOdkazy);
         }
 
         private void btnEditaceOsoba_OnClick(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(icOsoba, btnEditaceOsoba, PripravitEditaciOsoba, UlozitOsoba, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(icOsoba, btnEditaceOsoba, PripravitEditaciOsoba, UlozitOsoba);
         }
 
         private void btnEditaceKontaktniUdaje_OnClick(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(icKontaktniUdaje, btnEditaceKontaktniUdaje, PripravitEditaciKontaktniUdaje, UlozitKontaktniUdaje, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(icKontaktniUdaje, btnEditaceKontaktniUdaje, PripravitEditaciKontaktniUdaje, UlozitKontaktniUdaje);
         }
 
         private void btnPoslatEmail_Click(object sender, RoutedEventArgs e)
@@ -283,7 +283,7 @@ namespace SVJManazer.Moduly.Sluzby
             }
             catch (System.Exception ex)
             {
-                ex.ChybiDLL();
+                ObecneStatickeMetody.ChybiDLL(ex);
             }
         }
 
@@ -299,12 +299,12 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void btnEditaceSouvisejicichDomu_OnClick(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(icSouvisejiciDomy, btnEditaceSouvisejicichDomu, PripravitEditaciSouvisejicichDomu, UlozitSouvisejiciJednotky, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(icSouvisejiciDomy, btnEditaceSouvisejicichDomu, PripravitEditaciSouvisejicichDomu, UlozitSouvisejiciJednotky);
         }
 
         private void btnEditaceKategorii_OnClick(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(icKategorie, btnEditaceKategorii, PripravitEditaciKategorie, UlozitKategorie, vypnoutDalsiTlacitkaUC: true);
+            EditTlacitkoKliknuto(icKategorie, btnEditaceKategorii, PripravitEditaciKategorie, UlozitKategorie);
         }
 
         private void chbxSouvisejiciDum_Checked(object sender, RoutedEventArgs e)
@@ -345,7 +345,7 @@ namespace SVJManazer.Moduly.Sluzby
             {
                 if (zaskrtavacChb.DataContext is TypSluzby typ)
                 {
-                    foreach (TypSluzby typSluzby in ObecneStatickeMetody.VratVsechnyTypySluzeb(vcetneKosu: false))
+                    foreach (TypSluzby typSluzby in ObecneStatickeMetody.VratVsechnyTypySluzeb(vcetnePolozkyVsechny: false))
                     {
                         // Matches through TypSluzby equality. The Contains check below prevents
                         // duplicates when the binding raises Checked on load.

@@ -18,13 +18,13 @@ namespace SVJManazer.Moduly.Ukoly
     {
       InitializeComponent();
       Data = ukol;
+      ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
+      ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
     }
 
     public override void Inicializace()
     {
       TlacitkaUserControlu = new List<Control>() { btnEditaceZakladniUdaje, ucPoznamky.btnEditacePoznamky, ucOdkazy.BtnEditOdkazy, btnSmazatPovereni, btnEditacePovereni, btnNovePovereni };
-      ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
-      ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
 
       cbStavUkolu.ItemsSource = Enum.GetValues(typeof(Data.Ukol.StavUkoluEnum));
       cbStavUkolu.SelectedIndex = 0;
@@ -238,7 +238,7 @@ namespace SVJManazer.Moduly.Ukoly
       ExportATisk.TiskUkoly tiskUkoly = new ExportATisk.TiskUkoly();
       try
       {
-        tiskUkoly.VytvorPrehledOPoverenichUkolemVExcelu(Data, dgPovereni.VratVybraneNeboVsechnyObjekty<PovereniUkolem>());
+        tiskUkoly.VytvorPrehledOPoverenichUkolemVExcelu(Data, ObecneStatickeMetody.VratVybraneNeboVsechnyObjekty<PovereniUkolem>(dgPovereni));
       }
       catch (Exception ex)
       {

@@ -146,6 +146,7 @@ namespace SVJManazer.Moduly.Ukoly
       // Only SelectedItem is marked as solved, even when several rows are selected.
       vyresenyUkol.DatumVyreseni = System.DateTime.Today;
       vyresenyUkol.StavUkolu = Ukol.StavUkoluEnum.vyřešeno;
+      Databaze.UlozDataDoDatabaze();
       Refresh();
     }
 
