@@ -5,4 +5,3 @@ namespace SVJManazer.Funkce { }
 namespace SVJManazer.Library { }
 namespace SVJManazer.Utility { }
 namespace SVJManazer.SettingsDialog { }
-namespace SVJManazer.Resources.Nastaveni { }

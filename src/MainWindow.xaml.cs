@@ -7,6 +7,8 @@ using System.Windows.Controls;
 using SVJManazer.Data;
 using SVJManazer.Moduly.Domy;
 using SVJManazer.Moduly.Hlasovani;
+using SVJManazer.Moduly.Kalendar;
+using SVJManazer.Moduly.Rizeni;
 using SVJManazer.Moduly.Sluzby;
 using SVJManazer.Moduly.Ukoly;
 using SVJManazer.Moduly.Jednotky;
@@ -47,6 +49,8 @@ namespace SVJManazer
             _moduly.Add((Texty.MainWindow_ModulPokladna, Properties.Resources.Kod_modulu_pokladna, () => new Moduly.Pokladna.Pokladna()));
             _moduly.Add((Properties.Resources.Nazev_modulu_majetek, Properties.Resources.Kod_modulu_majetek, () => new Moduly.Majetek.Majetek()));
             _moduly.Add((Properties.Resources.Nazev_modulu_sluzby, Properties.Resources.Kod_modulu_sluzby, () => new Sluzby()));
+            _moduly.Add((Properties.Resources.Nazev_modulu_kontrola_kn, Properties.Resources.Kod_modulu_kontrola_kn, () => new HistorieRizeni()));
+            _moduly.Add(("Kalendář", string.Empty, () => new Kalendar()));
             _moduly.Add((Texty.MainWindow_ModulNastaveni, null, () => new Nastaveni()));
             ZobrazPrihlaseni();
         }
@@ -230,6 +234,18 @@ namespace SVJManazer
                 nastaveni.UdalostZobrazAktivaciLicence += Nastaveni_UdalostZobrazAktivaciLicence;
                 nastaveni.UdalostZobrazPrihlaseni += Nastaveni_UdalostZobrazPrihlaseni;
             }
+            if (obrazovka is Jednotky jednotky)
+            {
+                jednotky.UdalostNactiDetailJednotkyVKN += OtevriJednotkuVKN;
+            }
+            if (obrazovka is HistorieRizeni historieRizeni)
+            {
+                historieRizeni.UdalostNacteniVKN += OtevriRizeniVKN;
+            }
+            if (obrazovka is DetailRizeni detailRizeni)
+            {
+                detailRizeni.UdalostNacteniVKN += OtevriRizeniVKN;
+            }
         }
 
         private void OdhlasUdalosti(ObecnyUserControl obrazovka)
@@ -241,6 +257,32 @@ namespace SVJManazer
                 nastaveni.UdalostZobrazAktivaciLicence -= Nastaveni_UdalostZobrazAktivaciLicence;
                 nastaveni.UdalostZobrazPrihlaseni -= Nastaveni_UdalostZobrazPrihlaseni;
             }
+            if (obrazovka is Jednotky jednotky)
+            {
+                jednotky.UdalostNactiDetailJednotkyVKN -= OtevriJednotkuVKN;
+            }
+            if (obrazovka is HistorieRizeni historieRizeni)
+            {
+                historieRizeni.UdalostNacteniVKN -= OtevriRizeniVKN;
+            }
+            if (obrazovka is DetailRizeni detailRizeni)
+            {
+                detailRizeni.UdalostNacteniVKN -= OtevriRizeniVKN;
+            }
+        }
+
+        /// <summary>
+        /// A unit's or a proceeding's page in the land registry opens in the system browser, at
+        /// the address the embedded browser would load.
+        /// </summary>
+        private void OtevriJednotkuVKN(Jednotka jednotka)
+        {
+            ObecneStatickeMetody.OtevriOdkazNeboDokument(Browser.Browser.VratAdresuJednotkyVKN(jednotka));
+        }
+
+        private void OtevriRizeniVKN(Rizeni rizeni)
+        {
+            ObecneStatickeMetody.OtevriOdkazNeboDokument(Browser.Browser.VratAdresuRizeniVKN(rizeni));
         }
 
         private void Obrazovka_UdalostZmenaModulu(ObecnyUserControl modul)

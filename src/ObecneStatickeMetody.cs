@@ -1120,12 +1120,15 @@ namespace SVJManazer
             return ObecneStatickeMetody.ReplaceLastOccurrence(text, ", ", Environment.NewLine);
         }
 
-        public static void Emulation()
+        /// <summary>
+        /// Makes sure the registry runs this program's embedded browser in IE 8 mode. Returns true
+        /// when the value is in place or has just been written; writing to HKLM needs
+        /// administrator rights, so without them it returns false.
+        /// </summary>
+        public static bool Emulation()
         {
             try
             {
-                MessageBox.Show("Emulation");
-
                 string registryPosition = @"SOFTWARE\Microsoft\Internet Explorer\Main\" +
                                           @"FeatureControl\FEATURE_BROWSER_EMULATION";
                 var assemblyName = AppDomain.CurrentDomain.FriendlyName;
@@ -1134,20 +1137,18 @@ namespace SVJManazer
                 if (Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + registryPosition
                     , assemblyName, null) == null)
                 {
-                    MessageBox.Show("Not found in reg");
                     Registry.LocalMachine.CreateSubKey(registryPosition)
                         .SetValue(assemblyName, (int) 8000,
                             RegistryValueKind.DWord);
-                    MessageBox.Show("Added");
                 }
 
-                MessageBox.Show("Found in reg");
+                return true;
             }
             catch (Exception e)
             {
-                MessageBox.Show("Registry update error: " + e.Message);
                 Console.WriteLine("Registry update error: " + e.Message);
                 Console.WriteLine("Can't change browser version.");
+                return false;
             }
         }
 

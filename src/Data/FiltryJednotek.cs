@@ -86,9 +86,8 @@ namespace SVJManazer.Data
 
         public static Jednotka VyfiltrujPodleNazvu(this IEnumerable<Jednotka> jednotky, string nazev)
         {
-            // Only the unit name is lowercased, so a search term with capitals never matches; the
-            // first hit is returned, or null.
-            return jednotky.FirstOrDefault(j => j.Nazev.ToLower().Contains(nazev));
+            // Both sides are lowercased; the first hit is returned, or null.
+            return jednotky.FirstOrDefault(j => j.Nazev.ToLower().Contains(nazev.ToLower()));
         }
 
         public static IEnumerable<Jednotka> VyfiltrujPodleHledanehoTextu(this IEnumerable<Jednotka> jednotky, string hledanyText)

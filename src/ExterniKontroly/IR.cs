@@ -169,7 +169,7 @@ namespace SVJManazer.ExterniKontroly
                     if (insolvence != zaznam.Osoba.Insolvence)
                     {
                         zaznam.TextZaznamuVIR = StavRizeniVIR();
-                        UdalostNacteniUdajuOOsobeZIRDokonceno?.Invoke();
+                        UdalostNacteniUdajuOOsobeZIRDokonceno?.Invoke(zaznam);
                     }
                     else
                     {

@@ -83,6 +83,7 @@ namespace SVJManazer.ExterniKontroly
         {
             _formNacitaniZKN = formNacitaniZKN;
             _browser = _formNacitaniZKN.Browser;
+            _pomocneMetody = new KNPomocneMetody(_browser);
             _progressBar = _formNacitaniZKN.progressBar1;
             AktualniDum = _formNacitaniZKN.AktualniDum;
             random = new Random();
@@ -132,6 +133,17 @@ namespace SVJManazer.ExterniKontroly
             _rezimKontrolyDomu = true;
             ReinicializacePromenych();
             AktualniDum = dum;
+
+            // Once the user has confirmed the found building, the browser shows its page, which is
+            // read straight away.
+            if (nenacitatStavbu)
+            {
+                _formNacitaniZKN.SkrytInstrukceKVyhledaniStavbyVyhledano();
+                _formNacitaniZKN.SkrytBrowser();
+                _formNacitaniZKN.ZobrazitNacitaniZKN();
+                StrankaDomuVKNNactena();
+                return;
+            }
 
             _browser.NactiStrankuVyhledaniStavbyVKN();
             _formNacitaniZKN.SkrytNacitaniZKN();
@@ -314,7 +326,7 @@ namespace SVJManazer.ExterniKontroly
 
         private void StrankaPrihlaseniPomociIdentityObcanaURizeniNactena()
         {
-            _browser.UdalostNavigaceNaStrankuDokoncena -= StrankaUspesnehoPrihlaseniURizeniVKNNactena;
+            _browser.UdalostNavigaceNaStrankuDokoncena -= StrankaPrihlaseniPomociIdentityObcanaURizeniNactena;
             _browser.OdesliVyberPrihlaseniPodleIdentityObcanaDoKN();
 
             _formNacitaniZKN.SkrytPrihlaseni();
@@ -595,7 +607,7 @@ namespace SVJManazer.ExterniKontroly
             }
         }
 
-        private async void NactiDalsiNalezeneRizeniKJednotceVKN()
+        public async void NactiDalsiNalezeneRizeniKJednotceVKN()
         {
             if (_zastavit)
             {
@@ -679,7 +691,9 @@ namespace SVJManazer.ExterniKontroly
             var idJednotky = _udajeOJednotceVkn.VratIdExistujicihoObjektu();
             var jednotka = FiltryJednotek.VyfiltrujPodleId(Databaze.VybranyDum.Jednotky, idJednotky);
 
-            foreach (var rizeniVEv in FiltryRizeni.VyfiltrujPodleNazvuJednotky(Databaze.VybranyDum.Rizeni, jednotka.Nazev))
+            // A new unit the user did not save is not in the house and has no recorded
+            // proceedings.
+            foreach (var rizeniVEv in FiltryRizeni.VyfiltrujPodleNazvuJednotky(Databaze.VybranyDum.Rizeni, jednotka?.Nazev))
             {
                 if (nazevRizeni == rizeniVEv.Nazev)
                 {
@@ -705,7 +719,7 @@ namespace SVJManazer.ExterniKontroly
             var idJednotky = udajeOJednotceVkn.VratIdExistujicihoObjektu();
             var jednotka = FiltryJednotek.VyfiltrujPodleId(Databaze.VybranyDum.Jednotky, idJednotky);
 
-            foreach (var rizeni in FiltryRizeni.VyfiltrujPodleNazvuJednotky(Databaze.VybranyDum.Rizeni, jednotka.Nazev))
+            foreach (var rizeni in FiltryRizeni.VyfiltrujPodleNazvuJednotky(Databaze.VybranyDum.Rizeni, jednotka?.Nazev))
             {
                 // Only recorded proceedings that are still running and were not listed on the unit
                 // page are returned, so they can be re-checked one by one.
@@ -1037,7 +1051,7 @@ namespace SVJManazer.ExterniKontroly
                     // Each restriction or other-entry table loses its first line and the word
                     // "Typ". Tables found later are put in front of earlier ones, separated by a
                     // newline.
-                    omezeniAZapisy = ObecneStatickeMetody.OpravNoveRadky(_pomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ", ""), 1)) +
+                    omezeniAZapisy = ObecneStatickeMetody.OpravNoveRadky(KNPomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ", ""), 1)) +
                         (String.IsNullOrEmpty(omezeniAZapisy) ? "" : "\n") + omezeniAZapisy;
                 }
             }
@@ -1143,7 +1157,7 @@ namespace SVJManazer.ExterniKontroly
                 if (htmlElement.Contains("summary=\"Předměty řízení"))
                 {
                     var predmetyRizeni = ObecneStatickeMetody.OpravNoveRadky(
-                        _pomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ předmětu řízení", ""), 1));
+                        KNPomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ předmětu řízení", ""), 1));
                     _udajeORizeniVkn.VlozUdajZKN("PredmetyRizeni", "Předměty řízení", predmetyRizeni);
                 }
             }
@@ -1224,7 +1238,7 @@ namespace SVJManazer.ExterniKontroly
 
                         //extrakce jmen
                         string firma;
-                        radekSDetailemOPodilu = _pomocneMetody.VyjmiFirmu(radekSDetailemOPodilu, out firma);
+                        radekSDetailemOPodilu = KNPomocneMetody.VyjmiFirmu(radekSDetailemOPodilu, out firma);
 
                         // A line holding a company yields one company owner, flagged as in
                         // liquidation when its name mentions liquidation. Otherwise every surname
@@ -1240,7 +1254,7 @@ namespace SVJManazer.ExterniKontroly
                         {
                             string[] PrijmeniOsob;
                             string[] JmenaOsob;
-                            radekSDetailemOPodilu = _pomocneMetody.VyjmiPrijmeniJmenaOsob(radekSDetailemOPodilu, out PrijmeniOsob, out JmenaOsob);
+                            radekSDetailemOPodilu = KNPomocneMetody.VyjmiPrijmeniJmenaOsob(radekSDetailemOPodilu, out PrijmeniOsob, out JmenaOsob);
 
                             for (int j = 0; j < PrijmeniOsob.Length; j++)
                             {
@@ -1260,7 +1274,7 @@ namespace SVJManazer.ExterniKontroly
                             // Leading parts without a digit are dropped again for each person on
                             // the row, so every person takes the address from the parts that
                             // remain at that point.
-                            radekSDetailemOPodilu = _pomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radekSDetailemOPodilu);
+                            radekSDetailemOPodilu = KNPomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radekSDetailemOPodilu);
                             var vlastnikovAdresa = string.Join(", ", radekSDetailemOPodilu).Trim();
 
 
@@ -1291,7 +1305,7 @@ namespace SVJManazer.ExterniKontroly
 
                         //extrakce jmen
                         string firma;
-                        radek = _pomocneMetody.VyjmiFirmu(radek, out firma);
+                        radek = KNPomocneMetody.VyjmiFirmu(radek, out firma);
 
                         if (!string.IsNullOrEmpty(firma))
                         {
@@ -1303,7 +1317,7 @@ namespace SVJManazer.ExterniKontroly
                         {
                             string[] PrijmeniOsob;
                             string[] JmenaOsob;
-                            radek = _pomocneMetody.VyjmiPrijmeniJmenaOsob(radek, out PrijmeniOsob, out JmenaOsob);
+                            radek = KNPomocneMetody.VyjmiPrijmeniJmenaOsob(radek, out PrijmeniOsob, out JmenaOsob);
 
                             for (int j = 0; j < PrijmeniOsob.Length; j++)
                             {
@@ -1317,7 +1331,7 @@ namespace SVJManazer.ExterniKontroly
 
                         foreach (var spravce in lideRadku)
                         {
-                            radek = _pomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radek);
+                            radek = KNPomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radek);
                             var spravceAdresa = string.Join(", ", radek).Trim();
 
                             spravce.VlozUdajZKN("Adresa", "Adresa", spravceAdresa);

@@ -20,6 +20,8 @@ namespace SVJManazer.UserControly
             // IR drives the check through this browser and reports progress on progressBar1; the
             // result panel stays hidden until a found record is shown.
             ir = new IR(browser, progressBar1);
+            ir.UdalostNacteniUdajuOOsobeZIRDokonceno += Ir_UdalostNacteniUdajuOOsobeZIRDokonceno;
+            ir.UdalostNacitaniKompletneDokonceno += Ir_UdalostNacitaniKompletneDokonceno;
             gridNalezeno.Visibility = Visibility.Collapsed;
         }
 

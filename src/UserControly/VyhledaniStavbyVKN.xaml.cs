@@ -17,6 +17,7 @@ namespace SVJManazer.UserControly
             webBrowser = new Browser.Browser();
             webBrowser.UdalostNavigaceNaStrankuZacina += WebBrowser_UdalostNavigaceNaStrankuZacina;
             webBrowser.UdalostNavigaceNaStrankuDokoncena += WebBrowser_UdalostNavigaceNaStrankuDokoncena;
+            ccBrowser.Content = webBrowser;
         }
 
         public override void Inicializace()
@@ -28,6 +29,11 @@ namespace SVJManazer.UserControly
         public override void NastavFunkcePodleLicence() { }
 
         public override void NabidkaTisku(Button btnTisk) { }
+
+        private void btnVyhledatObec_krok1_Click(object sender, RoutedEventArgs e)
+        {
+            webBrowser.OdesliVybranouObecDoKN(tbxNazevObce.Text);
+        }
 
         // Event handlery pro Browser
 

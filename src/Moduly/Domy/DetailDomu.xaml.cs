@@ -30,7 +30,7 @@ namespace SVJManazer.Moduly.Domy
 
         public override void Inicializace()
         {
-            TlacitkaUserControlu = new List<Control> { btnEditaceDum, btnEditaceSVJ, btnEditaceVchodyAPatra, btnEditaceOdkazyDomu, btnKontrolaIR, ucPoznamky.btnEditacePoznamky, ucOdkazy.BtnEditOdkazy };
+            TlacitkaUserControlu = new List<Control> { btnEditaceDum, btnEditaceSVJ, btnEditaceVchodyAPatra, btnEditaceOdkazyDomu, btnKontrolaIR, btnKontrolaKN, btnNacistDumZKN, ucPoznamky.btnEditacePoznamky, ucOdkazy.BtnEditOdkazy };
         }
 
         public override void Refresh()
@@ -67,6 +67,8 @@ namespace SVJManazer.Moduly.Domy
 
             lblKontrolaIR.Content = Naposledy(Data.DatumPosledniKontrolyIR);
             btnKontrolaIR.ToolTip = Texty.ModulDum_KontrolaZmenVIRToolTip + Environment.NewLine + lblKontrolaIR.Content;
+            lblKontrolaKN.Content = Naposledy(Data.DatumPosledniKontrolyKN);
+            btnKontrolaKN.ToolTip = Texty.ModulDum_KontrolaZmenVKNToolTip + Environment.NewLine + lblKontrolaKN.Content;
 
             ucPoznamky.TextPoznamky = Data.Poznamky;
             ucOdkazy.Odkazy = Data.Odkazy;
@@ -81,6 +83,10 @@ namespace SVJManazer.Moduly.Domy
             btnEditaceDum.Visibility = btnEditaceSVJ.Visibility = btnEditaceVchodyAPatra.Visibility = btnEditaceOdkazyDomu.Visibility =
                 menit ? Visibility.Visible : Visibility.Collapsed;
             btnKontrolaIR.Visibility = menit && Data.JeModulPovoleny(Properties.Resources.Kod_modulu_integrace_ir) ? Visibility.Visible : Visibility.Collapsed;
+            bool kontrolaKN = menit && Data.JeModulPovoleny(Properties.Resources.Kod_modulu_kontrola_kn);
+            btnKontrolaKN.Visibility = kontrolaKN ? Visibility.Visible : Visibility.Collapsed;
+            // A house not yet loaded from KN can be loaded from its building page.
+            btnNacistDumZKN.Visibility = kontrolaKN && !Data.JeNactenZKN ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public override void NabidkaTisku(Button btnTisk)
@@ -259,6 +265,71 @@ namespace SVJManazer.Moduly.Domy
             kontrola.ZkonrolujDumPodleIR(Data);
             okno.ShowDialog();
             Refresh();
+        }
+
+        private void btnKontrolaKN_Click(object sender, RoutedEventArgs e)
+        {
+            ZobrazDialogKN(kontrola => kontrola.ZkonrolujDumPodleKN(Data));
+        }
+
+        /// <summary>
+        /// The building is searched in its own window; the found building page then loads the
+        /// house in the KN dialog.
+        /// </summary>
+        private void btnNacistDumZKN_Click(object sender, RoutedEventArgs e)
+        {
+            VyhledaniStavbyVKN vyhledani = new VyhledaniStavbyVKN();
+            Window okno = new Window
+            {
+                Title = "Načíst dům z KN",
+                Content = vyhledani,
+                ShowInTaskbar = false,
+                WindowStyle = WindowStyle.SingleBorderWindow,
+                ResizeMode = ResizeMode.NoResize,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                MinWidth = 600,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = Window.GetWindow(this)
+            };
+            string urlDomu = null;
+            vyhledani.UdalostVyhledaniStavbyDokonceno += url =>
+            {
+                urlDomu = url;
+                okno.Close();
+            };
+            okno.ShowDialog();
+            if (urlDomu != null)
+            {
+                ZobrazDialogKN(kontrola => kontrola.NactiNovyDumZKN(Data, urlDomu));
+            }
+        }
+
+        /// <summary>
+        /// Runs the KN dialog modally, as the proceedings screen does. The check may have loaded
+        /// the house, which hides the loading button.
+        /// </summary>
+        private void ZobrazDialogKN(Action<NacitaniZKN> spustitKontrolu)
+        {
+            NacitaniZKN kontrola = new NacitaniZKN();
+            Window okno = new Window
+            {
+                Title = Texty.ModulDum_KontrolaZmenVKN,
+                Content = kontrola,
+                ShowInTaskbar = false,
+                WindowStyle = WindowStyle.SingleBorderWindow,
+                ResizeMode = ResizeMode.NoResize,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                MinWidth = 1000,
+                MaxWidth = 1000,
+                MinHeight = 150,
+                MaxHeight = 800,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = Window.GetWindow(this)
+            };
+            spustitKontrolu(kontrola);
+            okno.ShowDialog();
+            Refresh();
+            NastavFunkcePodleLicence();
         }
 
         #endregion

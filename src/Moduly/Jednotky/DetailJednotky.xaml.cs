@@ -8,6 +8,7 @@ using SVJManazer.Data;
 using SVJManazer.ExportATisk;
 using SVJManazer.Moduly.Osoby;
 using SVJManazer.Moduly.Patra;
+using SVJManazer.Moduly.Rizeni;
 using SVJManazer.UserControly;
 
 namespace SVJManazer.Moduly.Jednotky
@@ -139,6 +140,7 @@ namespace SVJManazer.Moduly.Jednotky
 			// A tenant is linked to the unit by its Id, so the unit has to be stored first.
 			btnNovyNajemnik.Visibility = maPrava && JeJednotkaUlozena() ? Visibility.Visible : Visibility.Collapsed;
 			btnMapkaPatra.Visibility = JeJednotkaUlozena() && Data.Patra.Any() && Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_mapky_pater) ? Visibility.Visible : Visibility.Collapsed;
+			btnRizeniJednotky.Visibility = JeJednotkaUlozena() && Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_kontrola_kn) ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		public override void NabidkaTisku(Button btnTisk)
@@ -418,6 +420,17 @@ namespace SVJManazer.Moduly.Jednotky
 			if (!JeVEditaci && Data.Patra.Any())
 			{
 				ZobrazModul(new MapkyPater(Data.Patra.First(), Data.Nazev));
+			}
+		}
+
+		/// <summary>
+		/// Shows the proceedings history searched by the unit's name.
+		/// </summary>
+		private void btnRizeniJednotky_Click(object sender, RoutedEventArgs e)
+		{
+			if (!JeVEditaci)
+			{
+				ZobrazModul(new HistorieRizeni(Data.Nazev));
 			}
 		}
 

@@ -135,7 +135,7 @@ namespace SVJManazer.Moduly.Rizeni
 
         private void ZobrazDialogKontrolyDatZKN()
         {
-            var ucKontrolaRizeni = new NacitaniZKN2();
+            var ucKontrolaRizeni = new NacitaniZKN();
             Window okno = new Window();
             okno.Title = "Kontrola řízení v KN";
             okno.Content = ucKontrolaRizeni;

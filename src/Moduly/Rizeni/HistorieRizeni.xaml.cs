@@ -43,8 +43,8 @@ namespace SVJManazer.Moduly.Rizeni
         {
             this.InitializeComponent();
 
-            // Opening with a search term also lists acknowledged proceedings.
-            this.tbtnArchivRizeni.IsChecked = true;
+            // Opening with a search term lists acknowledged proceedings too, unless told otherwise.
+            this.tbtnArchivRizeni.IsChecked = vcetneArchivnich;
 
             this.tbHledani.Text = hledanyVyraz;
         }
@@ -155,7 +155,7 @@ namespace SVJManazer.Moduly.Rizeni
 
         public void ZobrazDialogKontrolyDatZKN()
         {
-            NacitaniZKN2 nacitatZKN = new NacitaniZKN2();
+            NacitaniZKN nacitatZKN = new NacitaniZKN();
 
             Window kontrolaZNas = new Window();
             kontrolaZNas.Title = "Kontrola změn v KN";
