@@ -326,6 +326,7 @@ namespace SVJManazer.Moduly.Hlasovani
         {
             // The overview export and Vazba.TempHlas read the chosen vote from Databaze.
             Databaze.VybranaHlasovaciData = dgHlasovani.SelectedItem as HlasovaciData;
+            dgHlasovani.ContextMenu.DataContext = dgHlasovani.SelectedItems.OfType<ObecnyObjekt>().ToList();
             NastavFunkcePodleLicence();
         }
     }
