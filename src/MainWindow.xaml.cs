@@ -374,15 +374,7 @@ namespace SVJManazer
 
         private void btnOProgramu_Click(object sender, RoutedEventArgs e)
         {
-            new Window
-            {
-                Title = Texty.NazevAplikace,
-                Content = new About(),
-                Owner = this,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-            }.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(new About(), Texty.NazevAplikace, this);
         }
 
         #endregion

@@ -341,6 +341,22 @@ namespace SVJManazer
 
         #region Osoba
 
+        /// <summary> Vrací e-maily osob oddělené čárkou </summary>
+        public static string VratStringEmailu(IEnumerable<Osoba> osoby)
+        {
+            List<string> emaily = new List<string>();
+
+            foreach (Osoba osoba in osoby)
+            {
+                // Duplicates are dropped by comparing the whole EmailyString of each person. Two
+                // persons with "a@x" add it once, while "a@x" and "b@y" give "a@x,b@y".
+                if (!string.IsNullOrEmpty(osoba.EmailyString) && !emaily.Contains(osoba.EmailyString))
+                    emaily.Add(osoba.EmailyString);
+            }
+
+            return string.Join(",", emaily);
+        }
+
         /// <summary> Zkontroluje rodné číslo a vrátí datum narození, při neplatném čísle vrací DateTime.MinValue </summary>
         public static DateTime ZkontrolujRodneCisloAVratDatumNarozeni(string rc)
         {
@@ -1084,24 +1100,32 @@ namespace SVJManazer
             // ShowDialog blocks until the window closes; the result is read from the dialog
             // afterwards and may be null.
             var dialog = new DatumDialog(true, false, "");
-            var window = new Window
+            ZobrazDialog(dialog, "Zádaní hodnot", userControl);
+
+            return dialog.VybraneDatum;
+        }
+
+        /// <summary>
+        /// Shows the control in a modal window centred over the window that holds vlastnik, sized
+        /// to its content within the given bounds; returns when the window is closed.
+        /// </summary>
+        public static void ZobrazDialog(UserControl obsah, string titulek, DependencyObject vlastnik, double minSirka = 100, double maxSirka = 1000, double minVyska = 100)
+        {
+            new Window
             {
-                Title = "Zádaní hodnot",
-                Content = dialog,
+                Title = titulek,
+                Content = obsah,
                 ShowInTaskbar = false,
                 WindowStyle = WindowStyle.SingleBorderWindow,
                 ResizeMode = ResizeMode.NoResize,
                 SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 100,
-                MaxWidth = 1000,
-                MinHeight = 100,
+                MinWidth = minSirka,
+                MaxWidth = maxSirka,
+                MinHeight = minVyska,
                 MaxHeight = 800,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(userControl),
-            };
-            window.ShowDialog();
-
-            return dialog.VybraneDatum;
+                Owner = Window.GetWindow(vlastnik),
+            }.ShowDialog();
         }
 
         public static string ReplaceLastOccurrence(string Source, string Find, string Replace)

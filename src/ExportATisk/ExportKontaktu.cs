@@ -47,15 +47,7 @@ namespace SVJManazer.ExportATisk
                 return;
 
             var vyber = new VyberUdaju();
-            new Window
-            {
-                Title = "Výběr údajů",
-                Content = vyber,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(volajici),
-            }.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(vyber, "Výběr údajů", volajici);
             if (vyber.Canceled)
                 return;
 

@@ -247,23 +247,8 @@ namespace SVJManazer.Moduly.Domy
         private void btnKontrolaIR_Click(object sender, RoutedEventArgs e)
         {
             NacitaniZIR2 kontrola = new NacitaniZIR2();
-            Window okno = new Window
-            {
-                Title = Texty.ModulDum_KontrolaZmenVIR,
-                Content = kontrola,
-                ShowInTaskbar = false,
-                WindowStyle = WindowStyle.SingleBorderWindow,
-                ResizeMode = ResizeMode.NoResize,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 1000,
-                MaxWidth = 1000,
-                MinHeight = 150,
-                MaxHeight = 800,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(this)
-            };
             kontrola.ZkonrolujDumPodleIR(Data);
-            okno.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(kontrola, Texty.ModulDum_KontrolaZmenVIR, this, 1000, 1000, 150);
             Refresh();
         }
 
@@ -279,25 +264,13 @@ namespace SVJManazer.Moduly.Domy
         private void btnNacistDumZKN_Click(object sender, RoutedEventArgs e)
         {
             VyhledaniStavbyVKN vyhledani = new VyhledaniStavbyVKN();
-            Window okno = new Window
-            {
-                Title = "Načíst dům z KN",
-                Content = vyhledani,
-                ShowInTaskbar = false,
-                WindowStyle = WindowStyle.SingleBorderWindow,
-                ResizeMode = ResizeMode.NoResize,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 600,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(this)
-            };
             string urlDomu = null;
             vyhledani.UdalostVyhledaniStavbyDokonceno += url =>
             {
                 urlDomu = url;
-                okno.Close();
+                Window.GetWindow(vyhledani).Close();
             };
-            okno.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(vyhledani, "Načíst dům z KN", this, 600, double.PositiveInfinity);
             if (urlDomu != null)
             {
                 ZobrazDialogKN(kontrola => kontrola.NactiNovyDumZKN(Data, urlDomu));
@@ -311,23 +284,8 @@ namespace SVJManazer.Moduly.Domy
         private void ZobrazDialogKN(Action<NacitaniZKN> spustitKontrolu)
         {
             NacitaniZKN kontrola = new NacitaniZKN();
-            Window okno = new Window
-            {
-                Title = Texty.ModulDum_KontrolaZmenVKN,
-                Content = kontrola,
-                ShowInTaskbar = false,
-                WindowStyle = WindowStyle.SingleBorderWindow,
-                ResizeMode = ResizeMode.NoResize,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 1000,
-                MaxWidth = 1000,
-                MinHeight = 150,
-                MaxHeight = 800,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(this)
-            };
             spustitKontrolu(kontrola);
-            okno.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(kontrola, Texty.ModulDum_KontrolaZmenVKN, this, 1000, 1000, 150);
             Refresh();
             NastavFunkcePodleLicence();
         }

@@ -231,22 +231,7 @@ namespace SVJManazer.Moduly.Hlasovani
 
         private void ZobrazDialog(ObecnyUserControl obsah, string titulek)
         {
-            Window okno = new Window
-            {
-                Title = titulek,
-                Content = obsah,
-                ShowInTaskbar = false,
-                WindowStyle = WindowStyle.SingleBorderWindow,
-                ResizeMode = ResizeMode.NoResize,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 400,
-                MaxWidth = 1000,
-                MinHeight = 150,
-                MaxHeight = 800,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(this)
-            };
-            okno.ShowDialog();
+            ObecneStatickeMetody.ZobrazDialog(obsah, titulek, this, 400, 1000, 150);
         }
         #endregion Metody
 

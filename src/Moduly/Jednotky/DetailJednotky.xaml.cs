@@ -366,22 +366,7 @@ namespace SVJManazer.Moduly.Jednotky
 			// only a choice confirmed with OK is taken.
 			bool potvrzeno = false;
 			vyberOsob.btnOk.Click += (s, a) => potvrzeno = true;
-			Window okno = new Window
-			{
-				Title = "Výběr pověřeného zástupce",
-				Content = vyberOsob,
-				ShowInTaskbar = false,
-				WindowStyle = WindowStyle.SingleBorderWindow,
-				ResizeMode = ResizeMode.NoResize,
-				SizeToContent = SizeToContent.WidthAndHeight,
-				MinWidth = 400,
-				MaxWidth = 1000,
-				MinHeight = 150,
-				MaxHeight = 800,
-				WindowStartupLocation = WindowStartupLocation.CenterOwner,
-				Owner = Window.GetWindow(this)
-			};
-			okno.ShowDialog();
+			ObecneStatickeMetody.ZobrazDialog(vyberOsob, "Výběr pověřeného zástupce", this, 400, 1000, 150);
 			if (potvrzeno && vyberOsob.VybraneOsoby.Count > 0)
 			{
 				idPoverenehoZastupce = vyberOsob.VybraneOsoby[0].Id;

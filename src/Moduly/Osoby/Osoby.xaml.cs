@@ -137,44 +137,6 @@ namespace SVJManazer.Moduly.Osoby
         }
 
         /// <summary>
-        /// Shows the control in a modal window over this screen. The dialogs used here close their
-        /// window themselves.
-        /// </summary>
-        private void ZobrazDialog(string titulek, UserControl obsah)
-        {
-            Window okno = new Window
-            {
-                Title = titulek,
-                Content = obsah,
-                ShowInTaskbar = false,
-                WindowStyle = WindowStyle.SingleBorderWindow,
-                ResizeMode = ResizeMode.NoResize,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                MinWidth = 100,
-                MaxWidth = 1000,
-                MinHeight = 100,
-                MaxHeight = 800,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = Window.GetWindow(this)
-            };
-            okno.ShowDialog();
-        }
-
-        private string VratStringEmailuOsob(List<Osoba> osoby)
-        {
-            List<string> emaily = new List<string>();
-
-            foreach (Osoba osoba in osoby)
-            {
-                // Duplicates are dropped by comparing the whole EmailyString of each person.
-                if (!string.IsNullOrEmpty(osoba.EmailyString) && !emaily.Contains(osoba.EmailyString))
-                    emaily.Add(osoba.EmailyString);
-            }
-
-            return string.Join(",", emaily);
-        }
-
-        /// <summary>
         /// Offers each shown person with the first duplicate that NajdiDuplicitu finds for it, in
         /// any house. "Přeskočit" goes on to the next person and "Zrušit" ends the run.
         /// </summary>
@@ -199,7 +161,7 @@ namespace SVJManazer.Moduly.Osoby
                 // The shown person survives the merge and the found duplicate is deleted; the
                 // dialog saves the database itself.
                 SlouceniDuplicit slouceni = new SlouceniDuplicit(osoba, duplicita);
-                ZobrazDialog("Sloučení duplicitních osob", slouceni);
+                ObecneStatickeMetody.ZobrazDialog(slouceni, "Sloučení duplicitních osob", this);
                 if (!slouceni.Canceled)
                     sloucenoNeco = true;
                 if (slouceni.Ukoncit)
@@ -324,7 +286,7 @@ namespace SVJManazer.Moduly.Osoby
         private void btnAdresniStitkySVJ_Click(object sender, RoutedEventArgs e)
         {
             DatumDialog datumDialog = new DatumDialog(false, true, "Počet štítků:");
-            ZobrazDialog("Adresní štítky SVJ", datumDialog);
+            ObecneStatickeMetody.ZobrazDialog(datumDialog, "Adresní štítky SVJ", this);
             // The count stays null unless the dialog is confirmed with OK.
             if (datumDialog.Pocet == null)
                 return;
@@ -356,7 +318,7 @@ namespace SVJManazer.Moduly.Osoby
         private void btnEmailySOslovenim_Click(object sender, RoutedEventArgs e)
         {
             TextDialog textDialog = new TextDialog();
-            ZobrazDialog("Text e-mailů s oslovením", textDialog);
+            ObecneStatickeMetody.ZobrazDialog(textDialog, "Text e-mailů s oslovením", this);
             // The text stays null unless the dialog is confirmed with OK.
             if (textDialog.Zadanytext == null)
                 return;
@@ -376,7 +338,7 @@ namespace SVJManazer.Moduly.Osoby
         {
             List<Osoba> osoby = VratVybraneNeboVsechnyOsoby();
 
-            Clipboard.SetText(VratStringEmailuOsob(osoby));
+            Clipboard.SetText(ObecneStatickeMetody.VratStringEmailu(osoby));
 
             // The count is the number of persons taken, including those without an e-mail.
             MessageBox.Show($"E-maily označených osob ({osoby.Count}) byly zkopírovány do schránky. Pro jejich vložení v jiné aplikaci stiskněte Ctrl+V.", "Úspěšně zkopírováno", MessageBoxButton.OK, MessageBoxImage.Information);

@@ -135,26 +135,11 @@ namespace SVJManazer.Moduly.Sluzby
             }
         }
 
-        private string VratStringEmailuSluzeb(List<Sluzba> sluzby)
-        {
-            List<string> emaily = new List<string>();
-
-            foreach (Sluzba sluzba in sluzby)
-            {
-                // Duplicates are dropped by comparing the whole EmailyString of each service. Two
-                // services with "a@x" add it once, while "a@x" and "b@y" give "a@x,b@y".
-                if (!string.IsNullOrEmpty(sluzba.EmailyString) && !emaily.Contains(sluzba.EmailyString))
-                    emaily.Add(sluzba.EmailyString);
-            }
-
-            return string.Join(",", emaily);
-        }
-
         private void VlozEmailyVybranychSluzebDoSchranky()
         {
             List<Sluzba> sluzby = ObecneStatickeMetody.VratVybraneNeboVsechnyObjekty<Sluzba>(dgSluzby);
 
-            Clipboard.SetText(VratStringEmailuSluzeb(sluzby));
+            Clipboard.SetText(ObecneStatickeMetody.VratStringEmailu(sluzby));
 
             // The count is the number of services taken, including those without an e-mail.
             MessageBox.Show($"E-maily označených služeb ({sluzby.Count}) byly zkopírovány do schránky. Pro jejich vložení v jiné aplikaci stisknětě Ctrl+V.", "Úspěšně zkopírováno", MessageBoxButton.OK, MessageBoxImage.Information);
