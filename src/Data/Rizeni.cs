@@ -16,6 +16,8 @@ namespace SVJManazer.Data
         public Rizeni()
         {
             JednotkyVRizeni = new List<string>();
+            UcastniciRizeni = new List<UcastnikRizeni>();
+            ProvedeneOperace = new List<ProvedenaOperace>();
         }
         
         public string PracovisteVKNCele { get; set; }
@@ -35,10 +37,6 @@ namespace SVJManazer.Data
 
         public List<string> JednotkyVRizeni { get; set; }
 
-        /// <summary>
-        /// Not created by the constructor; the Ucastnici setter adds to it, so it must exist before
-        /// that setter runs.
-        /// </summary>
         public List<UcastnikRizeni> UcastniciRizeni { get; set; }
 
         /// <summary>
@@ -73,10 +71,6 @@ namespace SVJManazer.Data
             }
         }
 
-        /// <summary>
-        /// Not created by the constructor. string.Join with a null sequence throws, so
-        /// ProvedeneOperaceString needs this set.
-        /// </summary>
         public List<ProvedenaOperace> ProvedeneOperace { get; set; }
 
         #region Pomocné parsované proměnné

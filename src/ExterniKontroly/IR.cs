@@ -42,7 +42,7 @@ namespace SVJManazer.ExterniKontroly
         {
             _browser = wb;
             _progressBar = pb;
-            _pomocneMetody = new KNPomocneMetody(wb);
+            _pomocneMetody = new KNPomocneMetody(() => wb.HtmlDoc);
             _zaznamyIR = new List<ZaznamIR>();
         }
 

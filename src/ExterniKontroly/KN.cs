@@ -83,7 +83,7 @@ namespace SVJManazer.ExterniKontroly
         {
             _formNacitaniZKN = formNacitaniZKN;
             _browser = _formNacitaniZKN.Browser;
-            _pomocneMetody = new KNPomocneMetody(_browser);
+            _pomocneMetody = new KNPomocneMetody(() => _browser.HtmlDoc);
             _progressBar = _formNacitaniZKN.progressBar1;
             AktualniDum = _formNacitaniZKN.AktualniDum;
             random = new Random();
@@ -166,15 +166,11 @@ namespace SVJManazer.ExterniKontroly
             AktualniRizeni = rizeni;
             AktualniDum = Databaze.VybranyDum;
 
+            // A house not yet loaded from KN is checked whole once its building is found and
+            // confirmed, its proceedings included.
             if (!AktualniDum.JeNactenZKN && !nenacitatStavbu)
             {
-                _browser.NactiStrankuVyhledaniStavbyVKN();
-                _browser.UdalostNavigaceNaStrankuZacina += StrankaVyhledaniStavbyZacina;
-                _browser.UdalostNavigaceNaStrankuDokoncena += StrankaVyhledaniStavbyDokoncena;
-                _formNacitaniZKN.SkrytNacitaniZKN();
-                _formNacitaniZKN.SkrytSouhrn();
-                _formNacitaniZKN.ZobrazitInstrukceKVyhledaniStavby();
-                _formNacitaniZKN.ZobrazitBrowser(false);
+                ZkonrolujDumPodleKN(AktualniDum);
             }
             else
             {
@@ -1051,7 +1047,7 @@ namespace SVJManazer.ExterniKontroly
                     // Each restriction or other-entry table loses its first line and the word
                     // "Typ". Tables found later are put in front of earlier ones, separated by a
                     // newline.
-                    omezeniAZapisy = ObecneStatickeMetody.OpravNoveRadky(KNPomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ", ""), 1)) +
+                    omezeniAZapisy = ObecneStatickeMetody.OpravNoveRadky(_pomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ", ""), 1)) +
                         (String.IsNullOrEmpty(omezeniAZapisy) ? "" : "\n") + omezeniAZapisy;
                 }
             }
@@ -1157,7 +1153,7 @@ namespace SVJManazer.ExterniKontroly
                 if (htmlElement.Contains("summary=\"Předměty řízení"))
                 {
                     var predmetyRizeni = ObecneStatickeMetody.OpravNoveRadky(
-                        KNPomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ předmětu řízení", ""), 1));
+                        _pomocneMetody.OdstranPrvnichNRadku(element.outerText.Replace("Typ předmětu řízení", ""), 1));
                     _udajeORizeniVkn.VlozUdajZKN("PredmetyRizeni", "Předměty řízení", predmetyRizeni);
                 }
             }
@@ -1238,7 +1234,7 @@ namespace SVJManazer.ExterniKontroly
 
                         //extrakce jmen
                         string firma;
-                        radekSDetailemOPodilu = KNPomocneMetody.VyjmiFirmu(radekSDetailemOPodilu, out firma);
+                        radekSDetailemOPodilu = _pomocneMetody.VyjmiFirmu(radekSDetailemOPodilu, out firma);
 
                         // A line holding a company yields one company owner, flagged as in
                         // liquidation when its name mentions liquidation. Otherwise every surname
@@ -1254,7 +1250,7 @@ namespace SVJManazer.ExterniKontroly
                         {
                             string[] PrijmeniOsob;
                             string[] JmenaOsob;
-                            radekSDetailemOPodilu = KNPomocneMetody.VyjmiPrijmeniJmenaOsob(radekSDetailemOPodilu, out PrijmeniOsob, out JmenaOsob);
+                            radekSDetailemOPodilu = _pomocneMetody.VyjmiPrijmeniJmenaOsob(radekSDetailemOPodilu, out PrijmeniOsob, out JmenaOsob);
 
                             for (int j = 0; j < PrijmeniOsob.Length; j++)
                             {
@@ -1274,7 +1270,7 @@ namespace SVJManazer.ExterniKontroly
                             // Leading parts without a digit are dropped again for each person on
                             // the row, so every person takes the address from the parts that
                             // remain at that point.
-                            radekSDetailemOPodilu = KNPomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radekSDetailemOPodilu);
+                            radekSDetailemOPodilu = _pomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radekSDetailemOPodilu);
                             var vlastnikovAdresa = string.Join(", ", radekSDetailemOPodilu).Trim();
 
 
@@ -1305,7 +1301,7 @@ namespace SVJManazer.ExterniKontroly
 
                         //extrakce jmen
                         string firma;
-                        radek = KNPomocneMetody.VyjmiFirmu(radek, out firma);
+                        radek = _pomocneMetody.VyjmiFirmu(radek, out firma);
 
                         if (!string.IsNullOrEmpty(firma))
                         {
@@ -1317,7 +1313,7 @@ namespace SVJManazer.ExterniKontroly
                         {
                             string[] PrijmeniOsob;
                             string[] JmenaOsob;
-                            radek = KNPomocneMetody.VyjmiPrijmeniJmenaOsob(radek, out PrijmeniOsob, out JmenaOsob);
+                            radek = _pomocneMetody.VyjmiPrijmeniJmenaOsob(radek, out PrijmeniOsob, out JmenaOsob);
 
                             for (int j = 0; j < PrijmeniOsob.Length; j++)
                             {
@@ -1331,7 +1327,7 @@ namespace SVJManazer.ExterniKontroly
 
                         foreach (var spravce in lideRadku)
                         {
-                            radek = KNPomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radek);
+                            radek = _pomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(radek);
                             var spravceAdresa = string.Join(", ", radek).Trim();
 
                             spravce.VlozUdajZKN("Adresa", "Adresa", spravceAdresa);

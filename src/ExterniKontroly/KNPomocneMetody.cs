@@ -13,7 +13,7 @@ namespace SVJManazer.ExterniKontroly
     /// <summary>
     /// Helpers of the KN and IR checks: reading the page loaded in the browser, taking the next
     /// link or record off a queue, and splitting KN's ownership lines into companies, names and
-    /// addresses. The text rules are static, so they need no browser.
+    /// addresses.
     /// </summary>
     public class KNPomocneMetody
     {
@@ -28,14 +28,14 @@ namespace SVJManazer.ExterniKontroly
             @"|družstvo|společenství|spolek|nadace|fond|ústav|republika|město|obec|městská část|kraj)(?!\p{L})", RegexOptions.IgnoreCase);
 
         /// <summary>
-        /// Reads the page loaded in the browser. Only the page is needed, and holding no field of
-        /// the browser's (WPF) type lets the static text rules load without WPF.
+        /// Reads the page loaded in the browser. Only the page is needed, and taking it rather than
+        /// the browser (a WPF type) lets the class be created and used without WPF.
         /// </summary>
         private readonly Func<HTMLDocument> _vratStranku;
 
-        public KNPomocneMetody(Browser.Browser browser)
+        public KNPomocneMetody(Func<HTMLDocument> vratStranku)
         {
-            _vratStranku = () => browser.HtmlDoc;
+            _vratStranku = vratStranku;
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace SVJManazer.ExterniKontroly
         /// Removes the first n lines (ended by "\n" or "\r\n"); a text with fewer lines becomes
         /// empty.
         /// </summary>
-        public static string OdstranPrvnichNRadku(string text, int n)
+        public string OdstranPrvnichNRadku(string text, int n)
         {
             for (var i = 0; i < n && !string.IsNullOrEmpty(text); i++)
             {
@@ -222,7 +222,7 @@ namespace SVJManazer.ExterniKontroly
         /// second part alone ("Gama, a.s."). Otherwise firma is empty and the parts are returned
         /// unchanged.
         /// </summary>
-        public static string[] VyjmiFirmu(string[] casti, out string firma)
+        public string[] VyjmiFirmu(string[] casti, out string firma)
         {
             firma = string.Empty;
             if (casti == null || casti.Length == 0)
@@ -252,7 +252,7 @@ namespace SVJManazer.ExterniKontroly
         /// a dot are titles and are left out; the words after the surname are the first name.
         /// Returns the parts after the first.
         /// </summary>
-        public static string[] VyjmiPrijmeniJmenaOsob(string[] casti, out string[] prijmeni, out string[] jmena)
+        public string[] VyjmiPrijmeniJmenaOsob(string[] casti, out string[] prijmeni, out string[] jmena)
         {
             var osoby = (casti == null || casti.Length == 0 ? new string[0] : casti[0].Split(new[] { " a " }, StringSplitOptions.RemoveEmptyEntries))
                 .Select(o => o.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(slovo => !slovo.EndsWith(".")).ToArray())
@@ -267,7 +267,7 @@ namespace SVJManazer.ExterniKontroly
         /// Drops the leading parts that hold no digit (titles and other words left after the
         /// name), so the address starts with the street and number.
         /// </summary>
-        public static string[] VyjmiPrvniCastiPokudNeobsahujiCislo(string[] casti)
+        public string[] VyjmiPrvniCastiPokudNeobsahujiCislo(string[] casti)
         {
             return casti?.SkipWhile(cast => !cast.Any(char.IsDigit)).ToArray();
         }

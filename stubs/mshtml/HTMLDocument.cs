@@ -37,11 +37,6 @@ namespace mshtml
     {
         /// <summary>Upper-case tag name ("TD"), or "#text", "#comment".</summary>
         string nodeName { get; }
-        /// <summary>1 element, 3 text, 8 comment.</summary>
-        int nodeType { get; }
-        /// <summary>The text of a text node, entities decoded and whitespace as in the source;
-        /// null for other nodes.</summary>
-        object nodeValue { get; }
         /// <summary>The child nodes in document order, each an IHTMLDOMNode.</summary>
         IEnumerable childNodes { get; }
     }
@@ -111,10 +106,6 @@ namespace mshtml
 
         public string nodeName => Html.NodeType == HtmlNodeType.Text ? "#text"
             : Html.NodeType == HtmlNodeType.Comment ? "#comment" : Html.Name.ToUpperInvariant();
-
-        public int nodeType => Html.NodeType == HtmlNodeType.Text ? 3 : Html.NodeType == HtmlNodeType.Comment ? 8 : 1;
-
-        public object nodeValue => Html is HtmlTextNode t ? HtmlEntity.DeEntitize(t.Text) : null;
 
         public IEnumerable childNodes => Html.ChildNodes.Select(n => Obal(n, Adresa)).ToList();
     }

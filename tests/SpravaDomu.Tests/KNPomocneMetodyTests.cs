@@ -9,6 +9,9 @@ namespace SpravaDomu.Tests
         // A KN ownership line is split into parts as KN.NactiOsobyJednotkyZHtml does it.
         private static string[] Casti(string radek) => radek.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries);
 
+        // The text rules read no page.
+        private readonly KNPomocneMetody _pomocneMetody = new KNPomocneMetody(() => null);
+
         [Theory]
         [InlineData("Alfa s.r.o., Dlouhá 5, 11000 Praha 1", "Alfa s.r.o.", "Dlouhá 5, 11000 Praha 1")]
         [InlineData("Beta, spol. s r.o., v likvidaci, Krátká 3, 60200 Brno", "Beta, spol. s r.o., v likvidaci", "Krátká 3, 60200 Brno")]
@@ -16,7 +19,7 @@ namespace SpravaDomu.Tests
         [InlineData("Hlavní město Praha, Mariánské náměstí 2/2, Staré Město, 11000 Praha 1", "Hlavní město Praha", "Mariánské náměstí 2/2, Staré Město, 11000 Praha 1")]
         public void Firma_SeVyjmeIsPravniFormouZaCarkou(string radek, string ocekavanaFirma, string ocekavanyZbytek)
         {
-            string[] zbytek = KNPomocneMetody.VyjmiFirmu(Casti(radek), out string firma);
+            string[] zbytek = _pomocneMetody.VyjmiFirmu(Casti(radek), out string firma);
             Assert.Equal(ocekavanaFirma, firma);
             Assert.Equal(ocekavanyZbytek, string.Join(", ", zbytek));
         }
@@ -27,7 +30,7 @@ namespace SpravaDomu.Tests
         [InlineData("Nováková Eva, Ph.D., Dlouhá 5, 11000 Praha 1")]
         public void Osoba_NeniFirma(string radek)
         {
-            string[] zbytek = KNPomocneMetody.VyjmiFirmu(Casti(radek), out string firma);
+            string[] zbytek = _pomocneMetody.VyjmiFirmu(Casti(radek), out string firma);
             Assert.Equal("", firma);
             Assert.Equal(Casti(radek), zbytek);
         }
@@ -38,7 +41,7 @@ namespace SpravaDomu.Tests
         [InlineData("Ing. Dvořák Karel Josef, Polní 7, 25001 Brandýs nad Labem", "Dvořák", "Karel Josef", "Polní 7, 25001 Brandýs nad Labem")]
         public void PrijmeniAJmena_SeVyjmouZPrvniCasti(string radek, string ocekavanaPrijmeni, string ocekavanaJmena, string ocekavanyZbytek)
         {
-            string[] zbytek = KNPomocneMetody.VyjmiPrijmeniJmenaOsob(Casti(radek), out string[] prijmeni, out string[] jmena);
+            string[] zbytek = _pomocneMetody.VyjmiPrijmeniJmenaOsob(Casti(radek), out string[] prijmeni, out string[] jmena);
             Assert.Equal(ocekavanaPrijmeni.Split('|'), prijmeni);
             Assert.Equal(ocekavanaJmena.Split('|'), jmena);
             Assert.Equal(ocekavanyZbytek, string.Join(", ", zbytek));
@@ -50,7 +53,7 @@ namespace SpravaDomu.Tests
         [InlineData("Dlouhá 5, Staré Město, 11000 Praha 1", "Dlouhá 5, Staré Město, 11000 Praha 1")]
         public void Adresa_ZacinaPrvniCastiSCislem(string casti, string ocekavanaAdresa)
         {
-            Assert.Equal(ocekavanaAdresa, string.Join(", ", KNPomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(Casti(casti))));
+            Assert.Equal(ocekavanaAdresa, string.Join(", ", _pomocneMetody.VyjmiPrvniCastiPokudNeobsahujiCislo(Casti(casti))));
         }
 
         [Theory]
@@ -60,7 +63,7 @@ namespace SpravaDomu.Tests
         [InlineData("Typ\r\nZástavní právo smluvní", 0, "Typ\r\nZástavní právo smluvní")]
         public void PrvniRadky_SeOdstrani(string text, int pocet, string ocekavanyText)
         {
-            Assert.Equal(ocekavanyText, KNPomocneMetody.OdstranPrvnichNRadku(text, pocet));
+            Assert.Equal(ocekavanyText, _pomocneMetody.OdstranPrvnichNRadku(text, pocet));
         }
     }
 }
