@@ -86,8 +86,8 @@ namespace SVJManazer.Data
 
         public static Jednotka VyfiltrujPodleNazvu(this IEnumerable<Jednotka> jednotky, string nazev)
         {
-            // Both sides are lowercased; the first hit is returned, or null.
-            return jednotky.FirstOrDefault(j => j.Nazev.ToLower().Contains(nazev.ToLower()));
+            // Both sides are lowercased and the whole name must match; the hit is returned, or null.
+            return jednotky.FirstOrDefault(j => j.Nazev.ToLower() == nazev.ToLower());
         }
 
         public static IEnumerable<Jednotka> VyfiltrujPodleHledanehoTextu(this IEnumerable<Jednotka> jednotky, string hledanyText)

@@ -383,6 +383,7 @@ namespace SVJManazer.Data
             IdPatra = new List<Guid>();
             IdVchody = new List<Guid>();
             TlacitkaVMapce = new List<string>();
+            PodilNaDome = string.Empty;
         }
     }
 }

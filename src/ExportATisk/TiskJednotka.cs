@@ -264,7 +264,7 @@ namespace SVJManazer.ExportATisk
         private void VytvorTabulkuOsobySpojeneSJednotkou(DocX document, Jednotka jednotkaData)
         {
             //data
-            List<Vazba> vazby = FiltryVazeb.VyfiltrujPodleIdJednotky(Databaze.VratVazby(), jednotkaData.Id).ToList();
+            List<Vazba> vazby = FiltryVazeb.VyfiltrujPodleIdJednotky(Databaze.VratVazby(), jednotkaData.Id).Where(v => v.Osoba != null).ToList();
             
             //radky a sloupce
             Table tabulka = document.InsertTable(vazby.Count()+1, 6);
@@ -284,8 +284,6 @@ namespace SVJManazer.ExportATisk
             for(int i = 0; i < vazby.Count(); i++)
             {
                 var radek = vazby[i];
-                // Each link is expected to carry its person, since the name is read from it
-                // directly.
                 tabulka.Rows[i+1].Cells[0].Paragraphs[0].Append( radek.Osoba.PrijemniJmenoAFirma);
                 tabulka.Rows[i+1].Cells[1].Paragraphs[0].Append(radek.TypVazby.ToString());
                 tabulka.Rows[i+1].Cells[2].Paragraphs[0].Append(radek.PodilAProcentoNaJednotce);

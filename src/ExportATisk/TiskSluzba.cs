@@ -138,13 +138,13 @@ namespace SVJManazer.ExportATisk
                 radek = tabulka.NewRow();
                 // Each value is used as a composite format string with the row index as argument
                 // 0, so braces in the text are read as placeholders: "{0}" becomes the index, and
-                // an unmatched "{" or "}" throws FormatException. A null value leaves the cell
-                // empty.
+                // an unmatched "{" or "}" throws FormatException. A missing address leaves the
+                // cell empty.
                 radek[0] = string.Format(sosoba.PrijemniJmenoAFirma, i);
                 radek[1] = string.Format(sosoba.Popis, i);
                 radek[2] = string.Format(sosoba.EmailyString, i);
                 radek[3] = string.Format(sosoba.TelefonyString, i);
-                radek[4] = string.Format(sosoba.Adresa, i);
+                radek[4] = string.Format(sosoba.AdresaString, i);
                 tabulka.Rows.Add(radek);
                 i += 1;
             }

@@ -57,7 +57,7 @@ namespace SVJManazer.ExportATisk
         public void VytvorPrehledOPoverenichUkolemVExcelu(Ukol ukol, List<PovereniUkolem> povereni)
         {
             string popisek = string.Format("Přehled o pověřených úkolem {0} v domě {1}", ukol.Nazev, Databaze.VybranyDum.Nazev);
-            string cesta = string.Format("{0}/{1}.xlsx", Adresy.SlozkaExport, popisek.Replace("/", "-").Replace("\\", "-"));
+            string cesta = string.Format("{0}/{1}.xlsx", Adresy.SlozkaExport, ObecneStatickeMetody.ReplaceInvalidChars(popisek));
 
             ExcelPackage package = new ExcelPackage();
             DataTable tableUkol = VytvorTabulkuUkolu();

@@ -120,6 +120,9 @@ namespace SVJManazer.Moduly.Majetek
 
         public override void NabidkaTisku(Button btnTisk)
         {
+            MenuItem itemPrehledMajetkuExcel = new MenuItem() { Header = "Exportovat majetek s opravami (Excel)" };
+            itemPrehledMajetkuExcel.Click += btnPrehledMajetkuDoExcelu_Click;
+            btnTisk.ContextMenu.Items.Add(itemPrehledMajetkuExcel);
         }
 
         /// <summary>
@@ -323,6 +326,15 @@ namespace SVJManazer.Moduly.Majetek
 
         private void btnPrehledMajetkuDoExcelu_Click(object sender, RoutedEventArgs e)
         {
+            ExportATisk.TiskMajetek tiskMajetek = new ExportATisk.TiskMajetek();
+            try
+            {
+                tiskMajetek.VytvorPrehledOOpravachMajetkuVExcelu(this.Data, ObecneStatickeMetody.VratVybraneNeboVsechnyObjekty<SVJManazer.Data.Oprava>(this.dgOpravy));
+            }
+            catch (Exception ex)
+            {
+                ObecneStatickeMetody.ChybiDLL(ex);
+            }
         }
 
         private void dgOpravy_OnSelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -2,6 +2,7 @@ using SVJManazer.Data;
 using SVJManazer.Utility;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -72,6 +73,9 @@ namespace SVJManazer.Moduly.Majetek
 
         public override void NabidkaTisku(Button btnTisk)
         {
+            MenuItem itemPrehledMajetku = new MenuItem() { Header = "Exportovat majetek (Excel)" };
+            itemPrehledMajetku.Click += btnPrehledMajetkuDoExcelu_Click;
+            btnTisk.ContextMenu.Items.Add(itemPrehledMajetku);
         }
 
         /// <summary>
@@ -129,6 +133,16 @@ namespace SVJManazer.Moduly.Majetek
 
         private void btnPrehledMajetkuDoExcelu_Click(object sender, RoutedEventArgs e)
         {
+            ExportATisk.TiskMajetek tiskMajetek = new ExportATisk.TiskMajetek();
+            try
+            {
+                // Exports exactly the rows the grid shows, after the search and archive filters.
+                tiskMajetek.VytvorPrehledOMajetkuVExcelu(this.dgMajetek.Items.OfType<SVJManazer.Data.Majetek>().ToList());
+            }
+            catch (Exception ex)
+            {
+                ObecneStatickeMetody.ChybiDLL(ex);
+            }
         }
 
         private void DgMajetek_OnSelectionChanged(object sender, SelectionChangedEventArgs e)

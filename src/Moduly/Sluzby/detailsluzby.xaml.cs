@@ -200,6 +200,8 @@ namespace SVJManazer.Moduly.Sluzby
         private void PripravitEditaciSouvisejicichDomu(bool editace)
         {
             dgSouvisejiciDomy.IsReadOnly = !editace;
+            // The check boxes sit in cell templates, which IsReadOnly does not hold.
+            dgSouvisejiciDomy.IsEnabled = editace;
         }
 
         private bool UlozitSouvisejiciJednotky()
@@ -214,6 +216,7 @@ namespace SVJManazer.Moduly.Sluzby
         private void PripravitEditaciKategorie(bool editace)
         {
             dgKategorie.IsReadOnly = !editace;
+            dgKategorie.IsEnabled = editace;
         }
 
         private bool UlozitKategorie()
