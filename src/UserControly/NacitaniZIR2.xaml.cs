@@ -47,7 +47,10 @@ namespace SVJManazer.UserControly
 
         bool zastavitProgress = false;
 
-        bool VcetneUkoncenych = false;
+        /// <summary>
+        /// Searches finished insolvency proceedings as well as current ones.
+        /// </summary>
+        public bool VcetneUkoncenych { get; set; } = false;
 
         bool RezimJedneOsoby = false;
 
@@ -106,6 +109,31 @@ namespace SVJManazer.UserControly
             if (BrowserJeReady)
             {
                 ulozenaMetoda();
+            }
+        }
+
+        /// <summary>
+        /// Opens each person's IR search page in the system browser, as a single-person check
+        /// does, so neither the embedded browser nor a window is needed. Asks first above ten
+        /// persons and again after every ten pages, as the court-hearings check does.
+        /// </summary>
+        public void ZkonrolujOsobyPodleIR(List<Osoba> osoby)
+        {
+            if (osoby.Count > 10 && MessageBox.Show(Texty.IR_KontrolaViceOsob_Text, Texty.IR_KontrolaViceOsob,
+                MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+            {
+                return;
+            }
+
+            for (int i = 0; i < osoby.Count; i++)
+            {
+                if (i != 0 && i % 10 == 0 && MessageBox.Show(Texty.IR_DalsichDesetStranek_Text, Texty.IR_DalsichDesetStranek,
+                    MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                {
+                    return;
+                }
+                AktualniOsoba = osoby[i];
+                ZkonrolujOsobuPodleIRPoInicializaci();
             }
         }
 

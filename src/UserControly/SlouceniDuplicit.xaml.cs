@@ -170,7 +170,7 @@ namespace SVJManazer.UserControly
             // box. Sloucit copies the lists themselves, based on which radio button is checked.
             chbxOdkazy1.Content = string.Join(", ", Osoba1.Odkazy);
             chbxOdkazy2.Content = string.Join(", ", Osoba2.Odkazy);
-            if (chbxOdkazy1.Content == chbxOdkazy2.Content || (Osoba1.Odkazy.Count != 0 && Osoba2.Odkazy.Count != 0))
+            if (chbxOdkazy1.Content == chbxOdkazy2.Content || (Osoba1.Odkazy.Count == 0 && Osoba2.Odkazy.Count == 0))
             {
                 tbOdkazy.Visibility = chbxOdkazy1.Visibility = chbxOdkazy2.Visibility = tbxOdkazy.Visibility = Visibility.Collapsed;
             }
@@ -179,7 +179,7 @@ namespace SVJManazer.UserControly
             // two relations where the first has no unit.
             chbxVazby1.Content = string.Join(", ", Osoba1.VsechnyVazbyOsoby.Select(v => v.Jednotka?.Nazev));
             chbxVazby2.Content = string.Join(", ", Osoba2.VsechnyVazbyOsoby.Select(v => v.Jednotka?.Nazev));
-            if (chbxVazby1.Content == chbxVazby2.Content || (Osoba1.VsechnyVazbyOsoby.Count() != 0 && Osoba2.VsechnyVazbyOsoby.Count() != 0))
+            if (chbxVazby1.Content == chbxVazby2.Content || (Osoba1.VsechnyVazbyOsoby.Count() == 0 && Osoba2.VsechnyVazbyOsoby.Count() == 0))
             {
                 tbVazby.Visibility = chbxVazby1.Visibility = chbxVazby2.Visibility = tbxVazby.Visibility = Visibility.Collapsed;
             }

@@ -24,6 +24,8 @@ namespace SVJManazer.Moduly.Osoby
 		{
 			InitializeComponent();
 			Data = data;
+			ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
+			ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
 		}
 
 		public DetailOsoby(Data.Osoba data, Guid idJednotky)
@@ -35,8 +37,6 @@ namespace SVJManazer.Moduly.Osoby
 		public override void Inicializace()
 		{
 			TlacitkaUserControlu = new List<Control> { btnEditaceOsoba, btnEditaceKontaktniUdaje, ucPoznamky.btnEditacePoznamky, btnEditacePodrobnosti, btnKontrolaIR, btnEditacePohledavky, ucOdkazy.BtnEditOdkazy,tbtnArchivVazeb,btnSmazatVazby,btnEditaceVazeb,btnNovaVazba };
-			ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
-			ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
 			// Without a person the page is for a new record, so the identity group opens straight
 			// in edit mode.
 			if (Data == null)

@@ -92,6 +92,11 @@ namespace SVJManazer.Moduly.Osoby
             btnUpravitOsobu.Visibility = btnSmazatOsoby.Visibility =
                 menitAVytvaretNoveOsoby && dgOsoby.SelectedItems.Count != 0 ? Visibility.Visible : Visibility.Collapsed;
             btnNovaOsoba.Visibility = btnNajitDuplicity.Visibility = menitAVytvaretNoveOsoby ? Visibility.Visible : Visibility.Collapsed;
+
+            // The IR check is offered only for a house with the IR module, as in the person's
+            // detail.
+            btnKontrolaIR.Visibility = tbtnIRVcetneUkoncenych.Visibility =
+                Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_integrace_ir) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public override void NabidkaTisku(Button btnTisk)
@@ -242,6 +247,11 @@ namespace SVJManazer.Moduly.Osoby
         private void btnNajitDuplicity_Click(object sender, RoutedEventArgs e)
         {
             NajdiASloucitDuplicity();
+        }
+
+        private void btnKontrolaIR_Click(object sender, RoutedEventArgs e)
+        {
+            new NacitaniZIR2 { VcetneUkoncenych = tbtnIRVcetneUkoncenych.IsChecked == true }.ZkonrolujOsobyPodleIR(VratVybraneNeboVsechnyOsoby());
         }
 
         private void btnPrehledOsob_Click(object sender, RoutedEventArgs e)
