@@ -144,6 +144,7 @@ namespace SVJManazer
             {
                 ZavriObrazovky();
                 spNeplatnaLicence.Visibility = Visibility.Visible;
+                AktualizujTlacitkoTisku();
                 return;
             }
             if (dum.UpozornitNaVyprseniLicence)
@@ -314,9 +315,9 @@ namespace SVJManazer
             ZobrazObrazovku(aktivace, false);
         }
 
-        private void Nastaveni_UdalostZobrazPrihlaseni()
+        private void Nastaveni_UdalostZobrazPrihlaseni(Uzivatel upravovanyUzivatel)
         {
-            var registrace = new Prihlaseni(true);
+            var registrace = new Prihlaseni(true, false, upravovanyUzivatel);
             registrace.UdalostZavreniPrihlaseni += Zpet;
             ZobrazObrazovku(registrace, false);
         }

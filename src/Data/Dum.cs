@@ -583,6 +583,8 @@ namespace SVJManazer.Data
                 povolenePrehled = povolenePrehled + (string.IsNullOrEmpty(povolenePrehled) ? "" : ", ") + Properties.Resources.Nazev_modulu_kontrola_kn;
             if (povoleneModuly.Contains(Properties.Resources.Kod_modulu_sluzby))
                 povolenePrehled = povolenePrehled + (string.IsNullOrEmpty(povolenePrehled) ? "" : ", ") + Properties.Resources.Nazev_modulu_sluzby;
+            if (povoleneModuly.Contains(Properties.Resources.Kod_modulu_majetek))
+                povolenePrehled = povolenePrehled + (string.IsNullOrEmpty(povolenePrehled) ? "" : ", ") + Properties.Resources.Nazev_modulu_majetek;
             if (povoleneModuly.Contains(Properties.Resources.Kod_modulu_mapky_pater))
                 povolenePrehled = povolenePrehled + (string.IsNullOrEmpty(povolenePrehled) ? "" : ", ") + Properties.Resources.Nazev_modulu_mapky_pater;
             if (povoleneModuly.Contains(Properties.Resources.Kod_modulu_integrace_ir))

@@ -92,9 +92,9 @@ namespace SVJManazer.Data
         }
 
         /// <summary>
-        /// A file that cannot be read is restored from its .bkp copy and read again; when that
-        /// fails too, the user is told and the exception is passed on, so a damaged file is
-        /// never overwritten by empty data.
+        /// A file that cannot be read is restored from its .bkp copy, if there is one, and read
+        /// again; when that fails too, the user is told and the exception is passed on, so a
+        /// damaged file is never overwritten by empty data.
         /// </summary>
         private static T Nacti<T>(string cesta, string titulek, string textObnoveno, string textNelzeNacist) where T : class
         {
@@ -106,10 +106,14 @@ namespace SVJManazer.Data
             {
                 return Deserializuj<T>(cesta);
             }
-            catch (Exception) when (!string.IsNullOrEmpty(ObecneStatickeMetody.VratBackupSouborPokudExistuje(cesta)))
+            catch (Exception)
             {
-                ObecneStatickeMetody.ObnovSouborZeZalohy(cesta);
-                Oznam(textObnoveno, titulek, false);
+                // Without a .bkp copy the read below fails again and tells the user.
+                if (!string.IsNullOrEmpty(ObecneStatickeMetody.VratBackupSouborPokudExistuje(cesta)))
+                {
+                    ObecneStatickeMetody.ObnovSouborZeZalohy(cesta);
+                    Oznam(textObnoveno, titulek, false);
+                }
             }
             try
             {

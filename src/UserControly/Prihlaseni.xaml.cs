@@ -13,12 +13,15 @@ namespace SVJManazer.UserControly
     {
         public event ZavreniControluPrihlaseniEventHandler UdalostZavreniPrihlaseni;
 
+        private readonly Uzivatel upravovanyUzivatel;
+
         /// <summary>
         /// registrace selects which panel is shown. With vynucenaRegistrace all three rights are
         /// ticked and locked and the back button is hidden, so the new user gets every right and
-        /// the panel cannot be left without registering.
+        /// the panel cannot be left without registering. With upravovanyUzivatel the panel edits
+        /// only that user's rights: the login is fixed and no password is asked.
         /// </summary>
-        public Prihlaseni(bool registrace = false, bool vynucenaRegistrace = false)
+        public Prihlaseni(bool registrace = false, bool vynucenaRegistrace = false, Uzivatel upravovanyUzivatel = null)
         {
             InitializeComponent();
             grdPrihlaseni.Visibility = registrace ? Visibility.Collapsed : Visibility.Visible;
@@ -28,6 +31,18 @@ namespace SVJManazer.UserControly
             chbxPravoMenitNastaveni.IsChecked = chbxPravoCistPodrobnosti.IsChecked = vynucenaRegistrace;
             chbxPravoMenitNastaveni.IsEnabled = chbxPravoCistPodrobnosti.IsEnabled = !vynucenaRegistrace;
             btnZpetReg.Visibility = vynucenaRegistrace ? Visibility.Collapsed : Visibility.Visible;
+            this.upravovanyUzivatel = upravovanyUzivatel;
+            if (upravovanyUzivatel != null)
+            {
+                tbNadpisReg.Text = "Úprava práv uživatele";
+                tbxLoginReg.Text = upravovanyUzivatel.Login;
+                tbxLoginReg.IsReadOnly = true;
+                tbHesloReg1.Visibility = tbxHesloReg1.Visibility = tbHesloReg2.Visibility = tbxHesloReg2.Visibility = Visibility.Collapsed;
+                chbxPravoCistPodrobnosti.IsChecked = upravovanyUzivatel.MaPravo(Uzivatel.PRAVO_CIST_SOUKROME_UDAJE);
+                chbxPravoZapisovat.IsChecked = upravovanyUzivatel.MaPravo(Uzivatel.PRAVO_MENIT_A_VYTVARET_NOVE_POLOZKY);
+                chbxPravoMenitNastaveni.IsChecked = upravovanyUzivatel.MaPravo(Uzivatel.PRAVO_MENIT_NASTAVENI);
+                btnUlozitReg.IsEnabled = true;
+            }
         }
 
         public override void Inicializace()
@@ -70,6 +85,16 @@ namespace SVJManazer.UserControly
         /// </summary>
         private void Vytvor()
         {
+            // An edited user gets the ticked rights and loses the others; login and password stay.
+            if (upravovanyUzivatel != null)
+            {
+                NastavPravo(chbxPravoCistPodrobnosti, Uzivatel.PRAVO_CIST_SOUKROME_UDAJE);
+                NastavPravo(chbxPravoZapisovat, Uzivatel.PRAVO_MENIT_A_VYTVARET_NOVE_POLOZKY);
+                NastavPravo(chbxPravoMenitNastaveni, Uzivatel.PRAVO_MENIT_NASTAVENI);
+                Databaze.UlozDataDoUzivatele();
+                ZavriDialogPrihlaseni();
+                return;
+            }
             string login = tbxLoginReg.Text;
             string heslo1 = tbxHesloReg1.Password;
             string heslo2 = tbxHesloReg2.Password;
@@ -101,6 +126,18 @@ namespace SVJManazer.UserControly
                 {
                     ZavriDialogPrihlaseni();
                 }
+            }
+        }
+
+        private void NastavPravo(CheckBox chbxPravo, string pravo)
+        {
+            if (chbxPravo.IsChecked == true)
+            {
+                upravovanyUzivatel.PridejPravo(pravo);
+            }
+            else
+            {
+                upravovanyUzivatel.SmazPravo(pravo);
             }
         }
 

@@ -8,6 +8,7 @@ using SVJManazer.Moduly.Revize;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Media.Effects;
 using SVJManazer.UserControly;
 using SVJManazer.Moduly.Pokladna;
@@ -50,13 +51,15 @@ namespace SVJManazer.Moduly.Kalendar
 
         /// <summary>
         /// Rebuilds every entry from the selected building. Clearing first keeps repeated calls
-        /// from duplicating entries.
+        /// from duplicating entries. Each kind is listed only when the building is licensed for its
+        /// module, under the code the main window's menu uses for it, so nothing of another module
+        /// can be opened from here.
         /// </summary>
         public override void Refresh()
         {
             // revize
             scheduler.Events.Clear();
-            foreach (SVJManazer.Data.Revize revize in Databaze.VybranyDum.Revize)
+            foreach (SVJManazer.Data.Revize revize in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_revize) ? Databaze.VybranyDum.Revize : Enumerable.Empty<SVJManazer.Data.Revize>())
             {
                 foreach (ProvedeniRevize provedeniRevize in revize.ProvedeneRevize)
                 {
@@ -93,7 +96,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // ukoly
-            foreach (Ukol ukol in Databaze.VybranyDum.Ukoly)
+            foreach (Ukol ukol in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_zavady) ? Databaze.VybranyDum.Ukoly : Enumerable.Empty<Ukol>())
             {
                 // Tasks with neither date set are left off the calendar.
                 if (ukol.DatumNahlaseni != DateTime.MinValue || ukol.DatumVyreseni != DateTime.MinValue)
@@ -122,7 +125,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // rizeni
-            foreach (SVJManazer.Data.Rizeni rizeni in Databaze.VybranyDum.Rizeni)
+            foreach (SVJManazer.Data.Rizeni rizeni in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_kontrola_kn) ? Databaze.VybranyDum.Rizeni : Enumerable.Empty<SVJManazer.Data.Rizeni>())
             {
                 if (rizeni.DatumZalozeniRizeni != null)
                 {
@@ -141,7 +144,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // pokladni-transakce
-            foreach (PokladniVydajPrijem konkretniTransakceVPokladne in Databaze.VybranyDum.Pokladna.PokladniVydajePrijmy)
+            foreach (PokladniVydajPrijem konkretniTransakceVPokladne in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_pokladna) ? Databaze.VybranyDum.Pokladna.PokladniVydajePrijmy : Enumerable.Empty<PokladniVydajPrijem>())
             {
                 if (konkretniTransakceVPokladne.Datum != DateTime.MinValue)
                 {
@@ -163,7 +166,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // majetek
-            foreach (SVJManazer.Data.Majetek majetek in Databaze.VybranyDum.Majetek)
+            foreach (SVJManazer.Data.Majetek majetek in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_majetek) ? Databaze.VybranyDum.Majetek : Enumerable.Empty<SVJManazer.Data.Majetek>())
             {
                 if (majetek.DatumPorizeni != null &&
                     majetek.DatumPorizeni != DateTime.MinValue)

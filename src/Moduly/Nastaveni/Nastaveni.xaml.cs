@@ -19,7 +19,10 @@ namespace SVJManazer.Moduly.Nastaveni
 	{
 		public delegate void ZobrazAktivaciLicenceEventHandler(Dum novyDum);
 
-		public delegate void ZobrazVytvoreniUzivateleEventHandler();
+		/// <summary>
+		/// A null user asks for a new user, a user for editing that user's rights.
+		/// </summary>
+		public delegate void ZobrazVytvoreniUzivateleEventHandler(Uzivatel upravovanyUzivatel);
 
 		/// <summary>
 		/// These events hide base-class members of the same name, so subscribers must use the
@@ -271,9 +274,9 @@ namespace SVJManazer.Moduly.Nastaveni
 			this.UdalostZobrazAktivaciLicence?.Invoke(dum);
 		}
 
-		public void ZobrazDialogVytvoreniUzivatele()
+		public void ZobrazDialogVytvoreniUzivatele(Uzivatel upravovanyUzivatel = null)
 		{
-			this.UdalostZobrazPrihlaseni?.Invoke();
+			this.UdalostZobrazPrihlaseni?.Invoke(upravovanyUzivatel);
 		}
 
 		#region Udalosti GUI
@@ -361,6 +364,11 @@ namespace SVJManazer.Moduly.Nastaveni
 
 		private void dgLogin_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
+			// Only a user with the settings right may change another user's rights.
+			if (this.dgUzivatele.SelectedItem != null && Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_NASTAVENI"))
+			{
+				this.ZobrazDialogVytvoreniUzivatele(this.dgUzivatele.SelectedItem as Uzivatel);
+			}
 		}
 
 		private void btnOtevritLog_OnClick(object sender, RoutedEventArgs e)

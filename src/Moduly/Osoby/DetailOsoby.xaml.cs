@@ -38,9 +38,11 @@ namespace SVJManazer.Moduly.Osoby
 			ucPoznamky.UdalostUlozeniPoznamky += UcPoznamky_UdalostUlozeniPoznamky;
 			ucOdkazy.UdalostUlozeniOdkazu += UcOdkazy_UdalostUlozeniOdkazu;
 			// Without a person the page is for a new record, so the identity group opens straight
-			// in edit mode.
+			// in edit mode. The buttons follow the licence and the rights before edit mode hides
+			// them, so that saving brings back only the allowed ones.
 			if (Data == null)
 			{
+				NastavFunkcePodleLicence();
 				AktivujEditaciPrvnihoGroupboxu();
 			}
 		}
@@ -129,6 +131,7 @@ namespace SVJManazer.Moduly.Osoby
 
 			bool jeIRAktualni = SVJManazer.Data.Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_integrace_ir);
 			btnKontrolaIR.Visibility = jeIRAktualni ? Visibility.Visible : Visibility.Collapsed;
+			btnKontrolaSJ.Visibility = SVJManazer.Data.Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_soudy) ? Visibility.Visible : Visibility.Collapsed;
 			NastavViditelnaTlacitkaVazeb();
 		}
 

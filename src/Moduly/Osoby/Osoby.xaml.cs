@@ -114,9 +114,12 @@ namespace SVJManazer.Moduly.Osoby
             PridejPolozkuTisku(btnTisk, "Kopírovat e-maily", btnKopirovatEmaily_Click);
             PridejPolozkuTisku(btnTisk, "Kopírovat vybrané údaje", btnKopirovatData_Click);
 
-            btnTisk.ContextMenu.Items.Add(new Separator());
+            if (Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_soudy))
+            {
+                btnTisk.ContextMenu.Items.Add(new Separator());
 
-            PridejPolozkuTisku(btnTisk, "Kontrola soudních jednání", btnKontrolaSJ_Click);
+                PridejPolozkuTisku(btnTisk, "Kontrola soudních jednání", btnKontrolaSJ_Click);
+            }
         }
 
         private static void PridejPolozkuTisku(Button btnTisk, string popisek, RoutedEventHandler udalost)
