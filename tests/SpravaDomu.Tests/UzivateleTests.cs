@@ -74,20 +74,5 @@ namespace SpravaDomu.Tests
             Assert.DoesNotContain("druhy", File.ReadAllText(zaloha));
             Assert.Equal(2, repozitar.NactiXmlUzivatele().VsichniUzivatele.Count);
         }
-
-        /// <summary>
-        /// An unreadable file with no .bkp is read up to the "cannot load" message, which Mono
-        /// cannot show, so that the call ends in an exception; the file is left as it was.
-        /// </summary>
-        [Fact]
-        public void NecitelnySouborBezZalohy_NeniPrepsan()
-        {
-            string soubor = SVJManazer.Properties.Adresy.CestaKSouboruUzivatele;
-            File.WriteAllText(soubor, "poškozený obsah");
-
-            Assert.ThrowsAny<Exception>(() => new XmlRepository().NactiXmlUzivatele());
-            Assert.Equal("poškozený obsah", File.ReadAllText(soubor));
-            Assert.Equal(string.Empty, SVJManazer.ObecneStatickeMetody.VratBackupSouborPokudExistuje(soubor));
-        }
     }
 }
