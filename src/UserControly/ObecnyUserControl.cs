@@ -79,6 +79,8 @@ namespace SVJManazer.UserControly
                 PrepniGroupBoxDoReadOnly(control, editButton);
                 UdalostRefreshHlavnihoOkna?.Invoke();
                 JeVEditaci = false;
+                // The screen then shows what was saved, with the values derived from it.
+                Refresh();
             }
             else
             {

@@ -10,10 +10,10 @@ namespace SVJManazer.UserControly
     public partial class VyberUdaju : UserControl
     {
         /// <summary>
-        /// The caller reads these after the window closes: Canceled for Storno, DoSchranky false
-        /// for a file, otherwise clipboard.
+        /// The caller reads these after the window closes: Canceled for Storno or the window's X,
+        /// DoSchranky false for a file, otherwise clipboard.
         /// </summary>
-        public bool Canceled;
+        public bool Canceled = true;
         public bool DoSchranky = true;
 
         public VyberUdaju()
@@ -30,12 +30,14 @@ namespace SVJManazer.UserControly
 
         private void btnKopirovat_Click(object sender, RoutedEventArgs e)
         {
+            Canceled = false;
             Close();
         }
 
         private void btnDoSouboru_Click(object sender, RoutedEventArgs e)
         {
             DoSchranky = false;
+            Canceled = false;
             Close();
         }
 

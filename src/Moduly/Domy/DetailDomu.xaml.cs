@@ -13,9 +13,9 @@ using SVJManazer.UserControly;
 namespace SVJManazer.Moduly.Domy
 {
     /// <summary>
-    /// Přehled vybraného domu: karta domu a SVJ, vchody a patra, odkazy, kontroly, poznámky a
-    /// dokumenty. Úpravy mění Databaze.VybranyDum (UlozDum přidává jen nové domy) a ukládá je
-    /// EditTlacitkoKliknuto.
+    /// Přehled vybraného domu: karta domu a SVJ, vchody a patra, odkazy, kontroly, souhrn,
+    /// poznámky a dokumenty. Úpravy mění Databaze.VybranyDum (UlozDum přidává jen nové domy) a
+    /// ukládá je EditTlacitkoKliknuto.
     /// </summary>
     public partial class DetailDomu : ObecnyUserControl
     {
@@ -69,6 +69,14 @@ namespace SVJManazer.Moduly.Domy
             btnKontrolaIR.ToolTip = Texty.ModulDum_KontrolaZmenVIRToolTip + Environment.NewLine + lblKontrolaIR.Content;
             lblKontrolaKN.Content = Naposledy(Data.DatumPosledniKontrolyKN);
             btnKontrolaKN.ToolTip = Texty.ModulDum_KontrolaZmenVKNToolTip + Environment.NewLine + lblKontrolaKN.Content;
+
+            // Souhrn: the house's debtors and proceedings, then inspections that warn and tasks
+            // not solved, then assets whose warranty runs out.
+            icDluzniciARizeni.ItemsSource = Databaze.VratOsoby().VyfiltrujPodleVybranehoDomu().VyfiltrujPodleDluznikuAInsolvenci().SetridPodleInsolvenci().Cast<object>()
+                .Concat(Data.Rizeni.VyfiltrujPodleNevzatychNaVedomiNeboExekuce().SetridDefaultne()).ToList();
+            icRevizeAUkoly.ItemsSource = Data.Revize.Where(r => r.UpozornitNaPristiRevizi).SetridDefaultne().Cast<object>()
+                .Concat(Data.Ukoly.VyfiltrujPodleNevyresenychUkolu().SetridDefaultne()).ToList();
+            icZarukyMajetku.ItemsSource = Data.Majetek.VyfiltrujPodleNevyrazenych().Where(m => m.UpozornitNaVyprseniZaruky).ToList();
 
             ucPoznamky.TextPoznamky = Data.Poznamky;
             ucOdkazy.Odkazy = Data.Odkazy;
@@ -186,6 +194,10 @@ namespace SVJManazer.Moduly.Domy
             foreach (TextBox tb in new[] { tbUrlDetailObjektuKN, tbUrlVlastnictviKN, tbUrlMapaKN, tbUrlVypisZRejstrikuSvj, tbUrlSbirkaListin })
             {
                 tb.Visibility = editace ? Visibility.Visible : Visibility.Collapsed;
+            }
+            foreach (Hyperlink odkaz in new[] { hlUrlDetailObjektuKN, hlUrlVlastnictviKN, hlUrlMapaKN, hlUrlVypisZRejstrikuSvj, hlUrlSbirkaListin })
+            {
+                ((TextBlock)odkaz.Parent).Visibility = editace ? Visibility.Collapsed : Visibility.Visible;
             }
         }
 

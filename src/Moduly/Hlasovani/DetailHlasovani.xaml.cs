@@ -188,9 +188,6 @@ namespace SVJManazer.Moduly.Hlasovani
                 ObecneStatickeMetody.SmazSoubor(Data.CestaKSouboru);
             }
             Data.CestaKSouboru = cesta;
-            // The base does not refresh after a save, so the result is computed and shown again
-            // here.
-            Refresh();
             return true;
         }
 

@@ -178,7 +178,8 @@ namespace SVJManazer.Moduly.Jednotky
 		}
 
 		/// <summary>
-		/// Stores the unit and shows it again as stored. Every save method of this page ends here.
+		/// Stores the unit, which the base then shows again as stored. Every save method of this page
+		/// ends here.
 		/// </summary>
 		private bool UlozJednotku()
 		{
@@ -196,9 +197,6 @@ namespace SVJManazer.Moduly.Jednotky
 					Data = sloucena;
 				}
 			}
-			// The base does not refresh after a save, so the derived values (type, entrances,
-			// percentage, floor area, representative) are shown again here.
-			Refresh();
 			if (!bylaUlozena)
 			{
 				// The buttons that need a stored unit can only be shown once the base has left edit

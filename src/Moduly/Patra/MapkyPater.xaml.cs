@@ -102,6 +102,10 @@ namespace SVJManazer.Moduly.Patra
 		private Jednotka ZobrazDialogVyberuJednotky()
 		{
 			VyberJednotky zobrazitJednotky = new VyberJednotky();
+			// The picker keeps its preselected first row when the window is closed with X, so
+			// only a choice confirmed with OK is taken.
+			bool potvrzeno = false;
+			zobrazitJednotky.btnOk.Click += (s, a) => potvrzeno = true;
 
 			Window okno = new Window
 			{
@@ -114,7 +118,7 @@ namespace SVJManazer.Moduly.Patra
 
 			okno.ShowDialog();
 
-			if (zobrazitJednotky.VybraneJednotky != null)
+			if (potvrzeno && zobrazitJednotky.VybraneJednotky != null)
 			{
 				return zobrazitJednotky.VybraneJednotky.FirstOrDefault();
 			}
@@ -524,6 +528,8 @@ namespace SVJManazer.Moduly.Patra
 					// centre. Changing the divisor moves every saved area.
 					Canvas.Width = bitmap.Width / 2;
 					Canvas.Height = bitmap.Height / 2;
+					imgPatro.Width = Canvas.Width;
+					imgPatro.Height = Canvas.Height;
 				}
 
 				// The text is always set but is visible only when no image path is given.
