@@ -277,6 +277,9 @@ namespace SVJManazer.Moduly.Osoby
 			{
 				Data.RodneCislo = rodneCislo;
 				SVJManazer.Data.Databaze.UlozOsobu(Data, false);
+				// A new person merged into an existing one goes on as that person, so that the
+				// refresh after the save finds it.
+				Data = SVJManazer.Data.Databaze.VratOsobu(Data.Id) ?? SVJManazer.Data.Databaze.VratOsoby().First(o => o.Equals(Data));
 				return true;
 			}
 			return false;

@@ -166,6 +166,9 @@ namespace SVJManazer.Moduly.Sluzby
             Data.Dic = tbDic.Text.Trim();
 
             Databaze.UlozSluzbu(Data, false);
+            // A new service merged into an existing one goes on as that service, so that the
+            // refresh after the save finds it.
+            Data = Databaze.VratSluzbu(Data.Id) ?? Databaze.VratSluzby().Find(s => s.Equals(Data));
 
             return true;
         }

@@ -148,6 +148,9 @@ namespace SVJManazer.Moduly.Ukoly
         Data.DatumVyreseni = DateTime.MinValue;
 
       Databaze.VybranyDum.UlozUkol(Data);
+      // A new task stored into the task of the same name goes on as that task, so that the
+      // refresh after the save finds it.
+      Data = Databaze.VybranyDum.Ukoly.VyfiltrujPodleId(Data.Id) ?? Databaze.VybranyDum.Ukoly.VyfiltrujPodleNazvu(Data.Nazev);
 
       return true;
     }
