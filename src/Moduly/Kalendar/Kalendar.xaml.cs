@@ -59,7 +59,7 @@ namespace SVJManazer.Moduly.Kalendar
         {
             // revize
             scheduler.Events.Clear();
-            foreach (SVJManazer.Data.Revize revize in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_revize) ? Databaze.VybranyDum.Revize : Enumerable.Empty<SVJManazer.Data.Revize>())
+            foreach (SVJManazer.Data.Revize revize in PolozkyPovolenehoModulu(Properties.Resources.Kod_modulu_revize, Databaze.VybranyDum.Revize))
             {
                 foreach (ProvedeniRevize provedeniRevize in revize.ProvedeneRevize)
                 {
@@ -96,7 +96,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // ukoly
-            foreach (Ukol ukol in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_zavady) ? Databaze.VybranyDum.Ukoly : Enumerable.Empty<Ukol>())
+            foreach (Ukol ukol in PolozkyPovolenehoModulu(Properties.Resources.Kod_modulu_zavady, Databaze.VybranyDum.Ukoly))
             {
                 // Tasks with neither date set are left off the calendar.
                 if (ukol.DatumNahlaseni != DateTime.MinValue || ukol.DatumVyreseni != DateTime.MinValue)
@@ -125,7 +125,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // rizeni
-            foreach (SVJManazer.Data.Rizeni rizeni in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_kontrola_kn) ? Databaze.VybranyDum.Rizeni : Enumerable.Empty<SVJManazer.Data.Rizeni>())
+            foreach (SVJManazer.Data.Rizeni rizeni in PolozkyPovolenehoModulu(Properties.Resources.Kod_modulu_kontrola_kn, Databaze.VybranyDum.Rizeni))
             {
                 if (rizeni.DatumZalozeniRizeni != null)
                 {
@@ -144,7 +144,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // pokladni-transakce
-            foreach (PokladniVydajPrijem konkretniTransakceVPokladne in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_pokladna) ? Databaze.VybranyDum.Pokladna.PokladniVydajePrijmy : Enumerable.Empty<PokladniVydajPrijem>())
+            foreach (PokladniVydajPrijem konkretniTransakceVPokladne in PolozkyPovolenehoModulu(Properties.Resources.Kod_modulu_pokladna, Databaze.VybranyDum.Pokladna.PokladniVydajePrijmy))
             {
                 if (konkretniTransakceVPokladne.Datum != DateTime.MinValue)
                 {
@@ -166,7 +166,7 @@ namespace SVJManazer.Moduly.Kalendar
             }
 
             // majetek
-            foreach (SVJManazer.Data.Majetek majetek in Databaze.VybranyDum.JeModulPovoleny(Properties.Resources.Kod_modulu_majetek) ? Databaze.VybranyDum.Majetek : Enumerable.Empty<SVJManazer.Data.Majetek>())
+            foreach (SVJManazer.Data.Majetek majetek in PolozkyPovolenehoModulu(Properties.Resources.Kod_modulu_majetek, Databaze.VybranyDum.Majetek))
             {
                 if (majetek.DatumPorizeni != null &&
                     majetek.DatumPorizeni != DateTime.MinValue)
@@ -235,6 +235,14 @@ namespace SVJManazer.Moduly.Kalendar
                     });
                 }
             }
+        }
+
+        /// <summary>
+        /// The items when the building is licensed for their module, otherwise none.
+        /// </summary>
+        private static IEnumerable<T> PolozkyPovolenehoModulu<T>(string kodModulu, IEnumerable<T> polozky)
+        {
+            return Databaze.VybranyDum.JeModulPovoleny(kodModulu) ? polozky : Enumerable.Empty<T>();
         }
 
         public override void NastavFunkcePodleLicence()
