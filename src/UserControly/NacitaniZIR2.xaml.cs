@@ -391,8 +391,9 @@ namespace SVJManazer.UserControly
 
             if (RezimJedneOsoby == false)
             {
-                // Only a house check records today's date as the last register check.
-                Databaze.VybranyDum.DatumPosledniKontrolyIR = DateTime.Today;
+                // Only a house check records today's date as the last register check, on the
+                // house that was checked.
+                (AktualniDum ?? Databaze.VybranyDum).DatumPosledniKontrolyIR = DateTime.Today;
             }
 
 

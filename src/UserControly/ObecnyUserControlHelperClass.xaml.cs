@@ -49,7 +49,7 @@ namespace SVJManazer.UserControly
                         // Enter is raised on the emptied box so anything listening for Enter
                         // reruns its search with empty text.
                         var source = Keyboard.PrimaryDevice.ActiveSource;
-                        var args = new KeyEventArgs(InputManager.Current.PrimaryKeyboardDevice, source, System.Environment.ProcessorCount, Key.Return)
+                        var args = new KeyEventArgs(InputManager.Current.PrimaryKeyboardDevice, source, System.Environment.TickCount, Key.Return)
                         {
                             RoutedEvent = UIElement.KeyDownEvent
                         };

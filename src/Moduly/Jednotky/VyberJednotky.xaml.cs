@@ -91,7 +91,7 @@ namespace SVJManazer.Moduly.Jednotky
 
 		private void gwVsechnyJednotky_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			// An emptied selection leaves VybraneJednotky and the OK button as they were.
+			// An emptied selection (also an emptied grid) empties VybraneJednotky and disables OK.
 			if (this.gwVsechnyJednotky.SelectedItem != null)
 			{
 				// A fresh list is built rather than clearing the old one, so a reference a caller
@@ -103,6 +103,11 @@ namespace SVJManazer.Moduly.Jednotky
 				}
 
 				this.btnOk.IsEnabled = true;
+			}
+			else
+			{
+				this.VybraneJednotky = new List<Jednotka>();
+				this.btnOk.IsEnabled = false;
 			}
 		}
 

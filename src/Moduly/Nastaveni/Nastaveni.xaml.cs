@@ -201,9 +201,10 @@ namespace SVJManazer.Moduly.Nastaveni
 			{
 				// The combo items are file paths from the colour folder, loaded here as a XAML
 				// ResourceDictionary.
-				var reader = XmlReader.Create(this.cbBarevneTema.SelectedItem.ToString());
-
-				Application.Current.Resources.MergedDictionaries.Add((ResourceDictionary)System.Windows.Markup.XamlReader.Load(reader));
+				using (var reader = XmlReader.Create(this.cbBarevneTema.SelectedItem.ToString()))
+				{
+					Application.Current.Resources.MergedDictionaries.Add((ResourceDictionary)System.Windows.Markup.XamlReader.Load(reader));
+				}
 
 				Databaze.BarevneTema = this.cbBarevneTema.SelectedItem.ToString();
 				Databaze.UlozDataDoDatabaze();

@@ -230,19 +230,19 @@ namespace SVJManazer.Moduly.Osoby
 
 		private string KopirujFotku(string cestaKSouboruSeSouborem)
 		{
-			// An existing file with the same name in the photo folder is overwritten, so two
-			// photos with the same file name share one target.
+			// The person's Id goes before the file name, so photos of two people with the same
+			// file name do not share one target.
 			ObecneStatickeMetody.ZkontrolujNeboVytvorSlozku(SlozkaFotky);
-			string nazevSouboru = System.IO.Path.GetFileName(cestaKSouboruSeSouborem);
+			string nazevSouboru = Data.Id + "_" + System.IO.Path.GetFileName(cestaKSouboruSeSouborem);
 			string novaCesta = System.IO.Path.Combine(SlozkaFotky, nazevSouboru);
-			// Copy errors are swallowed, and the target path is returned whether or not the copy
-			// succeeded.
+			// If the copy fails, the person keeps the photo it had.
 			try
 			{
 				System.IO.File.Copy(cestaKSouboruSeSouborem, novaCesta, true);
 			}
 			catch
 			{
+				return Data.Fotografie;
 			}
 			return novaCesta;
 		}
@@ -519,7 +519,9 @@ namespace SVJManazer.Moduly.Osoby
 			{
 				Data.Fotografie = KopirujFotku(dialogOkno.FileName);
 			}
-			Refresh();
+			// Only the photo is redrawn; a full Refresh would reset the tags and rating being
+			// edited in the same group.
+			ZobrazFotku(Data);
 		}
 
 		private void btnPoslatEmail_Click(object sender, RoutedEventArgs e)

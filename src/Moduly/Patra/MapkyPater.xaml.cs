@@ -581,25 +581,24 @@ namespace SVJManazer.Moduly.Patra
 
 		private void Canvas_MouseUp(object sender, MouseButtonEventArgs e)
 		{
-			if (e.ChangedButton != MouseButton.Left || !_rezimUpravy)
+			// Without a rectangle begun by a MouseDown here (the button was pressed outside the
+			// canvas) there is nothing to remove or store.
+			if (e.ChangedButton != MouseButton.Left || !_rezimUpravy || _rect == null)
 				return;
 
-			// A click without dragging removes the rectangle that MouseDown added. This relies on
-			// that rectangle still being the last child of the canvas.
+			// A click without dragging removes the rectangle that MouseDown added.
 			if (!_paintedRectangle && Canvas.Children.Count != 0)
 			{
-				Canvas.Children.RemoveAt(Canvas.Children.Count - 1);
+				Canvas.Children.Remove(_rect);
 				return;
 			}
 
 			// získá vybranou jednotku
 			Jednotka jednotka = ZobrazDialogVyberuJednotky();
 
-			// Smaže poslední vytvorené Rectangle
-			if (Canvas.Children.Count != 0)
-			{
-				Canvas.Children.RemoveAt(Canvas.Children.Count - 1);
-			}
+			// Smaže poslední vytvorené Rectangle; by reference, since leaving the canvas may have
+			// removed it already and the last child is then a unit's area.
+			Canvas.Children.Remove(_rect);
 
 			if (jednotka == null)
 				return;
@@ -624,8 +623,9 @@ namespace SVJManazer.Moduly.Patra
 
 			Databaze.VybranyDum.UlozJednotku(jednotka);
 
-			// založí nové tlačítko v mapce
-			VytvorTlacitko(jednotka);
+			// založí nové tlačítko v mapce; all areas are drawn anew, as VytvorTlacitko would add
+			// the unit's existing areas a second time
+			VytvorTlacitka();
 
 			// Without a fresh MouseDown, MouseMove leaves the finished area alone.
 			_rect = null;
