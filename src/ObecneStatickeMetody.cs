@@ -292,9 +292,9 @@ namespace SVJManazer
             {
                 return string.Empty;
             }
-            // Both CRLF and bare LF become ", ". The trailing comma left by a final line break is
-            // then trimmed. A null input yields an empty string.
-            return input.Replace("\r\n", ", ").Replace("\n", ", ").TrimEnd('\n').TrimEnd(',').Trim();
+            // Both CRLF and bare LF become ", ". The trailing comma and space left by a final line
+            // break are then trimmed. A null input yields an empty string.
+            return input.Replace("\r\n", ", ").Replace("\n", ", ").TrimEnd('\n').TrimEnd(',', ' ').Trim();
         }
 
         /// <summary> Změní čárky za nové řádky </summary>
@@ -371,7 +371,7 @@ namespace SVJManazer
                 return datum;
             }
 
-            Regex r = new Regex(@"\d{9}[0-9aA]?");
+            Regex r = new Regex(@"^\d{9}[0-9aA]?\z");
             if (!r.IsMatch(rc))
             {
                 return datum;
@@ -692,9 +692,9 @@ namespace SVJManazer
 
         /// <summary>
         /// This consumes the dictionary passed in. If pokracovatOd is present, leading entries are
-        /// removed until pokracovatOd is the second entry. The current first entry is then removed
-        /// and returned. The order follows the dictionary's enumeration order. An empty or null
-        /// dictionary gives a default pair with a null key.
+        /// removed until pokracovatOd is the second entry; when it is already first, none is. The
+        /// current first entry is then removed and returned. The order follows the dictionary's
+        /// enumeration order. An empty or null dictionary gives a default pair with a null key.
         /// </summary>
         public static KeyValuePair<string, string> VratDalsiOdkaz(Dictionary<string, string> odkazy, string pokracovatOd = "")
         {
@@ -702,7 +702,7 @@ namespace SVJManazer
             {
                 if (!string.IsNullOrEmpty(pokracovatOd) && odkazy.ContainsKey(pokracovatOd))
                 {
-                    while (odkazy is { Count: > 1 } && odkazy.ElementAt(1).Key != pokracovatOd)
+                    while (odkazy is { Count: > 1 } && odkazy.ElementAt(1).Key != pokracovatOd && odkazy.First().Key != pokracovatOd)
                     {
                         odkazy.Remove(odkazy.FirstOrDefault().Key);
                     }
@@ -1157,13 +1157,17 @@ namespace SVJManazer
                                           @"FeatureControl\FEATURE_BROWSER_EMULATION";
                 var assemblyName = AppDomain.CurrentDomain.FriendlyName;
 
-                RegistryKey myRegistry = Registry.LocalMachine.OpenSubKey(registryPosition, false);
-                if (Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + registryPosition
-                    , assemblyName, null) == null)
+                using (RegistryKey myRegistry = Registry.LocalMachine.OpenSubKey(registryPosition, false))
                 {
-                    Registry.LocalMachine.CreateSubKey(registryPosition)
-                        .SetValue(assemblyName, (int) 8000,
-                            RegistryValueKind.DWord);
+                    if (Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + registryPosition
+                        , assemblyName, null) == null)
+                    {
+                        using (RegistryKey novyKlic = Registry.LocalMachine.CreateSubKey(registryPosition))
+                        {
+                            novyKlic.SetValue(assemblyName, (int) 8000,
+                                RegistryValueKind.DWord);
+                        }
+                    }
                 }
 
                 return true;

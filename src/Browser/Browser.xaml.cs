@@ -118,7 +118,7 @@ namespace SVJManazer.Browser
 
         public static string VratAdresuRizeniVKN(Rizeni rizeni)
         {
-            return string.Format(Adresy.UrlKNRizeni, Kod(rizeni.TypRizeni), Kod(rizeni.CisloRizeni), Kod(rizeni.RokRizeni.Split('-')[0]), Kod(rizeni.PracovisteVKN));
+            return string.Format(Adresy.UrlKNRizeni, Kod(rizeni.TypRizeni), Kod(rizeni.CisloRizeni), Kod(rizeni.RokRizeni), Kod(rizeni.PracovisteVKN));
         }
 
         /// <summary>

@@ -347,7 +347,8 @@ namespace SVJManazer.Data
         /// <summary>
         /// A link with a new id is added without any duplicate check. The Equals check and the
         /// merge question apply only when the id is already stored. With neptatSe true, a found
-        /// duplicate is merged without asking.
+        /// duplicate is merged without asking. With no duplicate, or the answer No, the stored link
+        /// with that id takes the new values, so no second link with the same id is added.
         /// </summary>
         public static void UlozVazbu(Vazba vazba, bool neptatSe = false)
         {
@@ -373,12 +374,12 @@ namespace SVJManazer.Data
                     }
                     else
                     {
-                        Data.Vazby.Add(vazba);
+                        FiltryVazeb.CopyFrom(puvodni, vazba);
                     }
                 }
                 else
                 {
-                    Data.Vazby.Add(vazba);
+                    FiltryVazeb.CopyFrom(puvodni, vazba);
                 }
             }
         }

@@ -315,17 +315,17 @@ namespace SVJManazer.Data
         /// </summary>
         public void UpravPatra(List<Guid> idPater)
         {
-            // Patra is rebuilt from IdPatra on every access, so assigning Patra[i].Id changes the
-            // Patro object returned by the lookup and not the id stored in IdPatra.
+            // Patra is rebuilt from IdPatra on every access, so the ids are replaced in IdPatra
+            // itself and the house's Patro objects are left as they are.
             for (int i = 0; i < idPater.Count; i++)
             {
-                if (Patra.Count > i)
-                    Patra[i].Id = idPater[i];
+                if (IdPatra.Count > i)
+                    IdPatra[i] = idPater[i];
                 else
                     IdPatra.Add(idPater[i]);
             }
             // Trims the surplus ids so that the list ends up as long as idPater.
-            if(idPater.Count < Patra.Count)
+            if(idPater.Count < IdPatra.Count)
             {
                 IdPatra.RemoveRange(idPater.Count,IdPatra.Count- idPater.Count);
             }
@@ -354,8 +354,7 @@ namespace SVJManazer.Data
             var o = (Jednotka)other;
 
             // Two units count as equal either by Id or by the same name, share and ownership-sheet
-            // text. GetHashCode still uses only Id, so units equal by content can hash
-            // differently.
+            // text. GetHashCode uses only the name, so units equal by content hash alike.
             if (Id == o.Id || (Nazev == o.Nazev && PodilNaDome == o.PodilNaDome && ListVlastnictvi == o.ListVlastnictvi))
                 return true;
 
@@ -366,6 +365,8 @@ namespace SVJManazer.Data
         {
             return base.Equals(other) && string.Equals(Nazev, other.Nazev) && string.Equals(ListVlastnictvi, other.ListVlastnictvi) && PodilNaDome == other.PodilNaDome;
         }
+
+        public override int GetHashCode() => (Nazev ?? string.Empty).GetHashCode();
 
         /// <summary>
         /// Nazev - PrimarniOsobyString

@@ -31,7 +31,7 @@ namespace SVJManazer.Data
 
                 // Two categories count as equal when either the Id or the name matches. List
                 // lookups such as Contains or Remove therefore also match a different category
-                // with the same name.
+                // with the same name, and GetHashCode uses only the name to agree.
                 return (Id == typ.Id) || (Nazev == typ.Nazev);
             }
         }
@@ -40,6 +40,8 @@ namespace SVJManazer.Data
         {
             return base.Equals(other) && string.Equals(Nazev, other.Nazev);
         }
+
+        public override int GetHashCode() => (Nazev ?? string.Empty).GetHashCode();
 
         /// <summary>
         /// Přepsaná metoda ToString aby vypisovala název místo přetypovaného názvu třídy

@@ -45,9 +45,9 @@ namespace SVJManazer.Data
                     return Path.GetExtension(Cesta).Replace(".", "");
                 }
 
-                // A colon that is not part of "http:" or "https:" is taken as a local path that
-                // does not exist, such as "C:\\x"; everything else counts as web.
-                if (Cesta.Contains(":") && !Cesta.Contains("tp:") && !Cesta.Contains("tps:"))
+                // A missing path, or a colon that is not part of "http:" or "https:", is taken as
+                // a local path that does not exist, such as "C:\\x"; everything else counts as web.
+                if (Cesta == null || (Cesta.Contains(":") && !Cesta.Contains("tp:") && !Cesta.Contains("tps:")))
                 {
                     return TypOdkazuNedostupnySoubor;
                 }

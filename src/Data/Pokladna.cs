@@ -98,8 +98,8 @@ namespace SVJManazer.Data
         }
 
         /// <summary>
-        /// Closed years are added only when items exist, and they are not de-duplicated against
-        /// years that have items, so a year can appear twice.
+        /// Closed years are added only when items exist, and only those not already listed, so
+        /// each year appears once.
         /// </summary>
         public List<int> VratRokySPolozkami(bool takeUzavrene = false)
         {
@@ -116,7 +116,7 @@ namespace SVJManazer.Data
                 
                 if (takeUzavrene)
                 {
-                    roky.AddRange(this.UzavreneRoky);
+                    roky.AddRange(this.UzavreneRoky.Except(roky).ToList());
                 }
             }
             return roky.OrderByDescending(r => r).ToList();

@@ -60,7 +60,7 @@ namespace SVJManazer.Data
                         var ur = new UcastnikRizeni
                         {
                             Jmeno = polozky[0],
-                            Typ = polozky[1]
+                            Typ = polozky.Length > 1 ? polozky[1] : string.Empty
                         };
                         UcastniciRizeni.Add(ur);
                     }
@@ -126,11 +126,11 @@ namespace SVJManazer.Data
             {
                 if (!string.IsNullOrEmpty(Nazev))
                 {
-                    // For the sample format index 1 is "2011 - 22 C 311", everything up to the
-                    // next '/', not just the year.
-                    var polozky = Nazev.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (polozky.Count() > 1)
-                        return polozky[1];
+                    // Split as in CisloRizeni; for the sample format index 2 is "2011 ", which is
+                    // trimmed to the year alone.
+                    var polozky = Nazev.Split(new[] { '-', '/' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (polozky.Count() > 2)
+                        return polozky[2].Trim();
                 }
 
                 return string.Empty;

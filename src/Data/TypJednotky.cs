@@ -26,8 +26,8 @@ namespace SVJManazer.Data
 
             var o = (TypJednotky)other;
 
-            // Equal by Id or by the same name and flags. The hash below mixes in Id, so two types
-            // with different Ids that are equal by content usually hash differently.
+            // Equal by Id or by the same name and flags. The hash below uses only the name and
+            // flags, so two types with different Ids that are equal by content hash alike.
             if (Id == o.Id || (Nazev == o.Nazev && JeBytova == o.JeBytova && JeGaraz == o.JeGaraz))
                 return true;
 
@@ -43,10 +43,9 @@ namespace SVJManazer.Data
         {
             unchecked
             {
-                var hashCode = base.GetHashCode();
+                var hashCode = Nazev != null ? Nazev.GetHashCode() : 0;
                 // 397 is an odd prime multiplier. The unchecked block lets the multiplication wrap
                 // on overflow instead of throwing.
-                hashCode = (hashCode * 397) ^ (Nazev != null ? Nazev.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ JeBytova.GetHashCode();
                 hashCode = (hashCode * 397) ^ JeGaraz.GetHashCode();
                 return hashCode;

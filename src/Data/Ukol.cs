@@ -13,8 +13,8 @@ namespace SVJManazer.Data
     public class Ukol : ObecnyObjekt
     {
         /// <summary>
-        /// The type is the first entry of the code list; if that list is empty the setter gets
-        /// null.
+        /// The type is the first entry of the code list; if that list is empty the type id stays
+        /// empty.
         /// </summary>
         public Ukol()
         {
@@ -43,7 +43,7 @@ namespace SVJManazer.Data
         {
             // Resolved from the code list on every read; only the id is serialized.
             get => Databaze.Ciselniky.VratTypUkolu(this.IdTypUkolu);
-            set => this.IdTypUkolu = value.Id;
+            set => this.IdTypUkolu = value?.Id ?? Guid.Empty;
         }
 
         [XmlIgnore]

@@ -246,7 +246,7 @@ namespace SVJManazer.Data
                 // The owner's share of the whole house is the product of the share in the unit and
                 // the unit's share in the house, e.g. 1/2 of a unit holding 1/10 of the house
                 // gives 1/20, shown as 5.00 %.
-                return (PodilNaJednotceFrac * Jednotka.PodilNaDomeFrac).ToDouble().ToString("P2");
+                return (PodilNaJednotceFrac * (Jednotka?.PodilNaDomeFrac ?? new Fraction("0/1"))).ToDouble().ToString("P2");
             }
         }
 
@@ -257,7 +257,7 @@ namespace SVJManazer.Data
             {
                 // Same product as ProcentoVlastneneCastiJednotkyNaDome, but returned as a fraction
                 // string through Fraction's string conversion.
-                return (string)(PodilNaJednotceFrac * Jednotka.PodilNaDomeFrac);
+                return (string)(PodilNaJednotceFrac * (Jednotka?.PodilNaDomeFrac ?? new Fraction("0/1")));
             }
         }
 
@@ -419,14 +419,14 @@ namespace SVJManazer.Data
         public override bool Equals(object other)
         {
             // Two links with different Ids still count as equal when they join the same unit and
-            // person and share either the same PlatnostOd or the same VKNOd; two nulls compare
-            // equal here, so undated links on the same unit and person match.
+            // person and share either the same PlatnostOd or the same VKNOd; a missing date on
+            // both sides is no shared date.
             if (other == null || GetType() != other.GetType()) return false;
             Vazba vazba = (Vazba)other;
             if (Id != vazba.Id) {
                 if (IdJednotky == vazba.IdJednotky && IdOsoby == vazba.IdOsoby)
                 {
-                    if (PlatnostOd == vazba.PlatnostOd || VKNOd == vazba.VKNOd) return true;
+                    if ((PlatnostOd != null && PlatnostOd == vazba.PlatnostOd) || (VKNOd != null && VKNOd == vazba.VKNOd)) return true;
                 }
                 return false;
             };

@@ -24,6 +24,7 @@ namespace SpravaDomu.Tests
         [InlineData("850101/1233")]
         [InlineData("540101123")]
         [InlineData("8502301233")]
+        [InlineData("850101123x")]
         [InlineData(null)]
         public void NeplatneRodneCislo_VratiMinValue(string rc)
         {

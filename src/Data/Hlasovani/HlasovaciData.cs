@@ -685,9 +685,8 @@ namespace SVJManazer.Data.Hlasovani
         {
             get
             {
-                // The name uses ?. but the share parts do not, so a link without a unit throws
-                // here.
-                IEnumerable<string> jednotky = FiltryVazeb.VyfiltrujPodleVlastnikNeboVlastnikNezapsanyVKN(FiltryVazeb.VyfiltrujPodleAktualnichVKNKDatu(FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), IdOsoby), DatumACasHlasovani)).Select(j => string.Format("{0} ({1} z {2} = {3})", j.Jednotka?.Nazev, j.ProcentoNaJednotce, j.Jednotka.ProcentoNaDome, (j.PodilNaJednotceFrac * j.Jednotka.PodilNaDomeFrac).ToDouble().ToString("P2")));
+                // Links with no resolvable unit are left out, as in VlastnickeVazbyNaJednotky.
+                IEnumerable<string> jednotky = FiltryVazeb.VyfiltrujPodleVlastnikNeboVlastnikNezapsanyVKN(FiltryVazeb.VyfiltrujPodleAktualnichVKNKDatu(FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), IdOsoby), DatumACasHlasovani)).Where(j => j.Jednotka != null).Select(j => string.Format("{0} ({1} z {2} = {3})", j.Jednotka?.Nazev, j.ProcentoNaJednotce, j.Jednotka.ProcentoNaDome, (j.PodilNaJednotceFrac * j.Jednotka.PodilNaDomeFrac).ToDouble().ToString("P2")));
                 return string.Join(", " + Environment.NewLine, jednotky);
             }
         }

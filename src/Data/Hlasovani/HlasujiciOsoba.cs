@@ -216,7 +216,7 @@ namespace SVJManazer.Data.Hlasovani
                 // Only units of the currently selected house are returned; IDs of other houses
                 // stay in IdZastoupenychJednotek but are not shown. Sorted by unit type name, then
                 // unit name.
-                return Databaze.VratJednotkyVybranehoDomu().Where(j => IdZastoupenychJednotek.Contains(j.Id)).OrderBy(zj => zj.TypJednotky.Nazev).ThenBy(zj => zj.Nazev).ToList();
+                return Databaze.VratJednotkyVybranehoDomu().Where(j => IdZastoupenychJednotek.Contains(j.Id)).OrderBy(zj => zj.TypJednotky?.Nazev).ThenBy(zj => zj.Nazev).ToList();
             }
             set
             {
@@ -255,7 +255,7 @@ namespace SVJManazer.Data.Hlasovani
                 // are evaluated at DatumACasHlasovani.
                 var text = FiltryVazeb.VyfiltrujPodlePrimarnich(
                     FiltryVazeb.VyfiltrujPodleAktualnich(
-                    FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), IdHlasujiciOsoba))).Select(
+                    FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), IdHlasujiciOsoba))).Where(j => j.Jednotka != null).Select(
                         j => string.Format("{0} ({1} z {2} = {3})", j.Jednotka?.Nazev, j.ProcentoNaJednotce, j.Jednotka.ProcentoNaDome, (j.PodilNaJednotceFrac * j.Jednotka.PodilNaDomeFrac).ToDouble().ToString("P2")));
 
                 return string.Join(", " + Environment.NewLine, text);
