@@ -165,6 +165,8 @@ namespace SVJManazer.ExportATisk
             // they print through the same ToString as real proceedings.
             List<Rizeni> exekuce = jednotkyExekuci.Where(j => j.ExekuceVKN).Select(y => new Rizeni() {Nazev = y.Nazev, ExekuceVKN = true, DatumZalozeniRizeni = null}).ToList();
             List<Rizeni> ondoRizeni = FiltryRizeni.SetridDefaultne(FiltryRizeni.VyfiltrujPodleNevzatychNaVedomi(domData.Rizeni)).ToList();
+            // With no seizure and no unacknowledged proceeding left there is no row to write.
+            if (exekuce.Count() + ondoRizeni.Count() == 0) return;
             
             //radky a sloupce
             Table tabulka = document.InsertTable(exekuce.Count() + ondoRizeni.Count() * 2, 3);

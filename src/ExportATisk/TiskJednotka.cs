@@ -161,7 +161,7 @@ namespace SVJManazer.ExportATisk
             tabulka.Rows[0].Cells[1].Paragraphs[0].Append(jednotkaData.Nazev);
             //radek 1
             tabulka.Rows[1].Cells[0].Paragraphs[0].Append("Typ").Bold(true);
-            tabulka.Rows[1].Cells[1].Paragraphs[0].Append(jednotkaData.TypJednotky.ToString());
+            tabulka.Rows[1].Cells[1].Paragraphs[0].Append($"{jednotkaData.TypJednotky}");
             //radek 2
             tabulka.Rows[2].Cells[0].Paragraphs[0].Append("Vchod").Bold(true);
             tabulka.Rows[2].Cells[1].Paragraphs[0].Append(jednotkaData.VchodyString);
@@ -322,20 +322,19 @@ namespace SVJManazer.ExportATisk
             foreach (var jednotka in jednotky)
             {
                 rowNew = dt.NewRow();
-                // The flat's own text is used as a format string with the row index as argument,
-                // so a value holding "{0}" shows the index and stray braces throw a
-                // FormatException.
-                rowNew[0] = string.Format(jednotka.Nazev, index);
-                rowNew[1] = string.Format(jednotka.TypJednotky.Nazev, index);
-                rowNew[2] = string.Format(jednotka.PatraString, index);
-                rowNew[3] = string.Format(jednotka.VchodyString, index);
-                rowNew[4] = string.Format(jednotka.PodilNaDome, index);
-                rowNew[5] = string.Format(jednotka.ProcentoNaDome, index);
+                // The flat's own text is passed as the format argument, so braces in it are
+                // written as they are and a flat without a type gets an empty cell.
+                rowNew[0] = string.Format("{0}", jednotka.Nazev);
+                rowNew[1] = string.Format("{0}", jednotka.TypJednotky?.Nazev);
+                rowNew[2] = string.Format("{0}", jednotka.PatraString);
+                rowNew[3] = string.Format("{0}", jednotka.VchodyString);
+                rowNew[4] = string.Format("{0}", jednotka.PodilNaDome);
+                rowNew[5] = string.Format("{0}", jednotka.ProcentoNaDome);
                 // Area is written with the default ToString plus " m²", so the decimal separator
                 // follows the current culture, e.g. 54.5 may show as "54,5 m²".
                 rowNew[6] = string.Format(jednotka.PodlahovaPlocha.ToString() + " m²", index);
                 rowNew[7] = string.Format(jednotka.ZapoctenaPlocha.ToString() + " m²", index);
-                rowNew[8] = string.Format(jednotka.OsobyString, index);
+                rowNew[8] = string.Format("{0}", jednotka.OsobyString);
                 // An unacknowledged proceeding is shown in place of a seizure when a flat has
                 // both; with neither the cell is empty.
                 rowNew[9] = string.Format(jednotka.RizeniNevzataNaVedomiVKN ? "Řízení v KN" : (jednotka.ExekuceVKN? "Exekuce" : ""), index);

@@ -121,16 +121,16 @@ namespace SVJManazer.ExportATisk
             foreach (Osoba osoba in osoby)
             {
                 radkaExcelu = excelData.NewRow();
-                // The index is passed as a format argument. This means a literal "{" or "}" in any
-                // of these values makes String.Format throw a FormatException.
-                radkaExcelu[0] = String.Format(osoba.PrijemniJmenoAFirma, index);
-                radkaExcelu[1] = String.Format(osoba.BytyString, index);
-                radkaExcelu[2] = String.Format(osoba.NebytyString, index);
-                radkaExcelu[3] = String.Format(osoba.GarazeString, index);
-                radkaExcelu[4] = String.Format(osoba.EmailyString, index);
-                radkaExcelu[5] = String.Format(osoba.TelefonyString, index);
-                radkaExcelu[6] = String.Format(osoba.AdresaString, index);
-                radkaExcelu[7] = String.Format(osoba.PodilAProcentoNaDome, index);
+                // The values are passed as the format argument, so a "{" or "}" in them is written
+                // as it is and a null value gives an empty cell.
+                radkaExcelu[0] = String.Format("{0}", osoba.PrijemniJmenoAFirma);
+                radkaExcelu[1] = String.Format("{0}", osoba.BytyString);
+                radkaExcelu[2] = String.Format("{0}", osoba.NebytyString);
+                radkaExcelu[3] = String.Format("{0}", osoba.GarazeString);
+                radkaExcelu[4] = String.Format("{0}", osoba.EmailyString);
+                radkaExcelu[5] = String.Format("{0}", osoba.TelefonyString);
+                radkaExcelu[6] = String.Format("{0}", osoba.AdresaString);
+                radkaExcelu[7] = String.Format("{0}", osoba.PodilAProcentoNaDome);
                 radkaExcelu[8] = String.Format(osoba.Dluznik ? "Dlužník" : osoba.Insolvence ? "Insolvence" : "", index);
 
                 excelData.Rows.Add(radkaExcelu);
@@ -188,9 +188,8 @@ namespace SVJManazer.ExportATisk
                 pocetRadkuVExcelu++;
 
                 radkaExcelu = excelData.NewRow();
-                // The text is interpolated first and then passed to String.Format. A brace inside
-                // the name or address would therefore be parsed as a format item.
-                radkaExcelu[0] = String.Format($"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}", i);
+                // The label is the interpolated name and address, written as it is.
+                radkaExcelu[0] = $"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}";
 
                 // Each data row holds up to three labels, one per column, so the loop index is
                 // advanced twice inside the body. With 7 people the rows hold 0–2, 3–5 and 6, and
@@ -199,11 +198,11 @@ namespace SVJManazer.ExportATisk
                 // This bound check stops the final row from reading past the list when the count
                 // is not a multiple of three.
                 if (pocetLidi > i)
-                    radkaExcelu[1] = String.Format($"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}", i);
+                    radkaExcelu[1] = $"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}";
 
                 i++;
                 if (pocetLidi > i)
-                    radkaExcelu[2] = String.Format($"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}", i);
+                    radkaExcelu[2] = $"{osoby[i].PrijemniJmenoNeboFirma}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(osoby[i].AdresaString)}";
 
                 excelData.Rows.Add(radkaExcelu);
 
@@ -265,18 +264,18 @@ namespace SVJManazer.ExportATisk
                 pocetRadkuVExcelu++;
 
                 radkaExcelu = excelData.NewRow();
-                radkaExcelu[0] = String.Format($"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}", i);
+                radkaExcelu[0] = $"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}";
 
                 // Same three-per-row layout as the owner labels, so each pass consumes up to three
                 // of the requested copies. A pocet of 0 or less produces no label rows, only the
                 // header, which is then deleted.
                 i++;
                 if (pocet > i)
-                    radkaExcelu[1] = String.Format($"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}", i);
+                    radkaExcelu[1] = $"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}";
 
                 i++;
                 if (pocet > i)
-                    radkaExcelu[2] = String.Format($"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}", i);
+                    radkaExcelu[2] = $"{dum.NazevSVJ}{Environment.NewLine}{ObecneStatickeMetody.ZmenPosledniCarkuZaNovyRadek(dum.SidloSJV)}";
 
 
                 excelData.Rows.Add(radkaExcelu);
@@ -391,6 +390,7 @@ namespace SVJManazer.ExportATisk
                     cisloStrany++;
                 }
             }
+            excelPackage.Dispose();
 
             // cisloStrany is incremented after every save, so a value above 1 here means at least
             // one file was written. The message appears even if only a single sheet was produced.
@@ -436,9 +436,14 @@ namespace SVJManazer.ExportATisk
             // VratJednoOsloveni later relies on that ending when it chooses a salutation.
             return osoby
                 .OrderByDescending(u => !string.IsNullOrEmpty(u.Prijmeni) && u.Prijmeni.EndsWith("á")) //vždy přednostně ukážeme ženu, protože si myslíme, že má pečlivější domácnost :-)
-                .GroupBy(u => new { u.BytyString, u.JePrimarni })
+                // Persons without flats share the empty flat text, so each of them keeps a group of
+                // their own.
+                .GroupBy(u => new { u.BytyString, u.JePrimarni, Id = string.IsNullOrEmpty(u.BytyString) ? u.Id : Guid.Empty })
                 .Select(grp => new Osoba()
                 {
+                    Adresa = grp.First().Adresa,
+                    Dluznik = grp.Any(oo => oo.Dluznik),
+                    Insolvence = grp.Any(oo => oo.Insolvence),
                     Prijmeni = String.Join(" a ", grp.Select(oo => vcetneKrestniho ? oo.PrijemniJmenoNeboFirma : oo.Prijmeni)),
                     Jmeno = "",
                     Firma = String.Join(" a ", grp.Where(oo => !String.IsNullOrEmpty(oo.Firma)).Select(oo => oo.Firma)),
@@ -670,11 +675,11 @@ namespace SVJManazer.ExportATisk
 
         private void VytvorTabulkuJednotkySpojeneSOsobou(DocX document, Osoba osobaData)
         {
-            List<Vazba> vazby = new List<Vazba>(FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), osobaData.Id));
+            List<Vazba> vazby = new List<Vazba>(FiltryVazeb.VyfiltrujPodleIdOsoby(Databaze.VratVazby(), osobaData.Id).Where(v => v.Jednotka != null));
 
-            // Row 0 is the header, so the table needs one row per link plus one. Unlike the e-mail
-            // unit lookup, the links here are not filtered by house, current validity or primary
-            // status.
+            // Row 0 is the header, so the table needs one row per link to an existing unit plus
+            // one. Unlike the e-mail unit lookup, the links here are not filtered by house, current
+            // validity or primary status.
             Table tabulka = document.InsertTable(vazby.Count() + 1, 7);
             tabulka.Design = Xceed.Document.NET.TableDesign.TableGrid;
             tabulka.AutoFit = AutoFit.Contents;
@@ -691,7 +696,7 @@ namespace SVJManazer.ExportATisk
             {
                 Vazba vazba = vazby[i];
                 tabulka.Rows[i + 1].Cells[0].Paragraphs[0].Append(vazba.Jednotka.Nazev);
-                tabulka.Rows[i + 1].Cells[1].Paragraphs[0].Append($"{vazba.Jednotka.TypJednotky.ToString()}");
+                tabulka.Rows[i + 1].Cells[1].Paragraphs[0].Append($"{vazba.Jednotka.TypJednotky?.ToString()}");
                 tabulka.Rows[i + 1].Cells[2].Paragraphs[0].Append($"{vazba.TypVazby.ToString()}");
                 tabulka.Rows[i + 1].Cells[3].Paragraphs[0].Append(vazba.PodilAProcentoNaJednotce);
                 tabulka.Rows[i + 1].Cells[4].Paragraphs[0].Append(vazba.VlastnenaCast);

@@ -48,15 +48,15 @@ namespace SVJManazer.ExportATisk
             table.Columns.Add("Poznámky k záznamu");
 
             DataRow row;
-            // Counts every written row, both inspection and completion rows, and is passed to each
-            // String.Format call as its argument.
+            // Counts every written row, both inspection and completion rows. Stored text is passed
+            // to String.Format as the argument, so braces in it are written as they are.
             int cislo = 0;
             foreach (var rev in revize)
             {
                 row = table.NewRow();
-                row[0] = String.Format(string.IsNullOrEmpty(rev.Nazev) ? "" : rev.Nazev, cislo);
-                row[1] = String.Format(string.IsNullOrEmpty(rev.Predmet) ? "" : rev.Predmet, cislo);
-                row[2] = String.Format(rev.KategorieRevize == null ? "" : rev.KategorieRevize.Nazev, cislo);
+                row[0] = String.Format("{0}", string.IsNullOrEmpty(rev.Nazev) ? "" : rev.Nazev);
+                row[1] = String.Format("{0}", string.IsNullOrEmpty(rev.Predmet) ? "" : rev.Predmet);
+                row[2] = String.Format("{0}", rev.KategorieRevize == null ? "" : rev.KategorieRevize.Nazev);
                 row[3] = String.Format(rev.DatumPoslednihoProvedeni == null ? "" : rev.DatumPoslednihoProvedeni.Value.ToShortDateString(), cislo);
                 row[4] = String.Format(rev.DatumPristihoProvedeni == null ? "" : rev.DatumPristihoProvedeni.Value.ToShortDateString(), cislo);
                 row[5] = String.Format(rev.IntervalString, cislo);
@@ -70,8 +70,8 @@ namespace SVJManazer.ExportATisk
                 {
                     row = table.NewRow();
                     row[6] = String.Format(provedeni.DatumProvedeniRevize.ToShortDateString(), cislo);
-                    row[7] = String.Format(provedeni.Osoba == null ? "" : provedeni.Osoba.PrijemniJmenoAFirma, cislo);
-                    row[8] = String.Format(provedeni.PoznamkyBezNovychRadku, cislo);
+                    row[7] = String.Format("{0}", provedeni.Osoba == null ? "" : provedeni.Osoba.PrijemniJmenoAFirma);
+                    row[8] = String.Format("{0}", provedeni.PoznamkyBezNovychRadku);
                     table.Rows.Add(row);
                     cislo++;
                 }
@@ -111,9 +111,9 @@ namespace SVJManazer.ExportATisk
             table.Columns.Add("Interval");
 
             DataRow row = table.NewRow();
-            row[0] = String.Format(string.IsNullOrEmpty(revize.Nazev) ? "" : revize.Nazev, 0);
-            row[1] = String.Format(string.IsNullOrEmpty(revize.Predmet) ? "" : revize.Predmet, 0);
-            row[2] = String.Format(revize.KategorieRevize == null ? "" : revize.KategorieRevize.Nazev, 0);
+            row[0] = String.Format("{0}", string.IsNullOrEmpty(revize.Nazev) ? "" : revize.Nazev);
+            row[1] = String.Format("{0}", string.IsNullOrEmpty(revize.Predmet) ? "" : revize.Predmet);
+            row[2] = String.Format("{0}", revize.KategorieRevize == null ? "" : revize.KategorieRevize.Nazev);
             row[3] = String.Format(revize.DatumPoslednihoProvedeni == null ? "" : revize.DatumPoslednihoProvedeni.Value.ToShortDateString(), 0);
             row[4] = String.Format(revize.DatumPristihoProvedeni == null ? "" : revize.DatumPristihoProvedeni.Value.ToShortDateString(), 0);
             row[5] = String.Format(revize.IntervalString, 0);
@@ -139,8 +139,8 @@ namespace SVJManazer.ExportATisk
             {
                 row = table.NewRow();
                 row[0] = String.Format(provedeni.DatumProvedeniRevize.ToShortDateString(), cislo);
-                row[1] = String.Format(provedeni.Osoba == null ? "" : provedeni.Osoba.PrijemniJmenoAFirma, cislo);
-                row[2] = String.Format(provedeni.PoznamkyBezNovychRadku, cislo);
+                row[1] = String.Format("{0}", provedeni.Osoba == null ? "" : provedeni.Osoba.PrijemniJmenoAFirma);
+                row[2] = String.Format("{0}", provedeni.PoznamkyBezNovychRadku);
                 table.Rows.Add(row);
                 cislo++;
             }
@@ -188,9 +188,9 @@ namespace SVJManazer.ExportATisk
             foreach (var rev in revize)
             {
                 row = table.NewRow();
-                row[0] = String.Format(string.IsNullOrEmpty(rev.Nazev) ? "" : rev.Nazev, cislo);
-                row[1] = String.Format(string.IsNullOrEmpty(rev.Predmet) ? "" : rev.Predmet, cislo);
-                row[2] = String.Format(rev.KategorieRevize == null ? "" : rev.KategorieRevize.Nazev, cislo);
+                row[0] = String.Format("{0}", string.IsNullOrEmpty(rev.Nazev) ? "" : rev.Nazev);
+                row[1] = String.Format("{0}", string.IsNullOrEmpty(rev.Predmet) ? "" : rev.Predmet);
+                row[2] = String.Format("{0}", rev.KategorieRevize == null ? "" : rev.KategorieRevize.Nazev);
                 row[3] = String.Format(rev.DatumPoslednihoProvedeni == null ? "" : rev.DatumPoslednihoProvedeni.Value.ToShortDateString(), cislo);
                 row[4] = String.Format(rev.DatumPristihoProvedeni == null ? "" : rev.DatumPristihoProvedeni.Value.ToShortDateString(), cislo);
                 row[5] = String.Format(rev.IntervalString, cislo);
@@ -203,7 +203,7 @@ namespace SVJManazer.ExportATisk
 
                 // Přejdu rovnou na poznámky (a ty zmergeuji)
                 row = table.NewRow();
-                row[0] = String.Format(string.IsNullOrEmpty(rev.PoznamkyBezNovychRadku) ? "" : rev.PoznamkyBezNovychRadku, cislo);
+                row[0] = String.Format("{0}", string.IsNullOrEmpty(rev.PoznamkyBezNovychRadku) ? "" : rev.PoznamkyBezNovychRadku);
                 table.Rows.Add(row);
 
                 // Incremented once per inspection, not per row, because the loop below derives the
@@ -275,7 +275,7 @@ namespace SVJManazer.ExportATisk
             table.Rows[1].Cells[1].Paragraphs[0].Append(osobaData.Ico);
             // Row #3
             table.Rows[2].Cells[0].Paragraphs[0].Append("DIČ").Bold(true);
-            table.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Ico);
+            table.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Dic);
         }
 
         /// <summary>

@@ -43,20 +43,21 @@ namespace SVJManazer.ExportATisk
             table.Columns.Add("Účastníci řízení");
 
             DataRow row;
-            // Counts the written rows and is passed to each String.Format call as its argument.
+            // Counts the written rows. Stored text is passed to String.Format as the argument, so
+            // braces in it are written as they are and a null value gives an empty cell.
             int cislo = 0;
             foreach (var riz in rizeni)
             {
                 row = table.NewRow();
-                row[0] = String.Format(riz.Nazev, cislo);
-                row[1] = String.Format(riz.PredmetyRizeniString, cislo);
-                row[2] = String.Format(riz.StavRizeni, cislo);
-                row[3] = String.Format(riz.JednotkyVRizeniString, cislo);
+                row[0] = String.Format("{0}", riz.Nazev);
+                row[1] = String.Format("{0}", riz.PredmetyRizeniString);
+                row[2] = String.Format("{0}", riz.StavRizeni);
+                row[3] = String.Format("{0}", riz.JednotkyVRizeniString);
                 // The archived column shows "ano" or "ne" based on VzatoNaVedomi.
                 row[4] = String.Format(riz.VzatoNaVedomi ? "ano" : "ne", cislo);
                 // A proceeding without a founding date gets an empty cell.
                 row[5] = String.Format(riz.DatumZalozeniRizeni == null ? "" : riz.DatumZalozeniRizeni.Value.ToShortDateString(), cislo);
-                row[6] = String.Format(riz.UcastniciRizeniString, cislo);
+                row[6] = String.Format("{0}", riz.UcastniciRizeniString);
 
                 table.Rows.Add(row);
                 cislo++;
@@ -114,7 +115,7 @@ namespace SVJManazer.ExportATisk
             table.Rows[1].Cells[1].Paragraphs[0].Append(osobaData.Ico);
             // Row #3
             table.Rows[2].Cells[0].Paragraphs[0].Append("DIČ").Bold(true);
-            table.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Ico);
+            table.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Dic);
         }
 
         /// <summary>

@@ -136,15 +136,13 @@ namespace SVJManazer.ExportATisk
             foreach (Sluzba sosoba in sluzby)
             {
                 radek = tabulka.NewRow();
-                // Each value is used as a composite format string with the row index as argument
-                // 0, so braces in the text are read as placeholders: "{0}" becomes the index, and
-                // an unmatched "{" or "}" throws FormatException. A missing address leaves the
-                // cell empty.
-                radek[0] = string.Format(sosoba.PrijemniJmenoAFirma, i);
-                radek[1] = string.Format(sosoba.Popis, i);
-                radek[2] = string.Format(sosoba.EmailyString, i);
-                radek[3] = string.Format(sosoba.TelefonyString, i);
-                radek[4] = string.Format(sosoba.AdresaString, i);
+                // Each value is passed as the format argument, so braces in the text are written
+                // as they are. A missing value leaves the cell empty.
+                radek[0] = string.Format("{0}", sosoba.PrijemniJmenoAFirma);
+                radek[1] = string.Format("{0}", sosoba.Popis);
+                radek[2] = string.Format("{0}", sosoba.EmailyString);
+                radek[3] = string.Format("{0}", sosoba.TelefonyString);
+                radek[4] = string.Format("{0}", sosoba.AdresaString);
                 tabulka.Rows.Add(radek);
                 i += 1;
             }
@@ -202,8 +200,7 @@ namespace SVJManazer.ExportATisk
             tabulka.Rows[1].Cells[1].Paragraphs[0].Append(osobaData.Ico);
             // Třetí řádek - DIČ
             tabulka.Rows[2].Cells[0].Paragraphs[0].Append("DIČ").Bold();
-            // This row labelled DIČ shows the same Ico value as the IČO row above.
-            tabulka.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Ico);
+            tabulka.Rows[2].Cells[1].Paragraphs[0].Append(osobaData.Dic);
         }
 
         // Tabulka s kontaktními údaji

@@ -30,6 +30,7 @@ namespace SVJManazer.ExterniKontroly
         bool _zastavit;
         bool _vcetneUkoncenych;
         bool _rezimJedneOsoby;
+        Dum _kontrolovanyDum;
         HTMLDocument HtmlDoc => _browser.HtmlDoc;
         readonly string vzorAdresy = Properties.Adresy.UrlIR;
         /// <summary>
@@ -53,6 +54,9 @@ namespace SVJManazer.ExterniKontroly
         public void ZkonrolujDumPodleIR(Osoba jednaOsoba = null, Dum dum = null)
         {
             List<Osoba> osobyKeKontrole = new List<Osoba>();
+            // A stop of an earlier run does not carry over to this one.
+            _zastavit = false;
+            _kontrolovanyDum = dum ?? Databaze.VybranyDum;
 
             if (jednaOsoba == null)
             {
@@ -273,8 +277,8 @@ namespace SVJManazer.ExterniKontroly
         void UlozData()
         {
             PosunProgress(100);
-            // The house's last-check date is set only for whole-house runs.
-            if (!_rezimJedneOsoby) Databaze.VybranyDum.DatumPosledniKontrolyIR = System.DateTime.Today;
+            // The checked house's last-check date is set only for whole-house runs.
+            if (!_rezimJedneOsoby) _kontrolovanyDum.DatumPosledniKontrolyIR = System.DateTime.Today;
             Databaze.UlozDataDoDatabaze();
 
             if (!_rezimJedneOsoby)

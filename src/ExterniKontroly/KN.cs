@@ -443,7 +443,6 @@ namespace SVJManazer.ExterniKontroly
                     var nazevObce = _pomocneMetody.VratHtmlElement(Adresy.PrvekKN_vyberObec_lblObec).innerHTML.Trim().Split(';')[1];
                     _browser.UdalostNavigaceNaStrankuDokoncena += StrankaCastiObcevKNNactena;
                     _browser.OdesliVybranouObecDoKN(nazevObce);
-                    StrankaCastiObcevKNNactena();
                 }
                 else
                 {
@@ -541,6 +540,7 @@ namespace SVJManazer.ExterniKontroly
                 MessageBox.Show(
                     "Chyba při načítání rizeni z KN." + Environment.NewLine + ex.Message, "Chyba", MessageBoxButton.OK,
                     MessageBoxImage.Error, MessageBoxResult.OK);
+                UdalostNacitaniKompletneDokonceno?.Invoke(false);
             }
         }
 
@@ -1122,7 +1122,7 @@ namespace SVJManazer.ExterniKontroly
                     else if (hledanyKlic == "Datum přijetí")
                     {
                         var datum = DateTime.MinValue;
-                        DateTime.TryParse(text.Split(new char[32], StringSplitOptions.RemoveEmptyEntries).FirstOrDefault(), out datum);
+                        DateTime.TryParse(text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault(), out datum);
                         _udajeORizeniVkn.VlozUdajZKN("DatumZalozeniRizeni", "Datum přijetí", datum);
                     }
                     else if (hledanyKlic == "Stav řízení")
@@ -1347,6 +1347,8 @@ namespace SVJManazer.ExterniKontroly
             {
                 MessageBox.Show("Chyba při ukládání osoby nebo její adresy." + Environment.NewLine + ex.Message, "Chyba", MessageBoxButton.OK,
                             MessageBoxImage.Warning);
+                // A partial list would end the links of every owner not read yet, so none is kept.
+                vysledek.Clear();
             }
 
             return vysledek;

@@ -1,4 +1,5 @@
 using SVJManazer.Data;
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows;
@@ -33,19 +34,19 @@ namespace SVJManazer.ExterniKontroly
                 // A person with both a name and a company gets two pages.
                 if (!string.IsNullOrEmpty(osoba.Jmeno) && !string.IsNullOrEmpty(osoba.Prijmeni))
                 {
-                    // A plus sign joins the first name and surname. Neither value is URL-encoded
-                    // here.
-                    string jmeno = string.Format("{0}+{1}", osoba.Jmeno, osoba.Prijmeni);
+                    // A plus sign joins the first name and surname, each URL-encoded.
+                    string jmeno = string.Format("{0}+{1}", Uri.EscapeDataString(osoba.Jmeno), Uri.EscapeDataString(osoba.Prijmeni));
                     OtevriAdresuJednohoSJ(string.Format(vzorAdresy, jmeno));
                 }
 
-                if (!string.IsNullOrEmpty(osoba.Firma))
+                // A refusal at the name page leaves the company page unopened.
+                if (!_zastavit && !string.IsNullOrEmpty(osoba.Firma))
                 {
-                    string firma = string.Format("{0}", osoba.Firma);
+                    string firma = string.Format("{0}", Uri.EscapeDataString(osoba.Firma));
                     OtevriAdresuJednohoSJ(string.Format(vzorAdresy, firma));
                 }
 
-                // Checked only after both searches for a person, so a refusal ends the run there.
+                // Checked again after both searches for a person, so a refusal ends the run there.
                 if (_zastavit) return false;
             }
             return true;
