@@ -1,4 +1,3 @@
-using SVJManazer.SettingsDialog;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using SVJManazer.Data.Kontrola;
 using System.Xml.Serialization;
 
 using System;

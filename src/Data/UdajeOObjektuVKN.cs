@@ -1,4 +1,3 @@
-using SVJManazer.Data.DetailOsoby;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Windows;
 using static SVJManazer.ObecneStatickeMetody;
-using SVJManazer.Funkce;
 
 namespace SVJManazer.Data
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Web;
 using System.Windows;
 using System.Windows.Controls;
-using static SVJManazer.Konstanty;
 
 namespace SVJManazer.ExterniKontroly
 {

@@ -1,5 +1,4 @@
 using SVJManazer.Browser;
-using SVJManazer.Library;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,6 +1,5 @@
 using SVJManazer.Data;
 using SVJManazer.UserControly;
-using SVJManazer.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using SVJManazer.Data;
-using SVJManazer.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
