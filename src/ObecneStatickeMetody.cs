@@ -126,7 +126,6 @@ namespace SVJManazer
         /// </summary>
         public static void ObnovSouborZeZalohy(string cestaPoskozeneho)
         {
-            var ext = Path.GetExtension(cestaPoskozeneho);
             var cestaKZaloze = Path.ChangeExtension(cestaPoskozeneho, "bkp");
 
             if (ExistujeSoubor(cestaKZaloze))
@@ -472,26 +471,26 @@ namespace SVJManazer
             //kontrola zbytku po dělení
             if (rc.Length > 9)
             {
-                var ctiriMistoRodnehoCisla = rc.Substring(9, 1);
+                var kontrolniZnak = rc.Substring(9, 1);
 
-                int podil = 0;
+                int kontrolniCislice = 0;
                 // A trailing "a" or "A" is read as check digit 0.
-                if (ctiriMistoRodnehoCisla == "a" || ctiriMistoRodnehoCisla == "A")
+                if (kontrolniZnak == "a" || kontrolniZnak == "A")
                 {
-                    podil = 0;
+                    kontrolniCislice = 0;
                 }
                 else
                 {
-                    podil = Convert.ToInt32(ctiriMistoRodnehoCisla);
+                    kontrolniCislice = Convert.ToInt32(kontrolniZnak);
                 }
 
                 var zbytek = rcCislo % 11;
 
                 // The nine-digit value mod 11 must equal the last digit. A remainder of 10 is also
                 // accepted when the check digit is 0.
-                if (zbytek != podil)
+                if (zbytek != kontrolniCislice)
                 {
-                    if ((podil == 0) && (zbytek == 10))
+                    if ((kontrolniCislice == 0) && (zbytek == 10))
                     {
                         return new DateTime(rok, mesic, den);
                     }
@@ -987,9 +986,9 @@ namespace SVJManazer
 
             var foundChild = default(T);
 
-            var anzahlObjektu = VisualTreeHelper.GetChildrenCount(parent);
+            var numVisuals = VisualTreeHelper.GetChildrenCount(parent);
 
-            for (var i = 0; i < anzahlObjektu; i++)
+            for (var i = 0; i < numVisuals; i++)
             {
                 var child = VisualTreeHelper.GetChild(parent, i);
 
@@ -1039,8 +1038,7 @@ namespace SVJManazer
                     presenter = GetVisualChild<DataGridCellsPresenter>(row);
                 }
 
-                var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
-                return cell;
+                return (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
             }
 
             return null;
@@ -1164,7 +1162,7 @@ namespace SVJManazer
                     {
                         using (RegistryKey novyKlic = Registry.LocalMachine.CreateSubKey(registryPosition))
                         {
-                            novyKlic.SetValue(assemblyName, (int) 8000,
+                            novyKlic.SetValue(assemblyName, 8000,
                                 RegistryValueKind.DWord);
                         }
                     }
