@@ -1,6 +1,6 @@
 namespace SVJManazer.Properties {
     /// <summary>
-    ///   Třída prostředků se siletně typovýma, pro vyhledání řetězců, atd.
+    ///   Třída prostředků se silnými typy pro vyhledávání lokalizovaných řetězců atp.
     /// </summary>
     // Tato třída byla automaticky generována třídou StronglyTypedResourceBuilder,
     // pomocí nástroje jako je ResGen nebo Visual Studio.
@@ -34,7 +34,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Přepsání vlastnost CurrentUICulture aktuálního vlákna.
+        ///   Přepíše vlastnost CurrentUICulture aktuálního vlákna.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         public static global::System.Globalization.CultureInfo Culture {
@@ -47,7 +47,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný CestaKSouboruCiselniku.
+        ///   Vyhledá lokalizovaný řetězec podobný CestaKSouboruCiselniku.
         /// </summary>
         public static string CestaKSouboruCiselniku {
             get {
@@ -56,7 +56,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný CestaKSouboruDatabaze.
+        ///   Vyhledá lokalizovaný řetězec podobný CestaKSouboruDatabaze.
         /// </summary>
         public static string CestaKSouboruDatabaze {
             get {
@@ -65,7 +65,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný CestaKSouboruUzivatele.
+        ///   Vyhledá lokalizovaný řetězec podobný CestaKSouboruUzivatele.
         /// </summary>
         public static string CestaKSouboruUzivatele {
             get {
@@ -74,7 +74,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="checkbox" name="poAktualne" tabindex="1" id="poAktualne" onclick="changeAktualniCheck();" %1 title="Hledat v platných datech" /&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="checkbox" name="poAktualne" tabindex="1" id="poAktualne" onclick="changeAktualniCheck();" %1 title="Hledat v platných datech" /&gt;.
         /// </summary>
         public static string PrvekIR_Aktualni {
             get {
@@ -83,7 +83,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="checkbox" name="poAktualne" tabindex="1" id="poAktualne" onclick="changeAktualniUkonceneCheck();" %1 title="Hledat v platných i neplatných datech" /&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="checkbox" name="poAktualne" tabindex="1" id="poAktualne" onclick="changeAktualniUkonceneCheck();" %1 title="Hledat v platných i neplatných datech" /&gt;.
         /// </summary>
         public static string PrvekIR_AktualniIUkoncena {
             get {
@@ -92,7 +92,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Vyhledat.
+        ///   Vyhledá lokalizovaný řetězec podobný Vyhledat.
         /// </summary>
         public static string PrvekKN_btnVyhledat {
             get {
@@ -101,7 +101,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný 0.
+        ///   Vyhledá lokalizovaný řetězec podobný 0.
         /// </summary>
         public static string PrvekKN_checked {
             get {
@@ -110,7 +110,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný PrvotniCislovani.
+        ///   Vyhledá lokalizovaný řetězec podobný PrvotniCislovani.
         /// </summary>
         public static string PrvekKN_druhCislovani_0 {
             get {
@@ -119,7 +119,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný AktualizaceCislovani.
+        ///   Vyhledá lokalizovaný řetězec podobný AktualizaceCislovani.
         /// </summary>
         public static string PrvekKN_druhCislovani_1 {
             get {
@@ -128,7 +128,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="poOCast" id="poOCast" tabindex="3" style="width: 15em;"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="poOCast" id="poOCast" tabindex="3" style="width: 15em;"&gt;
         ///                    &lt;option value="" selected=""&gt;-- nevyleno --&lt;/option&gt;
         ///                &lt;/select&gt;.
         /// </summary>
@@ -139,7 +139,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="poTb" id="poTb" tabindex="13" style="width: 15em;"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="poTb" id="poTb" tabindex="13" style="width: 15em;"&gt;
         ///                 &lt;option value="" selected=""&gt;-- nevyleno --&lt;/option&gt;
         ///             &lt;/select&gt;.
         /// </summary>
@@ -150,7 +150,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="poT" id="poT" tabindex="12" style="width: 15em;"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="poT" id="poT" tabindex="12" style="width: 15em;"&gt;
         ///                     &lt;option value="" selected=""&gt;-- nevyleno --&lt;/option&gt;
         ///                 &lt;/select&gt;.
         /// </summary>
@@ -161,7 +161,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="stredni" name="poTxB" id="poTxB" tabindex="10" autocomplete="on" maxlength="15"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="stredni" name="poTxB" id="poTxB" tabindex="10" autocomplete="on" maxlength="15"&gt;.
         /// </summary>
         public static string PrvekKN_txtBudova {
             get {
@@ -170,7 +170,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloB" id="poCisloB" tabindex="7" maxlength="5"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloB" id="poCisloB" tabindex="7" maxlength="5"&gt;.
         /// </summary>
         public static string PrvekKN_txtCislo {
             get {
@@ -179,7 +179,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="oKu" name="poCislDom" id="poCislDom" tabindex="5" maxlength="6"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="oKu" name="poCislDom" id="poCislDom" tabindex="5" maxlength="6"&gt;.
         /// </summary>
         public static string PrvekKN_txtCisloDomovni {
             get {
@@ -188,7 +188,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" name="poOCislo" id="poOCislo" tabindex="6" maxlength="5" data-oku=".oKu"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" name="poOCislo" id="poOCislo" tabindex="6" maxlength="5" data-oku=".oKu"&gt;.
         /// </summary>
         public static string PrvekKN_txtCisloOr {
             get {
@@ -197,7 +197,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="pojednotka" id="pojednotka" tabindex="16" maxlength="5" /&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="pojednotka" id="pojednotka" tabindex="16" maxlength="5" /&gt;.
         /// </summary>
         public static string PrvekKN_txtJednotka {
             get {
@@ -206,7 +206,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloLV" id="poCisloLV" tabindex="2"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloLV" id="poCisloLV" tabindex="2"&gt;.
         /// </summary>
         public static string PrvekKN_txtLV {
             get {
@@ -215,7 +215,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloParc" id="poCisloParc" tabindex="4" maxlength="5"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poCisloParc" id="poCisloParc" tabindex="4" maxlength="5"&gt;.
         /// </summary>
         public static string PrvekKN_txtParcis {
             get {
@@ -224,7 +224,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poPod" id="poPod" tabindex="7" maxlength="5"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poPod" id="poPod" tabindex="7" maxlength="5"&gt;.
         /// </summary>
         public static string PrvekKN_txtParpod {
             get {
@@ -233,7 +233,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poRokB" id="poRokB" tabindex="11" size="5" maxlength="5"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" class="mini" name="poRokB" id="poRokB" tabindex="11" size="5" maxlength="5"&gt;.
         /// </summary>
         public static string PrvekKN_txtRok {
             get {
@@ -242,7 +242,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="poUlice" id="poUlice" tabindex="3" style="width: 15em;"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="poUlice" id="poUlice" tabindex="3" style="width: 15em;"&gt;
         ///                     &lt;option value="" selected=""&gt;-- nevyleno --&lt;/option&gt;
         ///                 &lt;/select&gt;.
         /// </summary>
@@ -253,7 +253,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný 1.
+        ///   Vyhledá lokalizovaný řetězec podobný 1.
         /// </summary>
         public static string PrvekKN_unchecked {
             get {
@@ -262,7 +262,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec nebo obce v Jiném dialogu&lt;/button&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec nebo obce v Jiném dialogu&lt;/button&gt;.
         /// </summary>
         public static string PrvekKN_vyberObce_btnZmenObec {
             get {
@@ -271,7 +271,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecFind" class="btnObecOnoff btn btn-secondary"&gt;&lt;i class="fas fa-binoculars"&gt;&lt;/i&gt; Hledat v dialogu obce nebo ZSJ&lt;/button&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecFind" class="btnObecOnoff btn btn-secondary"&gt;&lt;i class="fas fa-binoculars"&gt;&lt;/i&gt; Hledat v dialogu obce nebo ZSJ&lt;/button&gt;.
         /// </summary>
         public static string PrvekKN_vyberObec_btnObec {
             get {
@@ -280,7 +280,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec, obec a katastrální území nebo obce a katastrální území v Jiném dialogu&lt;/button&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec, obec a katastrální území nebo obce a katastrální území v Jiném dialogu&lt;/button&gt;.
         /// </summary>
         public static string PrvekKN_vyberObec_btnZmenObec {
             get {
@@ -289,7 +289,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;img src="Images/iconObec.png" flag="$IMG_OBEC$" id="imgObec" class="imgObecOnoff" alt="Ikona obce" title="Ikona obce" width="14"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;img src="Images/iconObec.png" flag="$IMG_OBEC$" id="imgObec" class="imgObecOnoff" alt="Ikona obce" title="Ikona obce" width="14"&gt;.
         /// </summary>
         public static string PrvekKN_vyberObec_imgObec {
             get {
@@ -298,7 +298,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" id="txtObec" name="txtObec" class="obecFind form-control" value="$EL_TEMP_OBEC$" autocomplete="on" autofocus="" data-enter="btnObecFind" data-obec="#txtObec"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" id="txtObec" name="txtObec" class="obecFind form-control" value="$EL_TEMP_OBEC$" autocomplete="on" autofocus="" data-enter="btnObecFind" data-obec="#txtObec"&gt;.
         /// </summary>
         public static string PrvekKN_vyberObec_lblObec {
             get {
@@ -307,7 +307,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="listObce" id="listObce" class="listObce selectpicker" title="Výběr obce z polí txtObec nebo txtObecZSJ" data-live-search="true" data-width="calc(100% - 8px)"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="listObce" id="listObce" class="listObce selectpicker" title="Výběr obce z polí txtObec nebo txtObecZSJ" data-live-search="true" data-width="calc(100% - 8px)"&gt;
         ///                            &lt;option value="" data-subtext="" title="" disabled=""&gt;(vyberte obec)&lt;/option&gt;
         ///                        &lt;/select&gt;.
         /// </summary>
@@ -318,7 +318,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" id="hideobec" name="catastrobec" class="f-obec"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" id="hideobec" name="catastrobec" class="f-obec"&gt;.
         /// </summary>
         public static string PrvekKN_vyberObec_txtObec {
             get {
@@ -327,7 +327,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="listKatastru" id="listKatastru" class="listKatastru" title="Výběr katastru z pole výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="listKatastru" id="listKatastru" class="listKatastru" title="Výběr katastru z pole výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
         ///                             &lt;option value="" data-subtext="" title="" disabled="" selected=""&gt;žádná data&lt;/option&gt;
         ///                         &lt;/select&gt;.
         /// </summary>
@@ -338,7 +338,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="listKatastru" class="listKatastru f-obecKatastr selectpicker" id="listKatastru" title="Výběr katastra z textu výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="listKatastru" class="listKatastru f-obecKatastr selectpicker" id="listKatastru" title="Výběr katastra z textu výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
         ///                                 &lt;option value="" data-subtext="" title="" disabled=""&gt;žádná data&lt;/option&gt;
         ///                            &lt;/select&gt;.
         /// </summary>
@@ -349,7 +349,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecFind" class="btnObecOnoff btn btn-secondary"&gt;&lt;i class="fas fa-binoculars"&gt;&lt;/i&gt; Hledat v dialogu obce, ZSJ nebo KÚ&lt;/button&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecFind" class="btnObecOnoff btn btn-secondary"&gt;&lt;i class="fas fa-binoculars"&gt;&lt;/i&gt; Hledat v dialogu obce, ZSJ nebo KÚ&lt;/button&gt;.
         /// </summary>
         public static string PrvekKN_vyberObecKU_vyberObec_btnObec {
             get {
@@ -358,7 +358,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec nebo obce, KÚ nebo KÚ v Jiném dialogu&lt;/button&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;button type="submit" id="btnObecChange" class="zmenObec"&gt;&lt;i class="fas fa-exchange-alt"&gt;&lt;/i&gt; Zvolit obec nebo obce, KÚ nebo KÚ v Jiném dialogu&lt;/button&gt;.
         /// </summary>
         public static string PrvekKN_vyberObecKU_vyberObec_btnZmenObec {
             get {
@@ -367,7 +367,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;img src="Images/iconObec.png" flag="$IMG_OBEC$" id="imgObec" class="imgObecOnoff" alt="Ikona obce a katastrálního území" title="Ikona obce a katastrálního území" width="14"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;img src="Images/iconObec.png" flag="$IMG_OBEC$" id="imgObec" class="imgObecOnoff" alt="Ikona obce a katastrálního území" title="Ikona obce a katastrálního území" width="14"&gt;.
         /// </summary>
         public static string PrvekKN_vyberObecKU_vyberObec_imgObec {
             get {
@@ -376,7 +376,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="listObce" id="listObce" class="listObce selectpicker" title="Výběr obce z polí txtObec nebo txtObecZSJ" data-live-search="true" data-live-search-placeholder="Hledat – alt+1" data-width="calc(100% - 8px)"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="listObce" id="listObce" class="listObce selectpicker" title="Výběr obce z polí txtObec nebo txtObecZSJ" data-live-search="true" data-live-search-placeholder="Hledat – alt+1" data-width="calc(100% - 8px)"&gt;
         ///                                &lt;option value="" data-subtext="" title="" disabled=""&gt;(vyberte obec)&lt;/option&gt;
         ///                            &lt;/select&gt;.
         /// </summary>
@@ -387,7 +387,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="text" id="txtObec" name="txtObec" class="obecFind form-control" value="$EL_TEMP_OBEC$" autocomplete="on" autofocus="" data-enter="btnObecFind" data-obec="#txtObec" data-ku="#txtKatastralniUzemi"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="text" id="txtObec" name="txtObec" class="obecFind form-control" value="$EL_TEMP_OBEC$" autocomplete="on" autofocus="" data-enter="btnObecFind" data-obec="#txtObec" data-ku="#txtKatastralniUzemi"&gt;.
         /// </summary>
         public static string PrvekKN_vyberObecKU_vyberObec_txtObec {
             get {
@@ -396,7 +396,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;select name="listPracovist" id="listPracovist" class="listPracovist selectpicker" title="Výběr pracoviště z pole výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;select name="listPracovist" id="listPracovist" class="listPracovist selectpicker" title="Výběr pracoviště z pole výše" data-live-search="true" data-width="calc(100% - 8px)"&gt;
         ///                                &lt;option value="" data-subtext="" title="" disabled="" selected=""&gt;žádná data&lt;/option&gt;
         ///                            &lt;/select&gt;.
         /// </summary>
@@ -407,7 +407,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný &lt;input type="hidden" value="2" name="poIdentifikator" id="poIdentifikator"&gt;.
+        ///   Vyhledá lokalizovaný řetězec podobný &lt;input type="hidden" value="2" name="poIdentifikator" id="poIdentifikator"&gt;.
         /// </summary>
         public static string PrvekKN_vyberPrihlaseniPodleIdentityObcana {
             get {
@@ -416,7 +416,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Barvy.
+        ///   Vyhledá lokalizovaný řetězec podobný Barvy.
         /// </summary>
         public static string SlozkaBarvy {
             get {
@@ -425,7 +425,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Dokumenty.
+        ///   Vyhledá lokalizovaný řetězec podobný Dokumenty.
         /// </summary>
         public static string SlozkaDokumenty {
             get {
@@ -434,7 +434,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Export.
+        ///   Vyhledá lokalizovaný řetězec podobný Export.
         /// </summary>
         public static string SlozkaExport {
             get {
@@ -443,7 +443,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Hlasování.
+        ///   Vyhledá lokalizovaný řetězec podobný Hlasování.
         /// </summary>
         public static string SlozkaHlasovani {
             get {
@@ -452,7 +452,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Zalohy.
+        ///   Vyhledá lokalizovaný řetězec podobný Zalohy.
         /// </summary>
         public static string SlozkaZalohy {
             get {
@@ -461,7 +461,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný Zdroje.
+        ///   Vyhledá lokalizovaný řetězec podobný Zdroje.
         /// </summary>
         public static string SlozkaZdroje {
             get {
@@ -470,7 +470,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný https://ruian.cuzk.cz/.
+        ///   Vyhledá lokalizovaný řetězec podobný https://ruian.cuzk.cz/.
         /// </summary>
         public static string UrlIR {
             get {
@@ -479,7 +479,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný https://or.justice.cz/ias/ui/rejstrik-$firma?ico=%1&amp;jenPlatne=VSECHNY.
+        ///   Vyhledá lokalizovaný řetězec podobný https://or.justice.cz/ias/ui/rejstrik-$firma?ico=%1&amp;jenPlatne=VSECHNY.
         /// </summary>
         public static string UrlJustice {
             get {
@@ -488,7 +488,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/jednotky/rizeni?apst=P|OJ&amp;stat=KN|KSG.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/jednotky/rizeni?apst=P|OJ&amp;stat=KN|KSG.
         /// </summary>
         public static string UrlKNJednotka {
             get {
@@ -497,7 +497,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/vlastnictvikn/rizeni?apst=V|KT|L|P|S&amp;stat=KN|KSG.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/vlastnictvikn/rizeni?apst=V|KT|L|P|S&amp;stat=KN|KSG.
         /// </summary>
         public static string UrlKNLV {
             get {
@@ -506,7 +506,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/parcelykn/rizeni?apst=P|PP|ZS|BP&amp;stat=KN|KSG.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/parcelykn/rizeni?apst=P|PP|ZS|BP&amp;stat=KN|KSG.
         /// </summary>
         public static string UrlKNParcela {
             get {
@@ -515,7 +515,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/stavbykn/rizeni?apst=B|ST&amp;stat=KN|KSG.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/stavbykn/rizeni?apst=B|ST&amp;stat=KN|KSG.
         /// </summary>
         public static string UrlKNRizeni {
             get {
@@ -524,7 +524,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/stavbykn/rizeni?apst=D&amp;stat=KN.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/stavbykn/rizeni?apst=D&amp;stat=KN.
         /// </summary>
         public static string UrlKNStavba {
             get {
@@ -533,7 +533,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/uzivatel/prihlaseni.
+        ///   Vyhledá lokalizovaný řetězec podobný http://vdp.cuzk.cz/vdp/ruian/uzivatel/prihlaseni.
         /// </summary>
         public static string UrlPrihlaseniDoKN {
             get {
@@ -542,7 +542,7 @@ namespace SVJManazer.Properties {
         }
         
         /// <summary>
-        ///   Vyhledá zbývající lokalizovaný řetězec podobný https://isdp3.mojedatovaschranka.cz/ISDP.Portal.WebApp/Account/Login.
+        ///   Vyhledá lokalizovaný řetězec podobný https://isdp3.mojedatovaschranka.cz/ISDP.Portal.WebApp/Account/Login.
         /// </summary>
         public static string UrlSJ {
             get {
