@@ -188,7 +188,7 @@ namespace SVJManazer.Data
         }
         #endregion
 
-        #region Med
+        #region Metody
 
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace SVJManazer.Data
         public string OsobaString { get; set; }
         #endregion
 
-        #region Med
+        #region Osoba
 
         [XmlIgnore]
         public Osoba Osoba

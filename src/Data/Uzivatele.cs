@@ -26,7 +26,7 @@ namespace SVJManazer.Data
 
         #endregion
 
-        #region Med
+        #region Metody
         public bool UlozUzivatele(Uzivatel uzivatel)
         {
             // The duplicate check ignores case, so "Admin" blocks "admin".
