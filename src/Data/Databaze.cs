@@ -445,10 +445,10 @@ namespace SVJManazer.Data
                 return new Majetek();
         }
 
-        public static void UlozMajetek(Majetek majek)
+        public static void UlozMajetek(Majetek majetek)
         {
             if (VybranyDum != null)
-                VybranyDum.UlozMajetek(majek);
+                VybranyDum.UlozMajetek(majetek);
         }
 
         #endregion

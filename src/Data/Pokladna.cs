@@ -106,11 +106,11 @@ namespace SVJManazer.Data
             List<int> roky = new List<int>();
             if (this.PokladniVydajePrijmy != null && this.PokladniVydajePrijmy.Count > 0)
             {
-                foreach (PokladniVydajPrijem anketa in this.PokladniVydajePrijmy)
+                foreach (PokladniVydajPrijem polozka in this.PokladniVydajePrijmy)
                 {
-                    if (!roky.Contains(anketa.Datum.Year))
+                    if (!roky.Contains(polozka.Datum.Year))
                     {
-                        roky.Add(anketa.Datum.Year);
+                        roky.Add(polozka.Datum.Year);
                     }
                 }
                 

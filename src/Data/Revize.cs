@@ -100,10 +100,10 @@ namespace SVJManazer.Data
             {
                 // Ordering by date makes the latest execution win regardless of insertion order in
                 // the list.
-                var revizePsani = ProvedeneRevize.OrderBy(p => p.DatumProvedeniRevize).LastOrDefault();
-                if (revizePsani != null)
+                var posledniProvedeni = ProvedeneRevize.OrderBy(p => p.DatumProvedeniRevize).LastOrDefault();
+                if (posledniProvedeni != null)
                 {
-                    return revizePsani.DatumProvedeniRevize;
+                    return posledniProvedeni.DatumProvedeniRevize;
                 }
 
                 return null;

@@ -37,20 +37,20 @@ namespace SVJManazer.Data
             else
             {
                 // Return true if the fields match:  
-                var typ = (Sluzba)other;
+                var sluzba = (Sluzba)other;
 
                 // Two services are equal when the Ids match, or the IČO is non-empty and matches,
                 // or company, surname and first name all match ignoring case.
-                if (Id != typ.Id)                                 // Pokud se neshoduje Id
+                if (Id != sluzba.Id)                                 // Pokud se neshoduje Id
                 {
-                    if (string.IsNullOrEmpty(Ico) || Ico != typ.Ico)    // a neshoduje se IČO
+                    if (string.IsNullOrEmpty(Ico) || Ico != sluzba.Ico)    // a neshoduje se IČO
                     {
                         // Null and empty differ here, so a null company never equals an empty one.
-                        if (Firma?.ToLower() == typ.Firma?.ToLower())   //Pokud se shoduje Firma
+                        if (Firma?.ToLower() == sluzba.Firma?.ToLower())   //Pokud se shoduje Firma
                         {
-                            if (Prijmeni?.ToLower() == typ.Prijmeni?.ToLower()) // Pokud se shoduje příjmení
+                            if (Prijmeni?.ToLower() == sluzba.Prijmeni?.ToLower()) // Pokud se shoduje příjmení
                             {   // a Jméno, vrať true
-                                return (Jmeno?.ToLower() == typ.Jmeno?.ToLower());
+                                return (Jmeno?.ToLower() == sluzba.Jmeno?.ToLower());
                             }
                         }
                         return false;

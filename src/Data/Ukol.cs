@@ -79,7 +79,7 @@ namespace SVJManazer.Data
             }
         }
 
-        public PovereniUkolem VratPovereniUkoleme(Guid id)
+        public PovereniUkolem VratPovereniUkolemPodleId(Guid id)
         {
             return VratPovereniUkolem(null).FirstOrDefault(c => c.Id == id);
         }
