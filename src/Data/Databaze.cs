@@ -149,7 +149,6 @@ namespace SVJManazer.Data
             }
             else
             {
-                var predchoziData = Data.Domy.Where(j => j.Equals(dum)).FirstOrDefault();
                 return;
             }
         }

@@ -136,7 +136,7 @@ namespace SVJManazer.Data
         public static IEnumerable<Vazba> SetridDefaultne(this IEnumerable<Vazba> vazby)
         {
             // na začátek aktuální, dále primární (vlastník), jednotky alfabetický seznam, osoby alfabeticky seznam
-            var sortedVazby =
+            return
                 vazby
                 .OrderByDescending(v => v.JeAktualni)
                 .ThenByDescending(v => v.TypVazby?.JePrimarni)
@@ -145,7 +145,6 @@ namespace SVJManazer.Data
                 .ThenBy(v => v.Jednotka?.TypJednotky?.JeGaraz)
                 .ThenBy(v => v.Jednotka?.TypJednotky?.Nazev)
                 .ThenBy(v => v.Osoba?.PrijemniJmenoAFirma);
-            return sortedVazby;
         }
 
         /// <summary>

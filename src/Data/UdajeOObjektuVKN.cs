@@ -81,8 +81,7 @@ namespace SVJManazer.Data
             {
                 // Every stored property name must exist on T. An unknown name makes VratProperty
                 // return null and throws here.
-                Object puvodniHodnota = VratHodnotuProperty(ExistujiciObjekt, udaj.NazevProperty);
-                udaj.PuvodniHodnota = puvodniHodnota;
+                udaj.PuvodniHodnota = VratHodnotuProperty(ExistujiciObjekt, udaj.NazevProperty);
             }
         }
 
@@ -145,8 +144,8 @@ namespace SVJManazer.Data
                 // Proceedings are matched by exact name only. Unlike the other branches, this list
                 // is not run through Distinct.
                 List<Rizeni> rizeni = Databaze.VratDum(IdDomu).Rizeni;
-                string nazevNoveJednotky = VratUdajVKN("Nazev").NovaHodnota.ToString();
-                navrhovaneObjekty.AddRange(rizeni.Where(j => j.Nazev == nazevNoveJednotky));
+                string nazevNovehoRizeni = VratUdajVKN("Nazev").NovaHodnota.ToString();
+                navrhovaneObjekty.AddRange(rizeni.Where(j => j.Nazev == nazevNovehoRizeni));
             }
             return navrhovaneObjekty;
         }

@@ -40,8 +40,7 @@ namespace SVJManazer.Data
             byte[] hashBytes = new byte[16 + 20];
             Array.Copy(salt, 0, hashBytes, 0, 16);
             Array.Copy(hash, 0, hashBytes, 16, 20);
-            string zasifrovaneHeslo = Convert.ToBase64String(hashBytes);
-            this.ZasifrovaneHeslo = zasifrovaneHeslo;
+            this.ZasifrovaneHeslo = Convert.ToBase64String(hashBytes);
         }
 
         /// <summary>

@@ -216,8 +216,7 @@ namespace SVJManazer.Data
                     // becomes "1", so reading the fraction can change the stored text.
                     if (string.IsNullOrEmpty(PodilNaJednotce)) PodilNaJednotce = "0";
                     if (PodilNaJednotce == "1/1") PodilNaJednotce = "1";
-                    Fraction fraction = new Fraction(PodilNaJednotce);
-                    return fraction;
+                    return new Fraction(PodilNaJednotce);
                 }
                 catch (Exception)
                 {
@@ -284,18 +283,16 @@ namespace SVJManazer.Data
         {
             get
             {
-                // t is always empty, so it adds nothing to the formatted text.
-                string t = "";
                 // DateTime.MinValue and DateTime.MaxValue act as open ends; the setter stores them
                 // for one-sided input, so here they are shown as if the date were missing.
-                if (PlatnostOd != null && PlatnostDo != null && PlatnostOd.Value.Date != DateTime.MinValue.Date && PlatnostDo.Value.Date != DateTime.MaxValue.Date) return String.Format("{0}{1} - {2}", t, PlatnostOd.Value.ToShortDateString(), PlatnostDo.Value.ToShortDateString());
-                if (PlatnostOd != null && PlatnostOd.Value.Date != DateTime.MinValue.Date) return String.Format("{0}{1} {2}", t, Properties.Texty.Vazba_PlatnostOd, PlatnostOd.Value.ToShortDateString());
-                if (PlatnostDo != null && PlatnostDo.Value.Date != DateTime.MaxValue.Date) return String.Format("{0}{1} {2}", t, Properties.Texty.Vazba_PlatnostDo, PlatnostDo.Value.ToShortDateString());
+                if (PlatnostOd != null && PlatnostDo != null && PlatnostOd.Value.Date != DateTime.MinValue.Date && PlatnostDo.Value.Date != DateTime.MaxValue.Date) return String.Format("{0} - {1}", PlatnostOd.Value.ToShortDateString(), PlatnostDo.Value.ToShortDateString());
+                if (PlatnostOd != null && PlatnostOd.Value.Date != DateTime.MinValue.Date) return String.Format("{0} {1}", Properties.Texty.Vazba_PlatnostOd, PlatnostOd.Value.ToShortDateString());
+                if (PlatnostDo != null && PlatnostDo.Value.Date != DateTime.MaxValue.Date) return String.Format("{0} {1}", Properties.Texty.Vazba_PlatnostDo, PlatnostDo.Value.ToShortDateString());
                 return string.Empty;
             }
             set
             {
-                DateTime do1 = DateTime.MinValue; DateTime do2 = DateTime.MaxValue;
+                DateTime datumOd = DateTime.MinValue; DateTime datumDo = DateTime.MaxValue;
                 // Text like "od X do Y" is rewritten to "X - Y" so the range split below can
                 // handle it.
                 if (value.Contains(Properties.Texty.Vazba_PlatnostOd) && value.Contains(Properties.Texty.Vazba_PlatnostDo))
@@ -304,9 +301,9 @@ namespace SVJManazer.Data
                 // split into more than two parts and fall through to the one-sided branches.
                 string[] re = value.Split(new string[] { "-", "–" }, StringSplitOptions.RemoveEmptyEntries);
                 // If the text does not parse, no branch matches and both dates stay as they were.
-                if (re.Length == 2) { if (DateTime.TryParse(re[0].Trim(), out do1) && DateTime.TryParse(re[1].Trim(), out do2)) { PlatnostOd = do1; PlatnostDo = do2; return; } }
-                else if (value.StartsWith(Properties.Texty.Vazba_PlatnostDo)) { if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostDo, "").Trim(), out do2)) { PlatnostOd = DateTime.MinValue; PlatnostDo = do2; return; } }
-                else if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostOd, "").Trim(), out do1)) { PlatnostOd = do1; PlatnostDo = DateTime.MaxValue; return; }
+                if (re.Length == 2) { if (DateTime.TryParse(re[0].Trim(), out datumOd) && DateTime.TryParse(re[1].Trim(), out datumDo)) { PlatnostOd = datumOd; PlatnostDo = datumDo; return; } }
+                else if (value.StartsWith(Properties.Texty.Vazba_PlatnostDo)) { if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostDo, "").Trim(), out datumDo)) { PlatnostOd = DateTime.MinValue; PlatnostDo = datumDo; return; } }
+                else if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostOd, "").Trim(), out datumOd)) { PlatnostOd = datumOd; PlatnostDo = DateTime.MaxValue; return; }
             }
         }
 
@@ -324,14 +321,14 @@ namespace SVJManazer.Data
             }
             set
             {
-                DateTime do1 = DateTime.MinValue; DateTime do2 = DateTime.MaxValue;
+                DateTime datumOd = DateTime.MinValue; DateTime datumDo = DateTime.MaxValue;
                 // Same parsing rules as the Platnost setter, applied to the land-registry dates.
                 if (value.Contains(Properties.Texty.Vazba_PlatnostOd) && value.Contains(Properties.Texty.Vazba_PlatnostDo))
                     value = value.Replace(Properties.Texty.Vazba_PlatnostOd, "").Replace(Properties.Texty.Vazba_PlatnostDo, "-");
                 string[] re = value.Split(new string[] { "-", "–" }, StringSplitOptions.RemoveEmptyEntries);
-                if (re.Length == 2) { if (DateTime.TryParse(re[0].Trim(), out do1) && DateTime.TryParse(re[1].Trim(), out do2)) { VKNOd = do1; VKNDo = do2; return; } }
-                else if (value.StartsWith(Properties.Texty.Vazba_PlatnostDo)) { if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostDo, "").Trim(), out do2)) { VKNOd = DateTime.MinValue; VKNDo = do2; return; } }
-                else if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostOd, "").Trim(), out do1)) { VKNOd = do1; VKNDo = DateTime.MaxValue; return; }
+                if (re.Length == 2) { if (DateTime.TryParse(re[0].Trim(), out datumOd) && DateTime.TryParse(re[1].Trim(), out datumDo)) { VKNOd = datumOd; VKNDo = datumDo; return; } }
+                else if (value.StartsWith(Properties.Texty.Vazba_PlatnostDo)) { if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostDo, "").Trim(), out datumDo)) { VKNOd = DateTime.MinValue; VKNDo = datumDo; return; } }
+                else if (DateTime.TryParse(value.Replace(Properties.Texty.Vazba_PlatnostOd, "").Trim(), out datumOd)) { VKNOd = datumOd; VKNDo = DateTime.MaxValue; return; }
             }
         }
 
@@ -393,8 +390,7 @@ namespace SVJManazer.Data
         {
             get
             {
-                List<TypVazby> tvazba = Databaze.Ciselniky.TypyVazeb;
-                return new ObservableCollection<TypVazby>(tvazba);
+                return new ObservableCollection<TypVazby>(Databaze.Ciselniky.TypyVazeb);
             }
         }
 
@@ -405,8 +401,7 @@ namespace SVJManazer.Data
             {
                 // Finds the voting entry by this link's person, so it depends on both
                 // VybranaHlasovaciData and Osoba being resolvable.
-                var x = Databaze.VybranaHlasovaciData.VratHlasovaciEntituPodleHlasujiciOsoby(Osoba).Hlas;
-                return x.ToString();
+                return Databaze.VybranaHlasovaciData.VratHlasovaciEntituPodleHlasujiciOsoby(Osoba).Hlas.ToString();
             }
         }
 
