@@ -164,12 +164,12 @@ namespace SVJManazer.ExportATisk
             // Seizures are wrapped in temporary proceeding objects carrying only the flat name, so
             // they print through the same ToString as real proceedings.
             List<Rizeni> exekuce = jednotkyExekuci.Where(j => j.ExekuceVKN).Select(y => new Rizeni() {Nazev = y.Nazev, ExekuceVKN = true, DatumZalozeniRizeni = null}).ToList();
-            List<Rizeni> ondoRizeni = FiltryRizeni.SetridDefaultne(FiltryRizeni.VyfiltrujPodleNevzatychNaVedomi(domData.Rizeni)).ToList();
+            List<Rizeni> nevzataRizeni = FiltryRizeni.SetridDefaultne(FiltryRizeni.VyfiltrujPodleNevzatychNaVedomi(domData.Rizeni)).ToList();
             // With no seizure and no unacknowledged proceeding left there is no row to write.
-            if (exekuce.Count() + ondoRizeni.Count() == 0) return;
+            if (exekuce.Count() + nevzataRizeni.Count() == 0) return;
             
             //radky a sloupce
-            Table tabulka = document.InsertTable(exekuce.Count() + ondoRizeni.Count() * 2, 3);
+            Table tabulka = document.InsertTable(exekuce.Count() + nevzataRizeni.Count() * 2, 3);
             tabulka.Design = TableDesign.TableGrid;
             tabulka.AutoFit = AutoFit.ColumnWidth;
             //exekuce
@@ -183,16 +183,16 @@ namespace SVJManazer.ExportATisk
                 tabulka.Rows[0 + i].MergeCells(1, 2);
             }
             //rizeni
-            for(int i = 0; i < ondoRizeni.Count(); i++)
+            for(int i = 0; i < nevzataRizeni.Count(); i++)
             {
-                var ond = ondoRizeni[i];
+                var rizeni = nevzataRizeni[i];
                 // Proceeding rows start right after the seizure rows, offset by the seizure count.
                 tabulka.Rows[exekuce.Count() + i * 2].Cells[0].Paragraphs[0].Append("ŘÍZENÍ").Color(Color.Orange).Bold(true);
-                tabulka.Rows[exekuce.Count() + i * 2].Cells[1].Paragraphs[0].Append(ond.ToString());
+                tabulka.Rows[exekuce.Count() + i * 2].Cells[1].Paragraphs[0].Append(rizeni.ToString());
                 // The founding date cell is left empty when no date is set.
-                if (ond.DatumZalozeniRizeni.HasValue)
-                    tabulka.Rows[exekuce.Count() + i * 2].Cells[2].Paragraphs[0].Append(ond.DatumZalozeniRizeni.Value.ToShortDateString());
-                tabulka.Rows[exekuce.Count() + i * 2 + 1].Cells[0].Paragraphs[0].Append("Jednotky: " + ond.JednotkyVRizeniString);
+                if (rizeni.DatumZalozeniRizeni.HasValue)
+                    tabulka.Rows[exekuce.Count() + i * 2].Cells[2].Paragraphs[0].Append(rizeni.DatumZalozeniRizeni.Value.ToShortDateString());
+                tabulka.Rows[exekuce.Count() + i * 2 + 1].Cells[0].Paragraphs[0].Append("Jednotky: " + rizeni.JednotkyVRizeniString);
                 tabulka.Rows[exekuce.Count() + i * 2 + 1].MergeCells(0, 2);
             }
         }

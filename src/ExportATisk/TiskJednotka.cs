@@ -244,13 +244,13 @@ namespace SVJManazer.ExportATisk
             tabulka.Rows[1].Cells[0].Paragraphs[0].Append("Řízení").Bold(true);
             // Only proceedings of the selected building not yet acknowledged are shown, narrowed
             // to this flat's name and put in default order.
-            IEnumerable<Rizeni> ondoRizeni =
+            IEnumerable<Rizeni> nevzataRizeni =
                 FiltryRizeni.SetridDefaultne(
                     FiltryRizeni.VyfiltrujPodleNazvuJednotky(
                         FiltryRizeni.VyfiltrujPodleNevzatychNaVedomi(Databaze.VybranyDum.Rizeni), jednotkaData.Nazev));
             // Each proceeding is printed through its ToString and joined by commas; with no
             // matches the cell stays empty.
-            tabulka.Rows[1].Cells[1].Paragraphs[0].Append(string.Join(", ", ondoRizeni));
+            tabulka.Rows[1].Cells[1].Paragraphs[0].Append(string.Join(", ", nevzataRizeni));
             //radek 2
             tabulka.Rows[2].Cells[0].Paragraphs[0].Append("Exekuce").Bold(true);
             tabulka.Rows[2].Cells[1].Paragraphs[0].Append(jednotkaData.ExekuceVKN ? "ano" : "ne");

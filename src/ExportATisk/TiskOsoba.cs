@@ -314,21 +314,21 @@ namespace SVJManazer.ExportATisk
             osoby = SlouceniSpoluvlSeStejnouAdresou(osoby);
 
             string cestaPrvnihoSouboru = string.Empty;
-            string cestaSouboru = $"{Properties.Adresy.SlozkaExport}/podací archy";
-            ObecneStatickeMetody.ZkontrolujNeboVytvorSlozku(cestaSouboru);
+            string cestaSlozky = $"{Properties.Adresy.SlozkaExport}/podací archy";
+            ObecneStatickeMetody.ZkontrolujNeboVytvorSlozku(cestaSlozky);
 
             // Old sheets stay in this folder between runs. If they were kept, they would mix with
             // the new set, and files with the same page number and house name would be
             // overwritten. Cancel aborts the whole export before anything is written.
-            if (Directory.GetFiles(cestaSouboru).Length != 0)
+            if (Directory.GetFiles(cestaSlozky).Length != 0)
             {
-                MessageBoxResult messageBoxResult = MessageBox.Show($"Ve složce {cestaSouboru}, kam budou exportovány Poštovní podací archy, byly nalezeny nějaké předchozí soubory. Chcete tyto staré soubory z této složky nejprve smazat?", "Smazat staré soubory?", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+                MessageBoxResult messageBoxResult = MessageBox.Show($"Ve složce {cestaSlozky}, kam budou exportovány Poštovní podací archy, byly nalezeny nějaké předchozí soubory. Chcete tyto staré soubory z této složky nejprve smazat?", "Smazat staré soubory?", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
                 if (messageBoxResult == MessageBoxResult.Cancel)
                     return;
                 else if (messageBoxResult == MessageBoxResult.Yes)
                 {
-                    System.IO.DirectoryInfo dirInfo = new DirectoryInfo(cestaSouboru);
+                    System.IO.DirectoryInfo dirInfo = new DirectoryInfo(cestaSlozky);
 
                     foreach (FileInfo file in dirInfo.EnumerateFiles())
                     {
@@ -366,7 +366,7 @@ namespace SVJManazer.ExportATisk
                     // order in the folder. From page 100 onward the number simply has three
                     // digits.
                     string nazevSouboru = $"Poštovní podací arch {cisloStrany.ToString("00")} - {Databaze.VybranyDum.Nazev}";
-                    string cesta = $"{cestaSouboru}/{nazevSouboru.Replace("/", "-").Replace("\\", "-")}.xlsx";
+                    string cesta = $"{cestaSlozky}/{nazevSouboru.Replace("/", "-").Replace("\\", "-")}.xlsx";
 
                     // Only the first saved path is kept. It is the only sheet opened automatically
                     // at the end.
@@ -395,7 +395,7 @@ namespace SVJManazer.ExportATisk
             // cisloStrany is incremented after every save, so a value above 1 here means at least
             // one file was written. The message appears even if only a single sheet was produced.
             if (cisloStrany > 1)
-                MessageBox.Show($"Otevře se pouze první ze sady Poštovních podacích archů. Ostatní se nachází ve složce: {cestaSouboru}", "Poštovní podací archy", MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBox.Show($"Otevře se pouze první ze sady Poštovních podacích archů. Ostatní se nachází ve složce: {cestaSlozky}", "Poštovní podací archy", MessageBoxButton.OK, MessageBoxImage.Information);
 
             if (!string.IsNullOrEmpty(cestaPrvnihoSouboru))
                 ObecneStatickeMetody.OtevriOdkazNeboDokument(cestaPrvnihoSouboru);

@@ -133,16 +133,16 @@ namespace SVJManazer.ExportATisk
 
             DataRow radek;
             int i = 0;
-            foreach (Sluzba sosoba in sluzby)
+            foreach (Sluzba sluzba in sluzby)
             {
                 radek = tabulka.NewRow();
                 // Each value is passed as the format argument, so braces in the text are written
                 // as they are. A missing value leaves the cell empty.
-                radek[0] = string.Format("{0}", sosoba.PrijemniJmenoAFirma);
-                radek[1] = string.Format("{0}", sosoba.Popis);
-                radek[2] = string.Format("{0}", sosoba.EmailyString);
-                radek[3] = string.Format("{0}", sosoba.TelefonyString);
-                radek[4] = string.Format("{0}", sosoba.AdresaString);
+                radek[0] = string.Format("{0}", sluzba.PrijemniJmenoAFirma);
+                radek[1] = string.Format("{0}", sluzba.Popis);
+                radek[2] = string.Format("{0}", sluzba.EmailyString);
+                radek[3] = string.Format("{0}", sluzba.TelefonyString);
+                radek[4] = string.Format("{0}", sluzba.AdresaString);
                 tabulka.Rows.Add(radek);
                 i += 1;
             }
