@@ -80,24 +80,24 @@ namespace SVJManazer.ExterniKontroly
                 string jmeno = string.Empty;
                 string ico = string.Empty;
                 string rodneCislo = string.Empty;
-                bool imaRodneCisloIco = false;
+                bool identifikaceKompletni = false;
 
                 // Chooses whether the search includes finished proceedings as well as current
                 // ones. The flag is never set in this class, so it stays false unless set
                 // elsewhere.
-                string pretizenProEditor = _vcetneUkoncenych ? Properties.Adresy.PrvekIR_AktualniIUkoncena : Properties.Adresy.PrvekIR_Aktualni;
+                string aktualnost = _vcetneUkoncenych ? Properties.Adresy.PrvekIR_AktualniIUkoncena : Properties.Adresy.PrvekIR_Aktualni;
 
                 // Search keys by priority: birth number, then company ID, then company name, then
                 // surname with first name. Only the first two mark the record as an exact match.
                 if (!string.IsNullOrEmpty(osoba.RodneCislo))
                 {
                     rodneCislo = OpravKodovani(osoba.RodneCislo);
-                    imaRodneCisloIco = true;
+                    identifikaceKompletni = true;
                 }
                 else if (!string.IsNullOrEmpty(osoba.Ico))
                 {
                     ico = OpravKodovani(osoba.Ico);
-                    imaRodneCisloIco = true;
+                    identifikaceKompletni = true;
                 }
                 else if (!string.IsNullOrEmpty(osoba.Firma))
                 {
@@ -111,8 +111,8 @@ namespace SVJManazer.ExterniKontroly
                 }
 
                 // The format needs placeholders {0} to {4}. Unused keys stay empty strings.
-                _aktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, pretizenProEditor);
-                _zaznamyIR.Add(new ZaznamIR(osoba, _aktualniAdresa, imaRodneCisloIco));
+                _aktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, aktualnost);
+                _zaznamyIR.Add(new ZaznamIR(osoba, _aktualniAdresa, identifikaceKompletni));
             }
 
             // The total is taken before pages start loading, so progress can be measured against
@@ -161,7 +161,7 @@ namespace SVJManazer.ExterniKontroly
             {
                 // Percent done from the remaining queue. For example, 3 left of 12 gives 100 - 25
                 // = 75.
-                _progressBar.Value = 100 - ((float)_zaznamyIR.Count / (float)_pocetOdkazuNaOsoby * 100);
+                _progressBar.Value = 100 - ((float)_zaznamyIR.Count / _pocetOdkazuNaOsoby * 100);
                 _progressBar.Tag = ((int)_progressBar.Value).ToString() + " %";
 
                 if (_browser.PomocnyObjekt is ZaznamIR zaznam)
@@ -226,27 +226,27 @@ namespace SVJManazer.ExterniKontroly
         bool MaOsobaZaznamVIR()
         {
             bool nasel = false;
-            string lastPodstrom = string.Empty;
+            string hledanyKlic = string.Empty;
 
             foreach (IHTMLElement aktTd in HtmlDoc.getElementsByTagName("TD").OfType<IHTMLElement>().ToList())
             {
                 if (aktTd.outerHTML.Contains("POČET NALEZENÝCH DLUŽNÍKŮ"))
                 {
                     nasel = true;
-                    lastPodstrom = "POČET NALEZENÝCH DLUŽNÍKŮ";
+                    hledanyKlic = "POČET NALEZENÝCH DLUŽNÍKŮ";
                     continue;
                 }
                 if (aktTd.outerText != null && nasel)
                 {
-                    string stavRizeni = aktTd.outerText;
+                    string pocetDluzniku = aktTd.outerText;
 
-                    if (lastPodstrom == "POČET NALEZENÝCH DLUŽNÍKŮ")
+                    if (hledanyKlic == "POČET NALEZENÝCH DLUŽNÍKŮ")
                     {
-                        return stavRizeni.Trim() != "0";
+                        return pocetDluzniku.Trim() != "0";
                     }
 
                     nasel = false;
-                    lastPodstrom = string.Empty;
+                    hledanyKlic = string.Empty;
                 }
             }
             return false;
@@ -254,11 +254,11 @@ namespace SVJManazer.ExterniKontroly
 
         string StavRizeniVIR()
         {
-            foreach (IHTMLElement aktTd in HtmlDoc.getElementsByTagName("DIV").OfType<IHTMLElement>().ToList())
+            foreach (IHTMLElement aktDiv in HtmlDoc.getElementsByTagName("DIV").OfType<IHTMLElement>().ToList())
             {
-                if (aktTd.outerHTML.Contains("mainBody"))
+                if (aktDiv.outerHTML.Contains("mainBody"))
                 {
-                    string stavRizeni = aktTd.outerText;
+                    string stavRizeni = aktDiv.outerText;
 
                     // Cuts off everything before the validity date text when it appears after the
                     // start. At index 0 or when missing, the whole block is kept.

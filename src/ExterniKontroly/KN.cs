@@ -732,7 +732,7 @@ namespace SVJManazer.ExterniKontroly
         {
             foreach (var element in HtmlDoc.getElementsByTagName("A").OfType<IHTMLAnchorElement>().ToList())
             {
-                if ((element as IHTMLElement) is IHTMLElement el)
+                if (element is IHTMLElement el)
                 {
                     // The login link is recognised only by this element id. Without it, an empty
                     // string is returned and the browser is asked to load it.
@@ -756,9 +756,9 @@ namespace SVJManazer.ExterniKontroly
                     {
                         // Unit links are keyed by their visible text, and the first link with a
                         // given text wins.
-                        if (!_odkazyNaJednotky.ContainsKey(((IHTMLElement)element).innerText))
+                        if (!_odkazyNaJednotky.ContainsKey(elWithTitle.innerText))
                         {
-                            _odkazyNaJednotky.Add(((IHTMLElement)element).innerText, element.href);
+                            _odkazyNaJednotky.Add(elWithTitle.innerText, element.href);
                         }
                     }
                 }
@@ -790,11 +790,11 @@ namespace SVJManazer.ExterniKontroly
                     {
                         // A RÚIAN link counts as the street address only when its HTML points to
                         // an address place. Other RÚIAN links leave the house untouched.
-                        if (((IHTMLElement)element).outerHTML.Contains("adresnimista"))
+                        if (el.outerHTML.Contains("adresnimista"))
                         {
                             AktualniDum.UliceVKN = text;
                         }
-                        else if (((IHTMLElement)element).outerHTML.Contains("castiobce") || ((IHTMLElement)element).outerHTML.Contains("obce") || !((IHTMLElement)element).outerHTML.Contains("stavebniobjekty"))
+                        else if (el.outerHTML.Contains("castiobce") || el.outerHTML.Contains("obce") || !el.outerHTML.Contains("stavebniobjekty"))
                         {
                             continue;
                         }
@@ -953,14 +953,14 @@ namespace SVJManazer.ExterniKontroly
                         }
                         else if (title.Contains("Informace o řízení"))
                         {
-                            if (!_odkazyNaRizeni.ContainsKey(((IHTMLElement)a).innerText))
+                            if (!_odkazyNaRizeni.ContainsKey(el.innerText))
                             {
                                 // Proceedings are keyed by the leading pattern of the link text:
                                 // one character, a dash, digits, a slash and four digits. For
                                 // "V-1234/2023 something" the key is "V-1234/2023". A second link
                                 // with the same prefix is ignored, and a text without the pattern
                                 // yields the empty key.
-                                var nazevPrvku = Regex.Match(((IHTMLElement)a).innerText, @"^.-\d+/\d{4}").Value;
+                                var nazevPrvku = Regex.Match(el.innerText, @"^.-\d+/\d{4}").Value;
                                 if (!_odkazyNaRizeni.ContainsKey(nazevPrvku))
                                 {
                                     _odkazyNaRizeni.Add(nazevPrvku, a.href);
@@ -1188,10 +1188,10 @@ namespace SVJManazer.ExterniKontroly
             {
                 // Owners are read from the already cleaned ownership text, not from the live page.
                 // The unit data must therefore be parsed before this is called.
-                var htmlEl = udajeOJednotceVKN.VratUdajVKN("VlastnickaPravaVKN")?.NovaHodnota?.ToString();
-                if (!string.IsNullOrEmpty(htmlEl))
+                var text = udajeOJednotceVKN.VratUdajVKN("VlastnickaPravaVKN")?.NovaHodnota?.ToString();
+                if (!string.IsNullOrEmpty(text))
                 {
-                    var vlastniciRadky = htmlEl
+                    var vlastniciRadky = text
                         .Replace("<i>", "")
                         .Replace("</i>", "")
                         .Split(new[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -1290,10 +1290,10 @@ namespace SVJManazer.ExterniKontroly
                     }
                 }
 
-                htmlEl = udajeOJednotceVKN.VratUdajVKN("SpravaMajetkuVKN")?.NovaHodnota?.ToString();
-                if (!string.IsNullOrEmpty(htmlEl))
+                text = udajeOJednotceVKN.VratUdajVKN("SpravaMajetkuVKN")?.NovaHodnota?.ToString();
+                if (!string.IsNullOrEmpty(text))
                 {
-                    var spraveMajetku = htmlEl.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    var spraveMajetku = text.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var spravcaText in spraveMajetku)
                     {
                         var lideRadku = new List<UdajeOObjektuVKN<Osoba>>();
