@@ -9,7 +9,6 @@ using Xceed.Words.NET;
 using System.Windows.Documents;
 using Paragraph = Xceed.Document.NET.Paragraph;
 using Table = Xceed.Document.NET.Table;
-using Text = Xceed.Document.NET.Text;
 using OfficeOpenXml;
 
 namespace SVJManazer.ExportATisk

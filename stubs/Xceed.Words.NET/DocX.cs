@@ -45,9 +45,6 @@ namespace Xceed.Document.NET
     /// <summary>ColumnWidth: fixed widths from the grid; Contents: sized by content; Window: full text width.</summary>
     public enum AutoFit { ColumnWidth, Contents, Window }
 
-    /// <summary>Exists only so that the alias "using Text = Xceed.Document.NET.Text;" in the exports compiles.</summary>
-    public class Text { internal Text() { } }
-
     /// <summary>The document body: paragraphs, tables and images, written out by Save.</summary>
     public class Document : IDisposable
     {
