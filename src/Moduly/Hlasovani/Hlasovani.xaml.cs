@@ -40,8 +40,7 @@ namespace SVJManazer.Moduly.Hlasovani
             // building whose name contains the search text, in any case, are kept, and the grid
             // shows them newest first.
             string hledanyText = tbHledani.Text.ToLower();
-            List<HlasovaciData> hlasovaciDataLczek = VratHlasovaciDataZeSouboru();
-            dgHlasovani.ItemsSource = hlasovaciDataLczek.Where(h => (h.Nazev ?? string.Empty).ToLower().Contains(hledanyText))
+            dgHlasovani.ItemsSource = VratHlasovaciDataZeSouboru().Where(h => (h.Nazev ?? string.Empty).ToLower().Contains(hledanyText))
                 .OrderByDescending(h => h.DatumACasHlasovani);
             tbCountOfRows.Text = dgHlasovani.Items.Count.ToString();
             tbZadneHlasovani.Visibility = dgHlasovani.Items.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
@@ -158,8 +157,7 @@ namespace SVJManazer.Moduly.Hlasovani
 
         private void ZobrazDetailHlasovani(HlasovaciData hlasovaciData = null, string nazev = "")
         {
-            var hlasovaniNovy = new DetailHlasovani(hlasovaciData, nazev);
-            ZobrazModul(hlasovaniNovy);
+            ZobrazModul(new DetailHlasovani(hlasovaciData, nazev));
         }
 
         private void tbHledani_KeyDown(object sender, KeyEventArgs e)
@@ -172,7 +170,7 @@ namespace SVJManazer.Moduly.Hlasovani
 
         private void btnSmazat_Click(object sender, RoutedEventArgs e) { Smazat(); }
 
-        private void btnEditacet_Click(object sender, RoutedEventArgs e)
+        private void btnEditace_Click(object sender, RoutedEventArgs e)
         {
             if (dgHlasovani.SelectedItem != null)
             {

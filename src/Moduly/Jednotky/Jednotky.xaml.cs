@@ -75,13 +75,13 @@ namespace SVJManazer.Moduly.Jednotky
 
         public override void NastavFunkcePodleLicence()
         {
-            bool menitAtvarejNoveJednotky = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_A_VYTVARET_NOVE_POLOZKY");
+            bool menitAVytvaretNoveJednotky = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_A_VYTVARET_NOVE_POLOZKY");
 
             // Edit and delete need both the right and at least one selected row. Creating a unit
             // needs only the right.
             btnUpravitJednotku.Visibility = btnSmazatJednotky.Visibility =
-                menitAtvarejNoveJednotky && dgJednotky.SelectedItems.Count != 0 ? Visibility.Visible : Visibility.Collapsed;
-            btnNovaJednotka.Visibility = menitAtvarejNoveJednotky ? Visibility.Visible : Visibility.Collapsed;
+                menitAVytvaretNoveJednotky && dgJednotky.SelectedItems.Count != 0 ? Visibility.Visible : Visibility.Collapsed;
+            btnNovaJednotka.Visibility = menitAVytvaretNoveJednotky ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public override void NabidkaTisku(Button btnTisk)
@@ -230,9 +230,9 @@ namespace SVJManazer.Moduly.Jednotky
                     // ItemsSource is replaced only by Refresh after the loop, so SelectedItems
                     // does not change while units are being deleted. The data is saved once, after
                     // all deletions.
-                    foreach (var jednotky in dgJednotky.SelectedItems)
+                    foreach (var jednotka in dgJednotky.SelectedItems)
                     {
-                        Databaze.VybranyDum.SmazJednotku((jednotky as Jednotka).Id);
+                        Databaze.VybranyDum.SmazJednotku((jednotka as Jednotka).Id);
                     }
                     Databaze.UlozDataDoDatabaze();
                     Refresh();
@@ -302,7 +302,7 @@ namespace SVJManazer.Moduly.Jednotky
         private bool ZobrazDialogKontrolyIntegrity(bool editovatVsechno = false)
         {
             KontrolaIntegrity vnitrniControl = new KontrolaIntegrity(editovatVsechno);
-            vnitrniControl.UdalostNactiDetailJednotkyVKN += DetailJednotky_UdalostDetailJednotkyVKN;
+            vnitrniControl.UdalostNactiDetailJednotkyVKN += KontrolaIntegrity_UdalostNactiDetailJednotkyVKN;
 
             Window dialogKontrolyIntegrity = new Window()
             {
@@ -323,7 +323,7 @@ namespace SVJManazer.Moduly.Jednotky
 
             // The handler is detached once the modal dialog closes, so the discarded control keeps
             // no handler from this screen.
-            vnitrniControl.UdalostNactiDetailJednotkyVKN -= DetailJednotky_UdalostDetailJednotkyVKN;
+            vnitrniControl.UdalostNactiDetailJednotkyVKN -= KontrolaIntegrity_UdalostNactiDetailJednotkyVKN;
             // The main window is refreshed after the dialog closes, whatever happened inside it.
             RefreshHlavnihoOkna();
             return vnitrniControl.Ukoncit;
@@ -334,7 +334,7 @@ namespace SVJManazer.Moduly.Jednotky
         /// Unit-detail requests from the integrity check are re-raised through this screen's own
         /// event.
         /// </summary>
-        public void DetailJednotky_UdalostDetailJednotkyVKN(Jednotka jednotka)
+        public void KontrolaIntegrity_UdalostNactiDetailJednotkyVKN(Jednotka jednotka)
         {
             UdalostNactiDetailJednotkyVKN?.Invoke(jednotka);
         }

@@ -409,14 +409,14 @@ namespace SVJManazer.Moduly.Kalendar
         /// only one stays highlighted. TryFindResource yields null for a missing key, which leaves
         /// a button unstyled.
         /// </summary>
-        private void NastavStylyTlacitekModuKalendare(Button klinuteTlacitko)
+        private void NastavStylyTlacitekModuKalendare(Button kliknuteTlacitko)
         {
             // A) nastavime vychozi styl tlacitek + zvyrazneni tlacitka, ktery ma aktualne vazbu na model kalendare...
             modeDayBtn.Style = (System.Windows.Style)TryFindResource("SmallEditButtonStyle");
             modeWeekBtn.Style = (System.Windows.Style)TryFindResource("SmallEditButtonStyle");
             modeMonthBtn.Style = (System.Windows.Style)TryFindResource("SmallEditButtonStyle");
 
-            klinuteTlacitko.Style = (System.Windows.Style)TryFindResource("SmallBlueSaveButtonStyle");
+            kliknuteTlacitko.Style = (System.Windows.Style)TryFindResource("SmallBlueSaveButtonStyle");
         }
 
         private void ZmenaZobrazenehoDatumu(DateTime? datum = null)

@@ -175,18 +175,17 @@ namespace SVJManazer.Moduly.Majetek
         private bool UlozitZakladniUdaje()
         {
             this.Data.Nazev = this.tbNazev.Text.Trim();
-            // A cleared picker stores new DateTime(1, 1, 1), which equals DateTime.MinValue, as
-            // the "no date" value.
+            // A cleared picker stores DateTime.MinValue as the "no date" value.
             if (this.dtpckrDatumPorizeni.SelectedDate != null)
                 this.Data.DatumPorizeni = (DateTime)this.dtpckrDatumPorizeni.SelectedDate;
             else
-                this.Data.DatumPorizeni = new DateTime(1, 1, 1);
+                this.Data.DatumPorizeni = DateTime.MinValue;
 
 
             if (this.dtpckrDatumVyrazeni.SelectedDate != null)
                 this.Data.DatumVyrazeni = (DateTime)this.dtpckrDatumVyrazeni.SelectedDate;
             else
-                this.Data.DatumVyrazeni = new DateTime(1, 1, 1);
+                this.Data.DatumVyrazeni = DateTime.MinValue;
 
             // A cleared spin box (null) leaves the stored warranty part unchanged; it does not set
             // it to zero.
@@ -242,9 +241,9 @@ namespace SVJManazer.Moduly.Majetek
             {
                 // The as-cast yields null for a selected row that is not an Oprava, and then
                 // nothing is edited.
-                var prohlidka = this.dgOpravy.SelectedItem as SVJManazer.Data.Oprava;
-                if (prohlidka != null)
-                    NastavEditaciVybranehoRadku(this.dgOpravy, prohlidka, true);
+                var oprava = this.dgOpravy.SelectedItem as SVJManazer.Data.Oprava;
+                if (oprava != null)
+                    NastavEditaciVybranehoRadku(this.dgOpravy, oprava, true);
             }
         }
 
@@ -315,12 +314,12 @@ namespace SVJManazer.Moduly.Majetek
 
         private void btnEditaceOpravy_Click(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(this.icProvedeni, this.btnEditaceOpravy, this.PripravitEditaciOpravy, this.UlozitOpravu, true);           
+            EditTlacitkoKliknuto(this.icOpravy, this.btnEditaceOpravy, this.PripravitEditaciOpravy, this.UlozitOpravu, true);           
         }
 
         private void btnNovaOprava_Click(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(this.icProvedeni, this.btnEditaceOpravy, this.PripravitNovouOpravu, this.UlozitOpravu, true);           
+            EditTlacitkoKliknuto(this.icOpravy, this.btnEditaceOpravy, this.PripravitNovouOpravu, this.UlozitOpravu, true);           
         }
 
         private void btnPrehledMajetkuDoExcelu_Click(object sender, RoutedEventArgs e)

@@ -61,18 +61,18 @@ namespace SVJManazer.Moduly.Nastaveni
 
 		public override void NastavFunkcePodleLicence()
 		{
-			bool maPraveMenitNastaveni = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_NASTAVENI");
+			bool maPravoMenitNastaveni = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_NASTAVENI");
 			this.btnNovyUzivatel.Visibility =
 				this.btnSmazatUzivatele.Visibility =
 					this.btnNovaLicence.Visibility =
 						this.btnSmazatDum.Visibility =
 							this.btnProdlouzitLicenci.Visibility =
-								this.btnZalohovat.Visibility = maPraveMenitNastaveni ? Visibility.Visible : Visibility.Collapsed;
+								this.btnZalohovat.Visibility = maPravoMenitNastaveni ? Visibility.Visible : Visibility.Collapsed;
 			// Restore and delete need both the settings right and a selected backup.
 			// lbxZalohy_SelectionChanged re-runs this method so the buttons follow the selection.
 			this.btnObnovit.Visibility =
-				this.btnSmazat.Visibility = this.lbxZalohy.SelectedValue != null && maPraveMenitNastaveni ? Visibility.Visible : Visibility.Collapsed;
-			this.cbBarevneTema.IsEnabled = this.dgLicence.IsEnabled = this.cbCetnostZaloh.IsEnabled = maPraveMenitNastaveni;
+				this.btnSmazat.Visibility = this.lbxZalohy.SelectedValue != null && maPravoMenitNastaveni ? Visibility.Visible : Visibility.Collapsed;
+			this.cbBarevneTema.IsEnabled = this.dgLicence.IsEnabled = this.cbCetnostZaloh.IsEnabled = maPravoMenitNastaveni;
 		}
 
 		public override void NabidkaTisku(Button btnTisk)
@@ -363,7 +363,7 @@ namespace SVJManazer.Moduly.Nastaveni
 			this.ZobrazDialogVytvoreniUzivatele();
 		}
 
-		private void dgLogin_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		private void dgUzivatele_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
 			// Only a user with the settings right may change another user's rights.
 			if (this.dgUzivatele.SelectedItem != null && Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_NASTAVENI"))

@@ -117,10 +117,10 @@ namespace SVJManazer.Moduly.Osoby
 
 		public override void NastavFunkcePodleLicence()
 		{
-			bool jeOsobaAktualni = SVJManazer.Data.Databaze.Uzivatele.VybranyUzivatel.MaPravo("CIST_SOUKROME_UDAJE");
+			bool smiCistSoukromeUdaje = SVJManazer.Data.Databaze.Uzivatele.VybranyUzivatel.MaPravo("CIST_SOUKROME_UDAJE");
 			// The read-only mask covers the number for users without the "CIST_SOUKROME_UDAJE"
 			// right.
-			tbRodneCisloPrekryv.Visibility = jeOsobaAktualni ? Visibility.Collapsed : Visibility.Visible;
+			tbRodneCisloPrekryv.Visibility = smiCistSoukromeUdaje ? Visibility.Collapsed : Visibility.Visible;
 
 			// During editing only the mask is updated. The IR button and the editing buttons keep
 			// their current visibility.
@@ -161,7 +161,7 @@ namespace SVJManazer.Moduly.Osoby
 			btnTisk.ContextMenu.Items.Add(polozkaUdaje);
 		}
 		#region Vazby
-		private void NactiVazby(Data.Osoba Data)
+		private void NactiVazby(Data.Osoba osoba)
 		{
 			IEnumerable<Data.Vazba> vazby;
 			// IdJednotky is set only by the second constructor. The tenant link is created once,
@@ -170,12 +170,12 @@ namespace SVJManazer.Moduly.Osoby
 			if (IdJednotky != null)
 			{
 				// přichází ze založení nového nájemníka
-				Data.Vazba vazba=new Data.Vazba { IdJednotky = IdJednotky.Value, IdOsoby = Data.Id, 
+				Data.Vazba vazba=new Data.Vazba { IdJednotky = IdJednotky.Value, IdOsoby = osoba.Id, 
 					TypVazby = SVJManazer.Data.Databaze.Ciselniky.TypyVazeb.FirstOrDefault(tv => tv.Nazev.Contains("nájem")) };
 				SVJManazer.Data.Databaze.UlozVazbu(vazba);
 				IdJednotky = null;
 			}
-			vazby = SVJManazer.Data.FiltryVazeb.VyfiltrujPodleIdOsoby(SVJManazer.Data.FiltryVazeb.VyfiltrujPodleVybranehoDomu(SVJManazer.Data.Databaze.VratVazby()), Data.Id);
+			vazby = SVJManazer.Data.FiltryVazeb.VyfiltrujPodleIdOsoby(SVJManazer.Data.FiltryVazeb.VyfiltrujPodleVybranehoDomu(SVJManazer.Data.Databaze.VratVazby()), osoba.Id);
 			// An unchecked or undetermined Archive box shows only current links.
 			if (!(tbtnArchivVazeb.IsChecked ?? false))
 			{
@@ -187,12 +187,12 @@ namespace SVJManazer.Moduly.Osoby
 			tbCountOfRows.Text = gwVazby.Items.Count.ToString();
 		}
 
-		private void ZobrazFotku(Data.Osoba Data)
+		private void ZobrazFotku(Data.Osoba osoba)
 		{
-			imgForografie.Source = ObecneStatickeMetody.VratObrazekOsoby(Data.Fotografie);
+			imgFotografie.Source = ObecneStatickeMetody.VratObrazekOsoby(osoba.Fotografie);
 		}
 		#endregion Vazby
-		private void NactiDatumNarozeniAVek(Data.Osoba Data, string rodneCislo, bool upozorniPriNevalidite = true)
+		private void NactiDatumNarozeniAVek(Data.Osoba osoba, string rodneCislo, bool upozorniPriNevalidite = true)
 		{
 			if (!String.IsNullOrEmpty(rodneCislo))
 			{
@@ -213,7 +213,7 @@ namespace SVJManazer.Moduly.Osoby
 				}
 				if (upozorniPriNevalidite)
 				{
-					MessageBox.Show($"Rodné číslo {rodneCislo} osoby {Data.PrijemniJmenoAFirma} není validní.", "Nevalidní rodné číslo", MessageBoxButton.OK, MessageBoxImage.Warning);
+					MessageBox.Show($"Rodné číslo {rodneCislo} osoby {osoba.PrijemniJmenoAFirma} není validní.", "Nevalidní rodné číslo", MessageBoxButton.OK, MessageBoxImage.Warning);
 				}
 			}
 		}
@@ -427,9 +427,9 @@ namespace SVJManazer.Moduly.Osoby
 			{
 				// Navigation to the unit is blocked while editing, so double-clicks inside edited
 				// cells do not leave the page.
-				if (gwVazby.SelectedItem is Data.Vazba drv)
+				if (gwVazby.SelectedItem is Data.Vazba vazba)
 				{
-					ZobrazDetailJednotky(drv.Jednotka);
+					ZobrazDetailJednotky(vazba.Jednotka);
 				}
 			}
 		}
@@ -578,9 +578,9 @@ namespace SVJManazer.Moduly.Osoby
 			// This walks the logical tree from the button to its header ItemsControl, then
 			// icVazby, then the page's wrapping ItemsControl. If that nesting changes, the pattern
 			// fails and the click does nothing.
-			if (sender is Button tlacitko && tlacitko.Parent is ItemsControl child && child.Parent is ItemsControl childParent && childParent.Parent is ItemsControl childChildParent)
+			if (sender is Button tlacitko && tlacitko.Parent is ItemsControl hlavickaDlazdice && hlavickaDlazdice.Parent is ItemsControl dlazdice && dlazdice.Parent is ItemsControl icCelyModul)
 			{
-				MaximalizaceDlazdice(icVazby, childChildParent, tlacitko);
+				MaximalizaceDlazdice(icVazby, icCelyModul, tlacitko);
 			}
 		}
 		#endregion Události Tlačítek

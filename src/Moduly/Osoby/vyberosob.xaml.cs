@@ -102,9 +102,9 @@ namespace SVJManazer.Moduly.Osoby
                 // contents.
                 VybraneOsoby = new List<Osoba>();
 
-                foreach (Osoba novyVlastnik in gwVsechnyOsoby.SelectedItems.OfType<Osoba>())
+                foreach (Osoba osoba in gwVsechnyOsoby.SelectedItems.OfType<Osoba>())
                 {
-                    VybraneOsoby.Add(novyVlastnik);
+                    VybraneOsoby.Add(osoba);
                 }
 
                 btnOk.IsEnabled = true;

@@ -137,8 +137,6 @@ namespace SVJManazer.Moduly.Patra
 				if (patro == null)
 					continue;
 
-				Patro patroTag = patro;
-
 				ToggleButton tlacitkoPatra = new ToggleButton 
 				{
 					Content = patro.Nazev,
@@ -167,7 +165,7 @@ namespace SVJManazer.Moduly.Patra
 
 				// Floors are matched by name, not by id. The button of the selected floor is
 				// clicked to load its image and areas.
-				if (patroTag.Nazev == _vybranePatro.Nazev)
+				if (patro.Nazev == _vybranePatro.Nazev)
 				{
 					// The handler uses only the sender, so null event args are enough.
 					BtnTlacitkoPatra_Click(tlacitkoPatra, null);
@@ -438,12 +436,12 @@ namespace SVJManazer.Moduly.Patra
 				int top = int.Parse(atributyTlacitka[1]) + shoraPlus;
 				int width = int.Parse(atributyTlacitka[2]) + sirkaPlus;
 				int height = int.Parse(atributyTlacitka[3]) + vyskaPlus;
-				string vlastnikString = atributyTlacitka[4];
+				string idPatra = atributyTlacitka[4];
 
 				int index = jednotka.TlacitkaVMapce.IndexOf(tlac);
 				// The floor id field is written back unchanged, so moving or resizing never moves
 				// an area to another floor.
-				jednotka.TlacitkaVMapce[index] = left + ";" + top + ";" + width + ";" + height + ";" + vlastnikString;
+				jednotka.TlacitkaVMapce[index] = left + ";" + top + ";" + width + ";" + height + ";" + idPatra;
 
 				Databaze.UlozDataDoDatabaze();
 
@@ -474,7 +472,7 @@ namespace SVJManazer.Moduly.Patra
 
 			if (dialog.ShowDialog(Window.GetWindow(this)) == true)
 			{
-				string cesta = KopirujFotkuDoZdrojuu(dialog.FileName);
+				string cesta = KopirujFotkuDoZdroju(dialog.FileName);
 
 				Databaze.VybranyDum.Patra.FirstOrDefault(p => p.Nazev == vybranePatro.Nazev).CestaKObrazku = cesta;
 
@@ -485,7 +483,7 @@ namespace SVJManazer.Moduly.Patra
 		/// <summary>
 		/// Do složky zdrojů zkopíruje daný soubor.
 		/// </summary>
-		private string KopirujFotkuDoZdrojuu(string cestaKSouboruSeSouborem)
+		private string KopirujFotkuDoZdroju(string cestaKSouboruSeSouborem)
 		{
 			ObecneStatickeMetody.ZkontrolujNeboVytvorSlozku(SlozkaPatra);
 
@@ -719,7 +717,7 @@ namespace SVJManazer.Moduly.Patra
 			VyberObrazekPatraZeSouboru(_vybranePatro);
 		}
 
-		private void btnZobrazitCisla_Checked(object sender, RoutedEventArgs e)
+		private void chbxZobrazitCisla_Checked(object sender, RoutedEventArgs e)
 		{
 			VytvorTlacitka();
 		}

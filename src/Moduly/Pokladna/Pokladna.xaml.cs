@@ -42,10 +42,10 @@ namespace SVJManazer.Moduly.Pokladna
         public override void Refresh() {
             this.Data = Databaze.VybranyDum.Pokladna;
             // Without an int year, the parameterless overload is used.
-            var pokladnas = cbRok.SelectedItem is int ? 
+            var polozky = cbRok.SelectedItem is int ? 
                 this.Data.VratPokladniVydajePrijmyZaRok((int)cbRok.SelectedItem) : this.Data.VratPokladniVydajePrijmyZaRok();
             
-            dgPokladna.ItemsSource = pokladnas.OrderByDescending(o => o.Datum);
+            dgPokladna.ItemsSource = polozky.OrderByDescending(o => o.Datum);
             
             tbCountOfRows.Text = (dgPokladna.Items.Count).ToString();
             tbZadnaPokladna.Visibility = dgPokladna.Items.Count == 0 ? Visibility.Visible : Visibility.Collapsed;
@@ -114,7 +114,7 @@ namespace SVJManazer.Moduly.Pokladna
             // The new entry lives only in this field until UlozitPolozku passes it to
             // UlozPokladniVydajPrijem.
             polozka = new PokladniVydajPrijem {Datum = DateTime.Today};
-            NactiParametryVybranePlozky(polozka);
+            NactiParametryVybranePolozky(polozka);
         }
 
         private void SmazatVydajPrijem() {
@@ -131,7 +131,7 @@ namespace SVJManazer.Moduly.Pokladna
         
         
         #region panel_polozky
-        private void NactiParametryVybranePlozky(PokladniVydajPrijem vybranaPolozka) {
+        private void NactiParametryVybranePolozky(PokladniVydajPrijem vybranaPolozka) {
             isParametryPolozky.Visibility = Visibility.Visible;
             
             polozka = vybranaPolozka;
@@ -192,7 +192,7 @@ namespace SVJManazer.Moduly.Pokladna
         private void dgPokladna_OnSelectionChanged(object sender, SelectionChangedEventArgs e) {
             var vybranaPolozka = dgPokladna.SelectedItem as PokladniVydajPrijem;
             if (vybranaPolozka != null) {
-                NactiParametryVybranePlozky(vybranaPolozka);
+                NactiParametryVybranePolozky(vybranaPolozka);
                 isParametryPolozky.Visibility = Visibility.Visible;
                 btnSmazatPolozku.Visibility = Databaze.Uzivatele.VybranyUzivatel.MaPravo("MENIT_A_VYTVARET_NOVE_POLOZKY") ? Visibility.Visible : Visibility.Collapsed;
             }
@@ -204,7 +204,7 @@ namespace SVJManazer.Moduly.Pokladna
             }
 
             // Once shown, these status items stay visible and show 0 when nothing is selected.
-            sbItemSoucetVybranychPodilu.Visibility = separatorItemSoucetVybranychPodilu.Visibility = Visibility.Visible;
+            sbItemSoucetVybranychCastek.Visibility = separatorItemSoucetVybranychCastek.Visibility = Visibility.Visible;
             double soucetPoloz = 0;
             // The sum is signed, so income and expenses offset: 1000 and -300 give 700.00 Kč.
             // Items that don't cast are skipped.
@@ -214,7 +214,7 @@ namespace SVJManazer.Moduly.Pokladna
                 }
                 catch (Exception) { /* ignored */ }
             }
-            tbSoucetVybranychPodilu.Text = soucetPoloz.ToString("N2") + " Kč";
+            tbSoucetVybranychCastek.Text = soucetPoloz.ToString("N2") + " Kč";
             
             sbItemPocetOznacenych.Visibility = separatorItemPocetOznacenych.Visibility = Visibility.Visible;
             tbCountOfSelectedRows.Text = dgPokladna.SelectedItems.Count.ToString();
@@ -234,7 +234,7 @@ namespace SVJManazer.Moduly.Pokladna
             EditTlacitkoKliknuto(isParametryPolozky, btnEditacePolozky, PripravitEditaciPolozky, UlozitPolozku, true);
         }
 
-        private void btnUzivaniOdDnes_Click(object sender, RoutedEventArgs e) {
+        private void btnDatumDnes_Click(object sender, RoutedEventArgs e) {
             dtpckrDatum.SelectedDate = DateTime.Today;
         }
         #endregion

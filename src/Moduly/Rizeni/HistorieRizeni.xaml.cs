@@ -157,27 +157,27 @@ namespace SVJManazer.Moduly.Rizeni
         {
             NacitaniZKN nacitatZKN = new NacitaniZKN();
 
-            Window kontrolaZNas = new Window();
-            kontrolaZNas.Title = "Kontrola změn v KN";
-            kontrolaZNas.Content = nacitatZKN;
-            kontrolaZNas.ShowInTaskbar = false;
-            kontrolaZNas.WindowStyle = WindowStyle.SingleBorderWindow;
-            kontrolaZNas.ResizeMode = ResizeMode.NoResize;
-            kontrolaZNas.SizeToContent = SizeToContent.WidthAndHeight;
+            Window okno = new Window();
+            okno.Title = "Kontrola změn v KN";
+            okno.Content = nacitatZKN;
+            okno.ShowInTaskbar = false;
+            okno.WindowStyle = WindowStyle.SingleBorderWindow;
+            okno.ResizeMode = ResizeMode.NoResize;
+            okno.SizeToContent = SizeToContent.WidthAndHeight;
             // Width is fixed at 1000; height follows content between 150 and 800.
-            kontrolaZNas.MinWidth = 1000;
-            kontrolaZNas.MaxWidth = 1000;
-            kontrolaZNas.MinHeight = 150;
-            kontrolaZNas.MaxHeight = 800;
-            kontrolaZNas.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            okno.MinWidth = 1000;
+            okno.MaxWidth = 1000;
+            okno.MinHeight = 150;
+            okno.MaxHeight = 800;
+            okno.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             // Owner is required for CenterOwner to place the dialog over this window.
-            kontrolaZNas.Owner = Window.GetWindow(this);
+            okno.Owner = Window.GetWindow(this);
 
             // The check starts before ShowDialog, because ShowDialog blocks until the window
             // closes.
             nacitatZKN.ZkonrolujDumPodleKN(Databaze.VybranyDum);
 
-            kontrolaZNas.ShowDialog();
+            okno.ShowDialog();
 
             // Reload afterwards so the new check date and any loaded proceedings appear.
             Refresh();
@@ -188,7 +188,7 @@ namespace SVJManazer.Moduly.Rizeni
             this.ZobrazModul(new DetailJednotky(jednotka));
         }
 
-        private void NactiVBrowseruJednotkuVKN(Data.Rizeni rizeni)
+        private void NactiVBrowseruRizeniVKN(Data.Rizeni rizeni)
         {
             // Does nothing when no handler is subscribed.
             if (UdalostNacteniVKN != null)
@@ -254,7 +254,7 @@ namespace SVJManazer.Moduly.Rizeni
 
             if (rizeni != null)
             {
-                NactiVBrowseruJednotkuVKN(rizeni);
+                NactiVBrowseruRizeniVKN(rizeni);
             }
         }
 

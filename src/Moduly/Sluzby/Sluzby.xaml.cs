@@ -248,11 +248,11 @@ namespace SVJManazer.Moduly.Sluzby
             if (sender is Hyperlink link)
             {
                 // The hyperlink inherits the row's data context, which is that row's service.
-                Sluzba? vsechnyEmaily = link.DataContext as Sluzba;
+                Sluzba? sluzba = link.DataContext as Sluzba;
 
-                if (vsechnyEmaily != null && !string.IsNullOrEmpty(vsechnyEmaily.EmailyString))
+                if (sluzba != null && !string.IsNullOrEmpty(sluzba.EmailyString))
                 {
-                    Clipboard.SetText(vsechnyEmaily.EmailyString);
+                    Clipboard.SetText(sluzba.EmailyString);
                     MessageBox.Show($"E-mail byl zkopírován do schránky. Pro jeho vložení stisknětě Ctrl+V.", "E-mail zkopírován", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             }

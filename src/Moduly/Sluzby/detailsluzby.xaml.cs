@@ -18,11 +18,11 @@ namespace SVJManazer.Moduly.Sluzby
         /// </summary>
         private Sluzba Data { get; set; }
 
-        public DetailSluzby(Sluzba Sluzba)
+        public DetailSluzby(Sluzba sluzba)
         {
             InitializeComponent();
 
-            Data = Sluzba; // pokud je null, jeedná se o podnět k vytvoření nového / pokud obsahuje konrétní objekt jde o zobrazení ddaneho objektu
+            Data = sluzba; // pokud je null, jeedná se o podnět k vytvoření nového / pokud obsahuje konrétní objekt jde o zobrazení ddaneho objektu
         }
 
         public override void Inicializace()
@@ -58,9 +58,7 @@ namespace SVJManazer.Moduly.Sluzby
             {
                 // Vybrany is set before ItemsSource, so rows render with their related buildings
                 // already checked.
-                bool znacit = Data.SouvisejiciDomy.Contains(dum.Id);
-
-                dum.Vybrany = znacit;
+                dum.Vybrany = Data.SouvisejiciDomy.Contains(dum.Id);
             }
 
             dgSouvisejiciDomy.ItemsSource = domy;
@@ -74,9 +72,7 @@ namespace SVJManazer.Moduly.Sluzby
             {
                 // Matching relies on TypSluzby equality, because this list is freshly built and is
                 // not the instance stored in Data.
-                bool znacit = Data.TypySluzby.Contains(typ);
-
-                typ.Vybrany = znacit;
+                typ.Vybrany = Data.TypySluzby.Contains(typ);
             }
 
             dgKategorie.ItemsSource = typySluzby;
@@ -207,7 +203,7 @@ namespace SVJManazer.Moduly.Sluzby
             dgSouvisejiciDomy.IsEnabled = editace;
         }
 
-        private bool UlozitSouvisejiciJednotky()
+        private bool UlozitSouvisejiciDomy()
         {
             // The checkbox handlers already wrote the selected buildings into Data, so this only
             // persists the record.
@@ -305,7 +301,7 @@ namespace SVJManazer.Moduly.Sluzby
 
         private void btnEditaceSouvisejicichDomu_OnClick(object sender, RoutedEventArgs e)
         {
-            EditTlacitkoKliknuto(icSouvisejiciDomy, btnEditaceSouvisejicichDomu, PripravitEditaciSouvisejicichDomu, UlozitSouvisejiciJednotky);
+            EditTlacitkoKliknuto(icSouvisejiciDomy, btnEditaceSouvisejicichDomu, PripravitEditaciSouvisejicichDomu, UlozitSouvisejiciDomy);
         }
 
         private void btnEditaceKategorii_OnClick(object sender, RoutedEventArgs e)

@@ -133,9 +133,9 @@ namespace SVJManazer.Moduly.Ukoly
       if (cbTypUkolu.SelectedItem != null)
         Data.TypUkolu = cbTypUkolu.SelectedItem as Data.TypUkolu;
       if (cbStavUkolu.SelectedItem != null)
-        Data.StavUkolu = (Ukol.StavUkoluEnum)Enum.ToObject(typeof(Ukol.StavUkoluEnum), cbStavUkolu.SelectedItem);
+        Data.StavUkolu = (Ukol.StavUkoluEnum)cbStavUkolu.SelectedItem;
       if (cbPrioritaUkolu.SelectedItem != null)
-        Data.PrioritaUkolu = (Ukol.PrioritaUkoluEnum)Enum.ToObject(typeof(Ukol.PrioritaUkoluEnum), cbPrioritaUkolu.SelectedItem);
+        Data.PrioritaUkolu = (Ukol.PrioritaUkoluEnum)cbPrioritaUkolu.SelectedItem;
 
       if (dtpckrDatumZacatku.Value.HasValue)
         Data.DatumNahlaseni = dtpckrDatumZacatku.Value.Value;
@@ -178,9 +178,9 @@ namespace SVJManazer.Moduly.Ukoly
       {
         if (dgPovereni.SelectedItem != null)
         {
-          PovereniUkolem kontakt = dgPovereni.SelectedItem as PovereniUkolem;
-          if (kontakt != null)
-            NastavEditaciVybranehoRadku(dgPovereni, kontakt, true);
+          PovereniUkolem povereni = dgPovereni.SelectedItem as PovereniUkolem;
+          if (povereni != null)
+            NastavEditaciVybranehoRadku(dgPovereni, povereni, true);
         }
       }
     }
