@@ -59,7 +59,7 @@ namespace SVJManazer.UserControly
                 // always stays within the list.
                 int index = random.Next(seznamBarev.Count);
                 // Pozadí
-                isOProgramu.Background = seznamBarev[index];
+                icOProgramu.Background = seznamBarev[index];
             }
             catch (Exception)
             {

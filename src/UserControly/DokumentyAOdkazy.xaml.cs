@@ -148,7 +148,7 @@ namespace SVJManazer.UserControly
                                 if ((bool?)btn.Tag == true)
                                 {
                                     FrameworkElementFactory panelVnitrni = new(typeof(UniformGrid));
-                                    panelVnitrni.SetValue(UniformGrid.ColumnsProperty, (int)4);
+                                    panelVnitrni.SetValue(UniformGrid.ColumnsProperty, 4);
                                     panelVnitrni.SetValue(MarginProperty, new Thickness { Left = 3, Right = 3, Top = 3, Bottom = 3 });
                                     panelVnitrni.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Left);
                                     panelVnitrni.SetValue(VerticalAlignmentProperty, VerticalAlignment.Top);
@@ -157,7 +157,7 @@ namespace SVJManazer.UserControly
                                 else
                                 {
                                     FrameworkElementFactory panelVnitrni = new(typeof(UniformGrid));
-                                    panelVnitrni.SetValue(UniformGrid.ColumnsProperty, (int)2);
+                                    panelVnitrni.SetValue(UniformGrid.ColumnsProperty, 2);
                                     panelVnitrni.SetValue(MarginProperty, new Thickness { Left = 3, Right = 3, Top = 3, Bottom = 3 });
                                     panelVnitrni.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Left);
                                     panelVnitrni.SetValue(VerticalAlignmentProperty, VerticalAlignment.Top);

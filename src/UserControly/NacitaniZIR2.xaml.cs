@@ -163,7 +163,7 @@ namespace SVJManazer.UserControly
             string ico = string.Empty;
 
 
-            string prvekIR_Aktualni = VcetneUkoncenych == false ? Adresy.PrvekIR_Aktualni : Adresy.PrvekIR_AktualniIUkoncena;
+            string aktualnost = VcetneUkoncenych == false ? Adresy.PrvekIR_Aktualni : Adresy.PrvekIR_AktualniIUkoncena;
             // The identifier is chosen in this priority: birth number, then ICO, then company,
             // then name. Only the first two count as complete identification, and the rest stay
             // empty in the address.
@@ -189,7 +189,7 @@ namespace SVJManazer.UserControly
 
             // Placeholders in order: {0} firma, {1} jmeno, {2} ico, {3} rodneCislo, {4} register
             // element. For a person without a company, the surname goes into the firma slot.
-            AktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, prvekIR_Aktualni);
+            AktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, aktualnost);
 
             ZaznamyIR.Add(new ZaznamIR(AktualniOsoba, AktualniAdresa, identifikaceKompletni));
 
@@ -207,21 +207,21 @@ namespace SVJManazer.UserControly
         /// </summary>
         private void ZkonrolujDumPodleIRPoInicializaci()
         {
-            List<Osoba> ZkontrolujOsoby = new List<Osoba>();
+            List<Osoba> kontrolovaneOsoby = new List<Osoba>();
             if (AktualniDum != null)
             {
-                ZkontrolujOsoby.AddRange(FiltryOsob.VyfiltrujPodlePrimarnich(FiltryOsob.VyfiltrujPodleDomu(Databaze.VratOsoby(), AktualniDum)));
+                kontrolovaneOsoby.AddRange(FiltryOsob.VyfiltrujPodlePrimarnich(FiltryOsob.VyfiltrujPodleDomu(Databaze.VratOsoby(), AktualniDum)));
             }
             else
             {
-                ZkontrolujOsoby.AddRange(FiltryOsob.VyfiltrujPodlePrimarnich(FiltryOsob.VyfiltrujPodleVybranehoDomu(Databaze.VratOsoby())));
+                kontrolovaneOsoby.AddRange(FiltryOsob.VyfiltrujPodlePrimarnich(FiltryOsob.VyfiltrujPodleVybranehoDomu(Databaze.VratOsoby())));
             }
             RezimJedneOsoby = false;
 
             // Records left over from a previous or stopped run are dropped so they are not loaded
             // again.
             ZaznamyIR.Clear();
-            foreach (Osoba NactenaOsoba in ZkontrolujOsoby)
+            foreach (Osoba NactenaOsoba in kontrolovaneOsoby)
             {
                 bool identifikaceKompletni = false;
                 string firma = string.Empty;
@@ -230,7 +230,7 @@ namespace SVJManazer.UserControly
                 string ico = string.Empty;
 
 
-                string prvekIR_Aktualni = VcetneUkoncenych == false ? Adresy.PrvekIR_Aktualni : Adresy.PrvekIR_AktualniIUkoncena;
+                string aktualnost = VcetneUkoncenych == false ? Adresy.PrvekIR_Aktualni : Adresy.PrvekIR_AktualniIUkoncena;
                 if (!string.IsNullOrEmpty(NactenaOsoba.RodneCislo))
                 {
                     rodneCislo = OpravKodovani(NactenaOsoba.RodneCislo);
@@ -251,7 +251,7 @@ namespace SVJManazer.UserControly
                     jmeno = OpravKodovani(NactenaOsoba.Jmeno);
                 }
 
-                AktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, prvekIR_Aktualni);
+                AktualniAdresa = string.Format(vzorAdresy, firma, jmeno, ico, rodneCislo, aktualnost);
 
                 ZaznamyIR.Add(new ZaznamIR(NactenaOsoba, AktualniAdresa, identifikaceKompletni));
             }
@@ -297,17 +297,17 @@ namespace SVJManazer.UserControly
         // Sběr údajů z HTML
         private void NactiUdajeOOsobeZHtml(HtmlDocument htmlDoc)
         {
-            HtmlNode bodyNodes = Browser2.VratPrvniElementPodleHodnotyAtributu(htmlDoc.DocumentNode, "class", "vysledekLustrace");
-            List<HtmlNode> radkyVysledkuLustrace = Browser2.VratVsechnyElementyPodleTagu(bodyNodes, "tr");
+            HtmlNode vysledekLustrace = Browser2.VratPrvniElementPodleHodnotyAtributu(htmlDoc.DocumentNode, "class", "vysledekLustrace");
+            List<HtmlNode> radkyVysledkuLustrace = Browser2.VratVsechnyElementyPodleTagu(vysledekLustrace, "tr");
             for (int i = 0; i < radkyVysledkuLustrace.Count; i++)
             {
-                List<HtmlNode> dvaSlupcoveRadky = Browser2.VratVsechnyElementyPodleTagu(radkyVysledkuLustrace[i], "td");
+                List<HtmlNode> bunky = Browser2.VratVsechnyElementyPodleTagu(radkyVysledkuLustrace[i], "td");
                 // Rows with fewer than two cells are not label/value pairs and are skipped.
-                if (dvaSlupcoveRadky != null && dvaSlupcoveRadky.Count >= 2)
+                if (bunky != null && bunky.Count >= 2)
                 {
-                    string tag = ObecneStatickeMetody.OdstranTagOkoloTextu(dvaSlupcoveRadky[0].InnerText);
+                    string tag = ObecneStatickeMetody.OdstranTagOkoloTextu(bunky[0].InnerText);
 
-                    string hodnota = ObecneStatickeMetody.OdstranTagOkoloTextu(dvaSlupcoveRadky[1].InnerText);
+                    string hodnota = ObecneStatickeMetody.OdstranTagOkoloTextu(bunky[1].InnerText);
 
                     switch (tag)
                     {
@@ -429,10 +429,10 @@ namespace SVJManazer.UserControly
             btnZastavit.IsEnabled = false;
 
             // Closes the host window only when this control is the window's direct content.
-            Window Parent = this.Parent as Window;
-            if (Parent != null)
+            Window okno = this.Parent as Window;
+            if (okno != null)
             {
-                Parent.Close();
+                okno.Close();
             }
         }
 
@@ -487,7 +487,7 @@ namespace SVJManazer.UserControly
             {
                 // Progress is the share of records already taken. Example: with 10 records and 7
                 // left, 100 - 7/10*100 = 30 %.
-                progressBar1.Value = 100 - (((float)ZaznamyIR.Count / (float)PocetOdkazuNaOsoby) * 100);
+                progressBar1.Value = 100 - (((float)ZaznamyIR.Count / PocetOdkazuNaOsoby) * 100);
                 progressBar1.Tag = ((int)progressBar1.Value).ToString() + " %";
             }
             else
@@ -515,10 +515,10 @@ namespace SVJManazer.UserControly
                 ZastavProgress();
                 btnZastavit.IsEnabled = false;
 
-                Window Parent = this.Parent as Window;
-                if (Parent != null)
+                Window okno = this.Parent as Window;
+                if (okno != null)
                 {
-                    Parent.Close();
+                    okno.Close();
                 }
             }
 
@@ -601,9 +601,9 @@ namespace SVJManazer.UserControly
             else
             {
                 // Records are processed in the order they were added.
-                ZaznamIR ZaznamIR = zaznamyIR.FirstOrDefault();
-                zaznamyIR.Remove(ZaznamIR);
-                return ZaznamIR;
+                ZaznamIR zaznamIR = zaznamyIR.FirstOrDefault();
+                zaznamyIR.Remove(zaznamIR);
+                return zaznamIR;
             }
         }
     }

@@ -19,7 +19,7 @@ namespace SVJManazer.UserControly
             if (sender is Control control)
             {
                 string obsah;
-                if (control.Tag is ControlTemplate value)
+                if (control.Tag is ControlTemplate)
                 {
                     Grid parentGrid = VisualTreeHelper.GetParent(control) as Grid;
                     TextBlock child = ObecneStatickeMetody.GetVisualChild<TextBlock>(parentGrid);

@@ -76,8 +76,7 @@ namespace SVJManazer.UserControly
 
         private void btnEditacePoznamky_OnClick(object sender, RoutedEventArgs e)
         {
-            var uz = UdalostUlozeniPoznamky;
-            uz?.Invoke();
+            UdalostUlozeniPoznamky?.Invoke();
         }
 
         /// <summary>
@@ -90,19 +89,19 @@ namespace SVJManazer.UserControly
             var btn = sender as Button;
             if (btn != null)
             {
-                var parent3 = btn.Parent as ItemsControl;
-                if (parent3 != null)
+                var panel = btn.Parent as ItemsControl;
+                if (panel != null)
                 {
-                    var parent2 = parent3.Parent as ItemsControl;
-                    if (parent2 != null)
+                    var panelModulu = panel.Parent as ItemsControl;
+                    if (panelModulu != null)
                     {
-                        var parent = parent2.Parent as Poznamky;
-                        if (parent != null)
+                        var uc = panelModulu.Parent as Poznamky;
+                        if (uc != null)
                         {
-                            var parentTlacitek = parent.Parent as ItemsControl;
-                            if (parentTlacitek != null)
+                            var icCelyModul = uc.Parent as ItemsControl;
+                            if (icCelyModul != null)
                             {
-                                MaximalizaceDlazdice(parent, parentTlacitek, btn);
+                                MaximalizaceDlazdice(uc, icCelyModul, btn);
                             }
                         }
                     }

@@ -143,9 +143,7 @@ namespace SVJManazer.UserControly
 
         private void ZavriDialogPrihlaseni()
         {
-            // Copied to a local first so the null check and the call use the same delegate.
-            var uz = UdalostZavreniPrihlaseni;
-            uz?.Invoke();
+            UdalostZavreniPrihlaseni?.Invoke();
         }
 
         /// <summary>

@@ -49,22 +49,19 @@ namespace SVJManazer.UserControly
 
         private void btnOznac_Click(object sender, RoutedEventArgs e)
         {
-            var sp0CHBX = sp0.Children.OfType<CheckBox>();
-            foreach (CheckBox c in sp0CHBX)
+            foreach (CheckBox c in spUdaje.Children.OfType<CheckBox>())
             {
                 // Inverts each box, and an indeterminate (null) box becomes unchecked.
                 c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
             }
 
             // Radio buttons are not CheckBoxes, so the separator choice is left unchanged.
-            var sp1CHBX = sp1.Children.OfType<CheckBox>();
-            foreach (CheckBox c in sp1CHBX)
+            foreach (CheckBox c in spOddelovac.Children.OfType<CheckBox>())
             {
                 c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
             }
 
-            var sp2CHBX = sp2.Children.OfType<CheckBox>();
-            foreach (CheckBox c in sp2CHBX)
+            foreach (CheckBox c in spFormatVystupu.Children.OfType<CheckBox>())
             {
                 c.IsChecked = c.IsChecked.HasValue && !c.IsChecked.Value;
             }
